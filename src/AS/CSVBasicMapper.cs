@@ -1,0 +1,7 @@
+namespace AS {
+    public class CSVBasicMapper<T> : CSVMapperBase<T> where T : class {
+
+        public CSVBasicMapper() {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using UnityEngine;
+
+namespace AS
+{
+    /// <summary>
+    /// Empty subclass that exposes CSVUnityLoader under the CSVParser name.
+    /// </summary>
+    public class CSVParser : CSVUnityLoader
+    {
+    }
+}

@@ -1,0 +1,33 @@
+namespace AS
+{
+    /// <summary>
+    /// 인스턴스 메시지 글로벌 값.
+    /// </summary>
+    public static class GlobalValueUtility
+    {
+        /// <summary>
+        /// Defaults to true so messages show even before the loading scene sets the value.
+        /// </summary>
+        static GlobalValueUtility()
+        {
+            ShowInstanceMessage = true;
+        }
+
+        /// <summary>
+        /// 인스턴스 메시지 출력 여부.
+        /// true일때만 출력되며 로딩씬에서 GUI 초기화시 값 세팅.
+        /// </summary>
+        public static bool ShowInstanceMessage;
+    }
+
+    public class InstanceMessageUtility
+    {
+        /// <summary>
+        /// The default position is the zero vector.
+        /// </summary>
+        public static void SetInstanceMessage(string msg, UnityEngine.Vector3 pos = new UnityEngine.Vector3())
+        {
+            DontDestroyOnLoadObject<InstanceMessage>.Instance.SetInstanceMessage(msg, pos);
+        }
+    }
+}

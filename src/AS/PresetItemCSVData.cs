@@ -1,0 +1,67 @@
+using UnityEngine;
+using System;
+
+namespace AS
+{
+    /// <summary>
+    /// One row of the preset table, using the same visibility and new-window rules as the other
+    /// item tables.
+    /// </summary>
+    public class PresetItemCSVData
+    {
+        #region columns
+
+        [CSVColumnAttribute("Index", true)]
+        public int Index { get; private set; }
+
+        [CSVColumnAttribute("IsView", false)]
+        int _isView = 0;
+
+        [CSVColumnAttribute("ViewDateTime", false)]
+        public DateTime ViewDateTime { get; private set; }
+
+        [CSVColumnAttribute("NewEndDateTime", false)]
+        public DateTime NewEndDateTime { get; private set; }
+
+        [CSVColumnAttribute("PurchaseType", false)]
+        public PurchaseType PurchaseType { get; private set; }
+
+        [CSVColumnAttribute("ObjectFileName", false)]
+        public string ObjectFileName { get; private set; }
+
+        [CSVColumnAttribute("ObjectFileFolder", false)]
+        public string ObjectFileFolder { get; private set; }
+
+        [CSVColumnAttribute("ThumbnailFileName", false)]
+        public string ThumbnailFileName { get; private set; }
+
+        [CSVColumnAttribute("ThumbnailFileFolder", false)]
+        public string ThumbnailFileFolder { get; private set; }
+
+        [CSVColumnAttribute("IsDefaultResource", false)]
+        public bool IsDefaultResource { get; private set; }
+
+        #endregion
+        #region property
+
+
+        public bool IsView
+        {
+            get
+            {
+                // Requires both a non-zero flag and a start time strictly after ViewDateTime.
+                return _isView != 0 && TimeUtility.GetStartTime() > ViewDateTime;
+            }
+        }
+        public bool IsNew
+        {
+            get
+            {
+                // True only strictly inside the (ViewDateTime, NewEndDateTime) window.
+                var startTime = TimeUtility.GetStartTime();
+                return startTime > ViewDateTime && startTime < NewEndDateTime;
+            }
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,58 @@
+using UnityEngine;
+
+/** 
+\brief  Object Position Tracker
+ */
+public class ObjectPositionTracker : MonoBehaviour
+{
+    private Transform _myTransform;
+
+    /**
+ * \~korean @brief  위치 정보를 받아 옮길 대상
+ * \~english @brief  set target of get position
+ */
+    public Transform target;
+
+    public bool freezeX;
+
+    public bool freezeY;
+
+    public bool freezeZ;
+
+    public Vector3 offSet;
+
+    public void Start()
+    {
+        _myTransform = this.transform;
+    }
+
+    public void Update()
+    {
+        if (!target)
+        {
+            return;
+        }
+
+        // Copies the target's world position axis by axis, keeping frozen axes at this object's
+        // current value.
+        Vector3 setPosition = target.position;
+        Vector3 setMyPostion = _myTransform.position;
+
+        if (!freezeX)
+        {
+            setMyPostion.x = setPosition.x;
+        }
+        if (!freezeY)
+        {
+            setMyPostion.y = setPosition.y;
+        }
+        if (!freezeZ)
+        {
+            setMyPostion.z = setPosition.z;
+        }
+
+        // The offset is added every frame, so a frozen axis drifts by its offset component each
+        // Update.
+        _myTransform.position = (setMyPostion) + offSet;
+    }
+}
