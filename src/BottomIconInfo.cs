@@ -1,5 +1,3 @@
-using AmazingAssets.CurvedUI;
-using DG.Tweening;
 using System;
 using UnityEngine;
 using UnityEngine.UI;

@@ -1,4 +1,3 @@
-using DevTools.Managers;
 using UnityEngine;
 using UnityEngine.UI;
 

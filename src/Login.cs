@@ -1,4 +1,3 @@
-using DevTools.Managers;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;

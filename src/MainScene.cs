@@ -1,8 +1,6 @@
-using AppodealAds.Unity.Api;
-using AppodealAds.Unity.Common;
-using SimpleJSON;
 using System.Collections;
 using System.Collections.Generic;
+using AS;
 using UnityEngine;
 using UnityEngine.UI;
 using static LanguageUtility;

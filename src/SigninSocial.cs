@@ -1,4 +1,3 @@
-using DevTools.Managers;
 using GooglePlayGames;
 using GooglePlayGames.BasicApi;
 using UnityEngine;

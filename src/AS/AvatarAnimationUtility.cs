@@ -174,7 +174,7 @@ namespace AS
                 string resourcePath = folderPath + "/" + data.ThumbnailFileName + ".png";
                 // The same folderPath goes to IsCached and to Load, so the two must stay
                 // identical. The bundle path includes the ".png" extension.
-                return ResourceLoad.Load<Sprite>(folderPath, resourcePath, suppressCaching: false);
+                return ResourceLoad.Load<Sprite>(folderPath, resourcePath, unLoadBundle: false);
             }
         }
 
@@ -266,7 +266,7 @@ namespace AS
                 // above does not.
                 string resourcePath = folderPath + "/" + data.AnimationFileName + ".anim";
 
-                return ResourceLoad.Load<AnimationClip>(folderPath, resourcePath, suppressCaching: false);
+                return ResourceLoad.Load<AnimationClip>(folderPath, resourcePath, unLoadBundle: false);
             }
         }
     }

@@ -65,7 +65,7 @@ namespace AS {
             return _lineList.Count;
         }
 
-        public void Load(string text, System.Action loadedCallback) {
+        public void Load(string text, System.Action loadedCallback = null) {
             if (text == null)
                 return;
 

@@ -1,7 +1,6 @@
 using System.Collections;
 using UnityEngine;
 using System.Collections.Generic;
-using CSV;
 using Firebase.Analytics;
 using Firebase;
 using System;
@@ -574,7 +573,7 @@ namespace AS
                     MessageBoxUtility.MessageBoxConfirm(
                         LanguageUtility.GetDescription("TITLE_MSG_STORAGE_FULL_ERR"),
                         confirm: () => { Application.Quit(); },
-                        cancel: () => { Application.Quit(); });
+                        exit: () => { Application.Quit(); });
                     yield break; // => 다운로드 진행 불가능!
                 }
 

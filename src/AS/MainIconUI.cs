@@ -184,7 +184,7 @@ namespace AS
             // popup.
             if (LoginManager.Instance.IsLoginProcessSuccess == false)
             {
-                MessageBoxUtility.MessageBoxConfirm(LanguageUtility.GetDescription("MAIN_DONOT_STARTLOGIN_ERROR"), cancelCode: BtnStringType.Confirm_Cancel);
+                MessageBoxUtility.MessageBoxConfirm(LanguageUtility.GetDescription("MAIN_DONOT_STARTLOGIN_ERROR"), btnstringType: BtnStringType.Confirm_Cancel);
 
                 return;
             }
@@ -224,7 +224,7 @@ namespace AS
                 DecorationUIGroup.Instance.SetEnable(true);
                 ThumbnailUI.Instance.DisAppearAction();
                 ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.Character);
-            }, cancelCode: BtnStringType.Confirm_Cancel);
+            }, btnstringType: BtnStringType.Confirm_Cancel);
         }
 
         public void OnClickCharacterBackBtn()
@@ -236,7 +236,7 @@ namespace AS
                 DecorationUIGroup.Instance.SetEnable(true);
                 ThumbnailUI.Instance.DisAppearAction();
                 ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.Character);
-            }, cancelCode: BtnStringType.Confirm_Cancel);
+            }, btnstringType: BtnStringType.Confirm_Cancel);
         }
 
         public void OnClickCharacterInitBtn()
@@ -244,7 +244,7 @@ namespace AS
             MessageBoxUtility.MessageBoxConfirmCancel(LanguageUtility.GetDescription("PARTS_CLEAR"), () =>
             {
                 DecorationCharacterController.Instance.InitParts();
-            }, cancelCode: BtnStringType.Confirm_Cancel);
+            }, btnstringType: BtnStringType.Confirm_Cancel);
         }
 
         public void OnClickInitDecorationBtn()
@@ -265,7 +265,7 @@ namespace AS
             }, () =>
             {
                 FirebaseLogEvnet.FirebaseEventLog(FirebaseEvent.main_reset_cancel_button_touch);
-            }, cancelCode: BtnStringType.Confirm_Cancel);
+            }, btnstringType: BtnStringType.Confirm_Cancel);
         }
 
         public void OnClickScreenShotShareBtn()

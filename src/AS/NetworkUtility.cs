@@ -4,7 +4,6 @@ using System;
 using System.Collections;
 using System.Text;
 using System.Collections.Generic;
-using SimpleFramework;
 
 namespace AS {
     public class ParameterCallbackInfo {

@@ -5,7 +5,6 @@ namespace AS
     using UnityEngine.SceneManagement;
     using UnityEngine.UI;
     using System.Collections.Generic;
-    using UnityStandardAssets.ImageEffects;
     using Firebase.Analytics;
 
     /// <summary>

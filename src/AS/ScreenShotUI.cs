@@ -109,7 +109,7 @@ namespace AS
                 }
                 else
                 {
-                    MessageBoxUtility.MessageBoxConfirm(errorCode, cancelCode: BtnStringType.Confirm_Cancel);
+                    MessageBoxUtility.MessageBoxConfirm(errorCode, btnstringType: BtnStringType.Confirm_Cancel);
                 }
             });
         }
@@ -134,7 +134,7 @@ namespace AS
                 }
                 else
                 {
-                    MessageBoxUtility.MessageBoxConfirm(errorCode, cancelCode: BtnStringType.Confirm_Cancel);
+                    MessageBoxUtility.MessageBoxConfirm(errorCode, btnstringType: BtnStringType.Confirm_Cancel);
                 }
             });
         }
@@ -177,7 +177,7 @@ namespace AS
                         OffLineDataManager.Instance.SaveUserInfoData();
                     }, (errorMsg) =>
                     {
-                        MessageBoxUtility.MessageBoxConfirm(errorMsg, cancelCode: BtnStringType.Confirm_Cancel);
+                        MessageBoxUtility.MessageBoxConfirm(errorMsg, btnstringType: BtnStringType.Confirm_Cancel);
                     });
                 }
                 else
@@ -222,7 +222,7 @@ namespace AS
                         OffLineDataManager.Instance.SaveUserInfoData();
                     }, (errorMsg) =>
                     {
-                        MessageBoxUtility.MessageBoxConfirm(errorMsg, cancelCode: BtnStringType.Confirm_Cancel);
+                        MessageBoxUtility.MessageBoxConfirm(errorMsg, btnstringType: BtnStringType.Confirm_Cancel);
                     });
                 }
                 else

@@ -108,7 +108,7 @@ namespace AS
                     FirebaseLogEvnet.FirebaseEventLog(eNum);
 
                     OnClickClose();
-                }, btnType: BtnStringType.Confirm_Cancel);
+                }, btnstringType: BtnStringType.Confirm_Cancel);
             }
             else
             {

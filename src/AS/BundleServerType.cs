@@ -1,0 +1,8 @@
+namespace AS
+{
+    public enum BundleServerType
+    {
+        DQ,
+        LIVE,
+    }
+}

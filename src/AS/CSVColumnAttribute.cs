@@ -1,0 +1,23 @@
+using System;
+
+namespace AS
+{
+    /// <summary>
+    /// Maps a field or property to the CSV column with this header name.
+    /// </summary>
+    [AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+    public class CSVColumnAttribute : Attribute
+    {
+        public string Name { get; private set; }
+        public bool IsPrimaryKey { get; private set; }
+        // The cell may name several flags of a [Flags] enum.
+        public bool IsFlags { get; private set; }
+
+        public CSVColumnAttribute(string name, bool isPrimaryKey = false, bool isFlags = false)
+        {
+            Name = name;
+            IsPrimaryKey = isPrimaryKey;
+            IsFlags = isFlags;
+        }
+    }
+}

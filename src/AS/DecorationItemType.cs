@@ -1,0 +1,11 @@
+namespace AS
+{
+    public enum DecorationItemType
+    {
+        BG,
+        UI,
+        Speech_Bubble,
+        Vehicle,
+        Pet,
+    }
+}

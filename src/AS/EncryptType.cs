@@ -1,0 +1,7 @@
+namespace AS
+{
+    public enum EncryptType
+    {
+        File,
+    }
+}

@@ -1,0 +1,61 @@
+using System;
+using System.Security.Cryptography;
+using System.Text;
+
+namespace AS
+{
+    /// <summary>
+    /// AES-CBC with a fixed key per EncryptType; the random IV is stored in front of the data.
+    /// </summary>
+    public static class EncryptionUtility
+    {
+        private const int IV_SIZE = 16;
+
+        private static byte[] GetKey(EncryptType type)
+        {
+            return SHA256.HashData(Encoding.UTF8.GetBytes("AS.EncryptionUtility." + type));
+        }
+
+        public static byte[] EncryptData(byte[] data, EncryptType type)
+        {
+            if (data == null)
+            {
+                return null;
+            }
+
+            using (Aes aes = Aes.Create())
+            {
+                aes.Key = GetKey(type);
+                byte[] iv = RandomNumberGenerator.GetBytes(IV_SIZE);
+                byte[] cipher = aes.EncryptCbc(data, iv);
+
+                byte[] result = new byte[IV_SIZE + cipher.Length];
+                Buffer.BlockCopy(iv, 0, result, 0, IV_SIZE);
+                Buffer.BlockCopy(cipher, 0, result, IV_SIZE, cipher.Length);
+                return result;
+            }
+        }
+
+        // Null when the data is not something EncryptData wrote with this type.
+        public static byte[] DecryptData(byte[] data, EncryptType type)
+        {
+            if (data == null || data.Length <= IV_SIZE)
+            {
+                return null;
+            }
+
+            try
+            {
+                using (Aes aes = Aes.Create())
+                {
+                    aes.Key = GetKey(type);
+                    return aes.DecryptCbc(new ReadOnlySpan<byte>(data, IV_SIZE, data.Length - IV_SIZE), new ReadOnlySpan<byte>(data, 0, IV_SIZE));
+                }
+            }
+            catch (CryptographicException)
+            {
+                return null;
+            }
+        }
+    }
+}

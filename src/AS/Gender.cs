@@ -1,0 +1,9 @@
+namespace AS
+{
+    public enum Gender
+    {
+        None,
+        Male,
+        Female,
+    }
+}

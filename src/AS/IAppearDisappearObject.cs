@@ -1,0 +1,7 @@
+namespace AS
+{
+    public interface IAppearDisappearObject
+    {
+        void DisAppear(bool isUnconditional = false);
+    }
+}

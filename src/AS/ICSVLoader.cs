@@ -1,0 +1,6 @@
+namespace AS
+{
+    public interface ICSVLoader
+    {
+    }
+}

@@ -1,0 +1,8 @@
+namespace AS
+{
+    public interface IPacketCallbackBase
+    {
+        bool ValidPacketRecvState { get; }
+        void PacketResultCallback(ushort major, ushort minor, short result);
+    }
+}

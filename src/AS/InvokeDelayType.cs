@@ -1,0 +1,9 @@
+namespace AS
+{
+    public enum InvokeDelayType
+    {
+        NextFrame,
+        EndOfFrame,
+        FixedUpdate,
+    }
+}

@@ -1,0 +1,11 @@
+namespace AS
+{
+    public enum MainViewType
+    {
+        None,
+        Character,
+        Decoration,
+        Decoration_ThumbnailUI,
+        Avatar = Character,
+    }
+}

@@ -1,0 +1,9 @@
+namespace AS
+{
+    public enum PurchaseType
+    {
+        Free,
+        AD,
+        Package,
+    }
+}

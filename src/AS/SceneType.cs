@@ -1,0 +1,10 @@
+namespace AS
+{
+    public enum SceneType
+    {
+        Logo,
+        Title,
+        Loading,
+        Main,
+    }
+}
