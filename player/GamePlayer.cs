@@ -4,6 +4,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.CompilerServices;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -22,14 +23,17 @@ public class GamePlayer
             {
                 dir = dir.Parent;
             }
-            return dir != null ? dir.FullName : Environment.CurrentDirectory;
+            // A build outside the checkout (--artifacts-path) finds it from this source file.
+            return dir != null ? dir.FullName : Path.GetDirectoryName(SourceFolder());
         }
     }
+
+    static string SourceFolder([CallerFilePath] string path = "") => Path.GetDirectoryName(path);
 
     /// <summary>
     /// Settings: the persistent data folder (GAME_PERSISTENT_DATA_PATH) and the bundle server
     /// (GAME_BUNDLE_SERVER_URL) keep their values when set; the bundle server defaults to the
-    /// repository's stubs/bundle-server folder.
+    /// repository's stubs/bundle-server, built into its built/ folder.
     /// </summary>
     public static void ApplySettings()
     {
@@ -37,7 +41,9 @@ public class GamePlayer
         EngineHost.ResourcesPath = Path.Combine(root, "src", "Resources");
         if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_BUNDLE_SERVER_URL")))
         {
-            Environment.SetEnvironmentVariable("GAME_BUNDLE_SERVER_URL", new Uri(Path.Combine(root, "stubs", "bundle-server") + "/").AbsoluteUri);
+            string server = Path.Combine(root, "stubs", "bundle-server");
+            BundleServer.Build(server, Path.Combine(server, "built"));
+            Environment.SetEnvironmentVariable("GAME_BUNDLE_SERVER_URL", new Uri(Path.Combine(server, "built") + "/").AbsoluteUri);
         }
         Application.version = "1.0.0";
     }

@@ -7,7 +7,7 @@ using UnityEngine;
 /// What each of the four scenes holds: its root objects, their components and the inspector
 /// values the code needs. Every other serialized field gets the stand-in's blank objects.
 /// </summary>
-public static class Scenes
+public static partial class Scenes
 {
     public static void Register()
     {
@@ -23,11 +23,25 @@ public static class Scenes
         Add<FadeInOut>();
         var loader = Add<SceneLoader>();
         loader.LoadsceneType = SceneType.Title;
+        // CanvasCamera.Awake reads CameraManager, so it wakes before the UI singletons.
+        Add<CameraManager>();
+        // The persistent singletons, placed once here because Logo never reloads.
+        BuildLogoUI();
+        BuildLogoCharacter();
+        BuildLogoRoom();
     }
 
     static void BuildTitle()
     {
-        Add<TitleScene>();
+        var title = Add<TitleScene>();
+        var startGroup = new GameObject("StartUIGroup");
+        startGroup.transform.SetParent(title.transform, false);
+        Set(title, "_startUIGroup", startGroup);
+        // The intro piece slides in from above after the fade-in.
+        var intro = Add<AppearDisappearMoveObject>(title.transform);
+        Set(intro, "_startDisAppear", true);
+        Set(intro, "_disAppearPosition", new Vector3(0f, 500f, 0f));
+        title._appearDisappearObject = new[] { intro };
         var fade = Add<FadeInOut>();
         var loader = Add<SceneLoader>();
         loader.LoadsceneType = SceneType.Main;
@@ -35,6 +49,7 @@ public static class Scenes
         loader.LoadingSceneType = SceneType.Loading;
         loader.UseAsync = true;
         fade._fadeOutEnd.Add(loader.SceneLoad);
+        BuildTitleLogin();
     }
 
     static void BuildLoading()
@@ -51,10 +66,15 @@ public static class Scenes
         var loader = Add<SceneLoader>();
         loader.LoadsceneType = SceneType.Main;
         fade._fadeOutEnd.Add(loader.SceneLoad);
+        BuildMainUI();
+        BuildMainCharacter();
+        BuildMainRoom();
+        BuildMainShare();
+        BuildMainShopOptions();
     }
 
     /// <summary>A root object named after the component, holding it.</summary>
-    static T Add<T>(Transform parent = null) where T : Component
+    internal static T Add<T>(Transform parent = null) where T : Component
     {
         var go = new GameObject(typeof(T).Name);
         if (parent != null)
@@ -65,7 +85,7 @@ public static class Scenes
     }
 
     /// <summary>Sets an inspector field, private ones too, as a saved scene does.</summary>
-    static void Set(object target, string field, object value)
+    internal static void Set(object target, string field, object value)
     {
         for (var type = target.GetType(); type != null; type = type.BaseType)
         {

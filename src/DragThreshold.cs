@@ -14,7 +14,7 @@ public class DragThreshold : MonoBehaviour
 
     private void Awake()
     {
-        // Converts centimetres to pixels, e.g. 0.5 cm at 320 dpi is 63 px; a dpi of 0 from the
+        // Converts centimetres to pixels, e.g. 0.5 cm at 320 dpi is 62 px; a dpi of 0 from the
         // platform gives 0.
         _eventSystem.pixelDragThreshold = (int)(dragThresholdCM * Screen.dpi / inchToCm);
     }

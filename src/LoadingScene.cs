@@ -53,8 +53,8 @@ public class LoadingScene : SceneBase
 
         StartCoroutine(LoadingProcess());
 
-        // Plays _loadingSprite frames every _loadingAniValue seconds. The clamp loop type stops
-        // the animation on its last frame.
+        // Plays _loadingSprite frames every _loadingAniValue seconds. The clamp loop type restarts
+        // from the first frame, so the frames loop while the scene is shown.
         LeanTween.play(_loadingImage.rectTransform, _loadingSprite, _loadingAniValue).setLoopType(LeanTweenType.clamp);
     }
 

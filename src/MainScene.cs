@@ -16,6 +16,8 @@ public class MainScene : SceneBase
     [SerializeField]
     private RectTransform _baseRectTransform = null;
 
+    private System.Action _loginDoneCallback = null;
+
     public MainScene() : base("Main", SceneType.Main)
     {
     }
@@ -31,25 +33,29 @@ public class MainScene : SceneBase
 
         StartCoroutine(StartMainScene());
 
-        // On login the current scene is reloaded. The reload does not wait for the message box: it
-        // starts one second later either way.
-        LoginManager.Instance.LoginDoneCallback += () =>
-        {
-            MessageBoxUtility.MessageBoxConfirm(GetDescription("MAIN_SCENE_RELOAD"), null, null, BtnStringType.Confirm_Cancel);
-
-            CommonUtility.InvokeDelay(() =>
-            {
-                // Targets the current scene so the fade-out reloads Main.
-                SceneLoader.Instance.LoadsceneType = GameManager.SceneCtr.CurrentScene;
-                FadeInOut.Instance.FadeOut();
-            }, 1.00f);
-        };
+        _loginDoneCallback = OnLoginDone;
+        LoginManager.Instance.LoginDoneCallback += _loginDoneCallback;
     }
 
 
     protected override void OnDestroy()
     {
         base.OnDestroy();
+        LoginManager.Instance.LoginDoneCallback -= _loginDoneCallback;
+    }
+
+    // On login the current scene is reloaded. The reload does not wait for the message box: it
+    // starts one second later either way.
+    private void OnLoginDone()
+    {
+        MessageBoxUtility.MessageBoxConfirm(GetDescription("MAIN_SCENE_RELOAD"), null, null, BtnStringType.Confirm_Cancel);
+
+        CommonUtility.InvokeDelay(() =>
+        {
+            // Targets the current scene so the fade-out reloads Main.
+            SceneLoader.Instance.LoadsceneType = GameManager.SceneCtr.CurrentScene;
+            FadeInOut.Instance.FadeOut();
+        }, 1.00f);
     }
 
     /// <summary>

@@ -33,26 +33,24 @@ public class ObjectPositionTracker : MonoBehaviour
             return;
         }
 
-        // Copies the target's world position axis by axis, keeping frozen axes at this object's
-        // current value.
+        // Copies the target's world position plus offSet axis by axis, keeping frozen axes at this
+        // object's current value.
         Vector3 setPosition = target.position;
         Vector3 setMyPostion = _myTransform.position;
 
         if (!freezeX)
         {
-            setMyPostion.x = setPosition.x;
+            setMyPostion.x = setPosition.x + offSet.x;
         }
         if (!freezeY)
         {
-            setMyPostion.y = setPosition.y;
+            setMyPostion.y = setPosition.y + offSet.y;
         }
         if (!freezeZ)
         {
-            setMyPostion.z = setPosition.z;
+            setMyPostion.z = setPosition.z + offSet.z;
         }
 
-        // The offset is added every frame, so a frozen axis drifts by its offset component each
-        // Update.
-        _myTransform.position = (setMyPostion) + offSet;
+        _myTransform.position = setMyPostion;
     }
 }

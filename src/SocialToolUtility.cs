@@ -47,6 +47,7 @@ public class SocialToolUtility
 	static					Dictionary<int, string>					LeaderboardInfo = new Dictionary<int, string>()
 	{
 		{ (int)LeaderboardType.Score, "YOUR_LEADERBOARD_ID_SCORE" },
+		{ (int)LeaderboardType.CreateCharacter, "YOUR_LEADERBOARD_ID_CREATE_CHARACTER" },
 	};
 
 	/// <summary>

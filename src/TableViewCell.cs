@@ -49,7 +49,7 @@ public class TableViewCell<T> : ViewController
             CachedRectTransform.sizeDelta = size;
         }
     }
-    // 왼쪽 상단
+    // 상단 (y only)
     public Vector2 Top
     {
         get
@@ -70,7 +70,7 @@ public class TableViewCell<T> : ViewController
             CachedRectTransform.anchoredPosition = value - new Vector2(0f, corners[1].y);
         }
     }
-    // 오른쪽 하단
+    // 하단 (y only)
     public Vector2 Bottom
     {
         get
@@ -87,7 +87,7 @@ public class TableViewCell<T> : ViewController
             CachedRectTransform.anchoredPosition = value - new Vector2(0f, corners[3].y);
         }
     }
-    // 하단 왼쪽
+    // 왼쪽 (x only)
     public Vector2 Left
     {
         get
@@ -104,7 +104,7 @@ public class TableViewCell<T> : ViewController
             CachedRectTransform.anchoredPosition = value - new Vector2(corners[0].x, 0f);
         }
     }
-    // 상단 오른쪽
+    // 오른쪽 (x only)
     public Vector2 Right
     {
         get

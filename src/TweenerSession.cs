@@ -106,8 +106,7 @@ public class TweenerSession
     {
         get
         {
-			// Mathf.Max throws on an empty array, so isMultiDelay requires at least one entry in
-			// delays.
+			// Mathf.Max gives 0 for an empty delays array; a null one throws.
 			return  (isMultiDelay ? Mathf.Max(delays) : delay) + duration;
         }
     }
@@ -631,7 +630,7 @@ public class TweenerSession
                         return Mathf.Lerp(vect.x, val, factor);
                     }
 
-                    lt.onReplaceVector3 = null;
+                    lt.onReplaceFloat = null;
 					return val;
 	            };
 			    break;

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -16,6 +17,9 @@ public static class GameRun
 {
     public static string Start(string scene = "Logo")
     {
+        // The test runner holds the pool's few threads; the game's ContinueWith callbacks (Firebase)
+        // need a free one at once, as on a device.
+        ThreadPool.SetMinThreads(8, 8);
         EngineHost.Reset();
         Time.timeScale = 1f;
         foreach (var type in typeof(AS.GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))

@@ -292,6 +292,7 @@ namespace AS
 
         public IEnumerator BundleDownLoad(string bundleName, Action<float> progressCallback = null, Action<string> errorCallback = null, Action doneCallback = null)
         {
+            bundleName = bundleName.ToLower();
             if (_assetBundleManifest == null)
             {
                 if (errorCallback != null)
@@ -383,16 +384,17 @@ namespace AS
                         errorCallback(errorMsg);
                     }, () =>
                     {
-                        doneCallback();
                     });
                 if (isError)
                 {
                     yield break;
                 }
             }
+            doneCallback();
         }
         public IEnumerator BundleDownLoadThread(string bundleName, Action<string> errorCallback = null, Action doneCallback = null)
         {
+            bundleName = bundleName.ToLower();
             if (_assetBundleManifest == null)
             {
                 if (errorCallback != null)
@@ -673,7 +675,7 @@ namespace AS
                 {
                     errorCallback("Manifest Download Fail");
                 }
-                if (!_filesizeInfoDownloadDone)
+                else if (!_filesizeInfoDownloadDone)
                 {
                     if (errorCallback != null)
                     {

@@ -48,7 +48,7 @@ namespace AS
 		[SerializeField]
 		private Animation					_animation;
 
-		[Header("[Animation]")]
+		[Header("[Button]")]
 		[SerializeField]
 		private Button						_button;
 
@@ -391,7 +391,7 @@ namespace AS
 
 		/// <summary>
 		/// Equips the default part for each slot in parts. Flags handled by a default entry are
-		/// dropped from parts with XOR.
+		/// dropped from parts.
 		/// </summary>
 		public void SetDefaultParts(Parts parts)
 		{
@@ -401,7 +401,7 @@ namespace AS
 				{
 					if ((_defaultPartsInfoList[i].Parts & parts) != 0)
 					{
-						parts ^= _defaultPartsInfoList[i].Parts;
+						parts &= ~_defaultPartsInfoList[i].Parts;
 
 						EquipParts(_defaultPartsInfoList[i].PartsIndex);
 					}

@@ -41,6 +41,7 @@ namespace AS
             Major = major;
 
             _resultCallback = new Dictionary<ushort, List<IPacketCallbackBase>>();
+            _packetReceiver = new Dictionary<ushort, PacketReceiveCallback>();
 _parameterCallback = new Dictionary<ushort, List<ParameterCallbackInfo>>();
         }
 
@@ -185,7 +186,7 @@ parameterCallbackTarget.Remove(param);
 
         public void RemoveAllParameterCallback(ushort minor)
         {
-            _parameterCallback.Clear();
+            _parameterCallback.Remove(minor);
         }
 
         #endregion Parameter Callback

@@ -64,7 +64,7 @@ namespace AS
         {
             // Resets the scroll to its start before rebuilding so a shorter list is not left
             // scrolled past its end.
-            CachedScrollRect.verticalNormalizedPosition = 1;
+            CachedScrollRect.horizontalNormalizedPosition = 0;
             _tableData.Clear();
 
             for (int i = 0; i < _iconInfoList.Length; i++)

@@ -4,8 +4,8 @@ using UnityEngine;
 namespace AS
 {
     /// <summary>
-    /// Holds every table as a static, with two sets: Default_ tables from bundled data and the
-    /// others from .csv files. The instance is created lazily on first access.
+    /// Holds every table as a static, with two sets: Default_ tables from Resources and the
+    /// others from the "CSVData" bundle. The instance is created lazily on first access.
     /// </summary>
     public class CSVDataManager
     {

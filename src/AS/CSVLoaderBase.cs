@@ -62,6 +62,11 @@ namespace AS {
                 }
             }
 
+            // ,data, : the separator at the end opens one more, empty cell.
+            if (startTrim == line.Length && line.Length > 0 && line[line.Length - 1] == ',') {
+                _lineList.Add(string.Empty);
+            }
+
             return _lineList.Count;
         }
 

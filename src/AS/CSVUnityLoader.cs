@@ -20,7 +20,7 @@ namespace AS
             {
                 if (!async)
                 {
-                    // A missing bundle asset passes null to Load rather than throwing.
+                    // A missing asset passes null to Load rather than throwing.
                     if (isBundle)
                     {
                         TextAsset textData = ResourceLoad.Load<TextAsset>(bundleName, path);
@@ -36,7 +36,7 @@ namespace AS
                     else
                     {
                         TextAsset asyncData = ResourceLoad.Load<TextAsset>(path);
-                        Load(asyncData.text, loadedCallback);
+                        Load(asyncData == null ? null : asyncData.text, loadedCallback);
                     }
                 }
                 else
@@ -46,14 +46,14 @@ namespace AS
                         ResourceLoad.LoadAsync<TextAsset>(bundleName, path,
                                                           (TextAsset data) =>
                                                           {
-                                                              Load(data.text, loadedCallback);
+                                                              Load(data == null ? null : data.text, loadedCallback);
                                                           });
                     }
                     else
                     {
                         // Non-bundle resources load synchronously here, even when async is true.
                         TextAsset pathData = ResourceLoad.Load<TextAsset>(path);
-                        Load(pathData.text, loadedCallback);
+                        Load(pathData == null ? null : pathData.text, loadedCallback);
                     }
                 }
             }

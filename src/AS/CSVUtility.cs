@@ -26,9 +26,9 @@ namespace AS
                     return;
                 }
 
-                // K must match the primary key member's type exactly, or the unboxing cast throws
-                // InvalidCastException. With no key member the key stays default(K): a second row
-                // then duplicates it, and a null key throws.
+                // K must match the primary key member's type (or an enum's underlying type), or the
+                // unboxing cast throws InvalidCastException. With no key member the key stays
+                // default(K): a second row then duplicates it, and a null key throws.
                 K key = default(K);
                 if (mapper._primaryKey._fieldInfo != null)
                 {
@@ -67,7 +67,7 @@ namespace AS
 
         /// <summary>
         /// Parses CSV text that is already in memory. It has the same key rules as LoadDictionary:
-        /// exact key type, unique keys.
+        /// matching key type, unique keys.
         /// </summary>
         public static Dictionary<K, T> DeserializeDictionary<K, T>(string data) where T : class
         {

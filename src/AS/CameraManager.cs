@@ -73,6 +73,8 @@ namespace AS
                     return _objectCamera;
                 case UICameraType.UICamera:
                     return _uiCamera;
+                case UICameraType.PopUpUICamera:
+                    return PopUpUICamera;
                 default:
                     return null;
             }

@@ -49,6 +49,11 @@ namespace AS
             }
         }
 
+        private void OnEnable()
+        {
+            StartCoroutine(ChangeCharacterImage());
+        }
+
         /// <summary>
         /// 케릭터 이미지 변경
         /// </summary>

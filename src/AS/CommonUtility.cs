@@ -266,7 +266,7 @@ namespace AS
 
         public static Vector3 RotatePointAroundPivot(Vector3 point, Vector3 pivot, Vector3 angles)
         {
-            Vector3 result = Quaternion.Euler(angles) * (Vector3.right * point.x);
+            Vector3 result = Quaternion.Euler(angles) * (point - pivot) + pivot;
             return result;
         }
         public static void SetActive(GameObject obj, bool active)

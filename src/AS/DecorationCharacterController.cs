@@ -147,17 +147,6 @@ namespace AS
                 });
             }
 
-            // This pose change overlaps the one CaptureCurrentCharacter applies itself; that
-            // method saves the rotation only after it is reset here, so identity is what gets
-            // restored afterwards.
-            Quaternion currentRotate = _characterObject.Value.CurrentRotate;
-
-            //사진 찍기 값으로 Character 조정
-            _characterObjectParent.localScale = _captureCharacterScale;
-            _characterObjectParent.localPosition = _captureCharacterPosition;
-
-            //Origine Value
-            _characterObject.Value.CurrentRotate = Quaternion.identity;
             CaptureCurrentCharacter((bool isSucc, string errorMsg) =>
             {
                 if (isSucc)
@@ -187,7 +176,7 @@ namespace AS
 
                 // Runs on success and failure alike, so the decoration UI always comes back.
                 DecorationUIGroup.Instance.SetEnable(true);
-                ThumbnailUI.Instance.DisAppearAction();
+                ThumbnailUI.Instance.OnClickClose();
             });
         }
 

@@ -10,7 +10,7 @@ namespace AS
     /// </summary>
     public class DecorationCharacterRotateUI : CommonBehaviour
     {
-        [Header("[Scale Slider]")]
+        [Header("[Rotate Slider]")]
         [SerializeField]
         Slider _rotateSlider = null;
         [SerializeField]
@@ -63,12 +63,16 @@ namespace AS
 
             if (enable)
             {
-                // eulerAngles.y is in [0, 360). A negative ratio is wrapped by adding 1, e.g. min
-                // -180, max 180, y 350 gives 530/360, which is clamped to 1.
+                // eulerAngles.y is in [0, 360). A ratio outside 0..1 is wrapped by one turn, e.g.
+                // min -180, max 180, y 350 gives 530/360, which wraps to 170/360.
                 float value = (_avatarController.CurrentRotate.eulerAngles.y - _minRotate.y) / (_maxRotate.y - _minRotate.y);
                 if(value < 0)
                 {
                     value = 1 + value;
+                }
+                else if (value > 1)
+                {
+                    value -= 1;
                 }
                 var newValue = CommonUtility.MinMax(value, 0, 1);
                 _rotateSlider.value = newValue;

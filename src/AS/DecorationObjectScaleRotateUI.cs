@@ -12,7 +12,7 @@ namespace AS
         [Header("[Scale Slider]")]
         [SerializeField] private Slider _scaleSlider;
 
-        [Header("[Scale Slider]")]
+        [Header("[Rotate Slider]")]
         [SerializeField] private Slider _rotateSlider;
 
         [SerializeField] private Vector3 _minRotate;
@@ -99,14 +99,16 @@ namespace AS
                 float value = CommonUtility.MinMax((decorationItemInfo.Scale.x - minValue) / (maxValue - minValue), 0, 1);
                 _scaleSlider.value = value;
 
-                // Only the Y Euler angle is restored. eulerAngles returns 0..360, so a negative
-                // ratio is shifted by adding 1.
+                // Only the Y Euler angle is restored. eulerAngles returns 0..360, so a ratio
+                // outside 0..1 is shifted by 1.
                 float rotCalcValue = (decorationItemInfo.Rotation.eulerAngles.y - _minRotate.y) / (_maxRotate.y - _minRotate.y);
                 if (rotCalcValue < 0)
                 {
                     rotCalcValue = 1 + rotCalcValue;
 
                 }
+                else if (rotCalcValue > 1)
+                    rotCalcValue -= 1;
                 value = CommonUtility.MinMax(rotCalcValue, 0, 1);
                 _rotateSlider.value = value;
             }

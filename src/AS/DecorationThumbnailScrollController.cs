@@ -7,7 +7,7 @@ namespace AS
 {
     /// <summary>
     /// Vertical list where each row holds up to three decoration thumbnails; the first slot of the
-    /// first row is always the "none" entry.
+    /// first row is always the save slot.
     /// </summary>
     [RequireComponent(typeof(ScrollRect))]
     public class DecorationThumbnailScrollController : TableViewController<List<DecorationThumbnailScrollInfo>>
@@ -81,7 +81,7 @@ namespace AS
                 copyData.Add(dataList[i].Index);
             }
 
-            // Packs the indices into rows of three. For example, 7 decorations plus the none entry
+            // Packs the indices into rows of three. For example, 7 decorations plus the save slot
             // give 8 values, which become rows of 3, 3 and 2.
             int count = 0;
             List<int> chkList = new List<int>();

@@ -15,7 +15,7 @@ namespace AS
 
         /// <summary>
         /// 인스턴스 메시지 출력 여부.
-        /// true일때만 출력되며 로딩씬에서 GUI 초기화시 값 세팅.
+        /// true일때만 출력되며, 한 번 출력한 호출부가 false로 돌려놓는 일회성 힌트 플래그.
         /// </summary>
         public static bool ShowInstanceMessage;
     }

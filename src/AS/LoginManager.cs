@@ -301,7 +301,7 @@ namespace AS
                 // Preference data must load before the bundle step, because it can switch the
                 // bundle server to the test server. ErrorMsgProcess is handed in so a load failure
                 // goes to retry or prompt.
-                yield return AssetBundleManager.Instance.PreferenceDataLoad(ErrorMsgProcess); // preferenceData.json 파일을 로드...
+                yield return AssetBundleManager.Instance.PreferenceDataLoad(ErrorMsgProcess); // PreferenceData.csv 파일을 로드...
                 yield return CheckPreferenceData();
             }
 
@@ -461,7 +461,7 @@ namespace AS
             OffLineDataManager.Instance.SaveUserInfoData();
 
 
-            bool inspectPass = true;
+            bool inspectPass = false;
             if (PreferenceDataUtility.IsInspect())
             {
             }

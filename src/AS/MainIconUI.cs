@@ -301,7 +301,7 @@ namespace AS
 
         public void OnClickTopBtn()
         {
-            // Goes back to the thumbnail panel if one was open, otherwise to the bottom icon bar.
+            // Every hide path resets the panel type to None, so this goes back to the bottom icon bar.
             if (ThumbnailUI.Instance.CurrentThumbnailType != ThumbnailType.None)
             {
                 ThumbnailUI.Instance.AppearAction();

@@ -297,6 +297,10 @@ namespace AS
         public void RefreshTitleText(LanguageType type)
         {
             _titleText.text = LanguageUtility.GetDescription("MAIN_NOTICE_TITLE");
+			_confirmstring = LanguageUtility.GetDescription("CONFIRM");
+			_cancelstring = LanguageUtility.GetDescription("CANCEL");
+			_yesstring = LanguageUtility.GetDescription("YES");
+			_nostring = LanguageUtility.GetDescription("NO");
         }
 
 		public void MessageBoxPop(MessageBoxType type, string msg, Action confirm = null, Action cancel = null, Action exit = null, Func<bool> waitEnd = null, BtnStringType btnstringType = BtnStringType.Confirm_Cancel, int waitTime = 0)
@@ -404,8 +408,8 @@ namespace AS
 			_cancelBtsGroup.SetActive(false);
 			_progressImage.enabled = false;
 
-			// The open tween runs only when the background is hidden; back-to-back messages reuse
-			// the open box.
+			// The open tween runs only when the background is hidden; the close tween hides it, so
+			// each message opens anew.
 			if (!_back.activeSelf)
 			{
 				TweenAnimationUtility.OpenPopUpTween(_messageGroup, _bg, _popUpAlphaValue);

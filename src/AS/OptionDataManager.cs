@@ -157,27 +157,12 @@ namespace AS
                 _languageType = LanguageUtility.GetDefaultLanguage();
             }
 
-            // These defaults go through the setters, so SoundManager receives them too. Master is
-            // loaded last, so the final SoundManager call carries the stored BGM and SFX values.
-            // Example: stored 0.5, 0.8 and 0.3 end with ChangeMasterVolume(0.8, 0.3, 0.5).
-            MasterVolume = 1;
-            BGMVolume = 1;
-            SFXVolume = 1;
-
-            if (PlayerPrefs.HasKey("BgmVolume"))
-            {
-                BGMVolume = PlayerPrefs.GetFloat("BgmVolume");
-            }
-
-            if (PlayerPrefs.HasKey("SfxVolume"))
-            {
-                SFXVolume = PlayerPrefs.GetFloat("SfxVolume");
-            }
-
-            if (PlayerPrefs.HasKey("MasterVolume"))
-            {
-                MasterVolume = PlayerPrefs.GetFloat("MasterVolume");
-            }
+            // The stored values (1 when absent) go through the setters, so SoundManager receives
+            // them too. Master is set last, so the final SoundManager call carries the BGM and SFX
+            // values. Example: stored 0.5, 0.8 and 0.3 end with ChangeMasterVolume(0.8, 0.3, 0.5).
+            BGMVolume = PlayerPrefs.GetFloat("BgmVolume", 1f);
+            SFXVolume = PlayerPrefs.GetFloat("SfxVolume", 1f);
+            MasterVolume = PlayerPrefs.GetFloat("MasterVolume", 1f);
 
             if(PlayerPrefs.HasKey("DefaultCharacterCreate"))
             {

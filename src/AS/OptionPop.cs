@@ -125,6 +125,8 @@ namespace AS
                     // on each opening.
                     popLanguage.SetLanguageUI(_languageInfoList[i].LanguageType, languageType ,_languageInfoList[i].LanguageSprite);
                     popLanguage.transform.SetParent(_languageUIParent ,false);
+                    var type = _languageInfoList[i].LanguageType;
+                    popLanguage.SelectButton.onClick.AddListener(() => OnClickSelectLanguage(type));
                     _laanguageUIList.Add(popLanguage);
                 }
             }
@@ -206,6 +208,7 @@ namespace AS
             SFXSliderEvent(OptionDataManager.Instance.SFXVolume);
             SetLanguageSprite(OptionDataManager.Instance.LanguageType);
 
+            _isOpenLanguageSelectPop = false;
             _languagePop.SetActive(false);
 
             this.gameObject.SetActive(true);

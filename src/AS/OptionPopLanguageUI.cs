@@ -16,6 +16,8 @@ namespace AS
 
         public LanguageType CurrentLanguageType { get; private set; }
 
+        public Button SelectButton { get { return _selectButton; } }
+
         /// <summary>
         /// The selection is a comparison, so exactly one entry per matching type shows as selected.
         /// </summary>

@@ -66,6 +66,15 @@ namespace AS
             ClosePop();
         }
 
+        private void Awake()
+        {
+            foreach (var tabInfo in _tabInfoList)
+            {
+                var itemType = tabInfo.ItemType;
+                tabInfo.TabButton.onClick.AddListener(() => OnClickPackageItemTab(itemType));
+            }
+        }
+
         /// <summary>
         /// Unregisters before the close tween starts, so the scene no longer treats this popup as
         /// open during the animation; the object is only deactivated when the tween completes.

@@ -103,18 +103,15 @@ namespace AS
                 MessageBoxUtility.MessageBoxConfirm(LanguageUtility.GetDescription("MAIN_DONOT_STARTLOGIN_ERROR"));
                 return;
             }
-            // The loading block stays until the flag is set by either the success or the failure
-            // callback.
-            bool IsLoadingCompleted = false;
-            LoadingBlockUtility.Loading(this.gameObject, () => IsLoadingCompleted);
-
             PackageItemCSVData packagItemData = PackageItemUtility.GetPackageItemInfo(_index);
-            // This return happens after the loading block starts, and nothing sets the flag on
-            // this path.
             if (packagItemData == null)
             {
                 return;
             }
+            // The loading block stays until the flag is set by either the success or the failure
+            // callback.
+            bool IsLoadingCompleted = false;
+            LoadingBlockUtility.Loading(this.gameObject, () => IsLoadingCompleted);
             Purchaser.BuyProductID(packagItemData.ProductID, (string productId, string payId, string transactionID) =>
             {
                 IsLoadingCompleted = true;

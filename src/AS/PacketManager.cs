@@ -72,7 +72,12 @@ namespace AS
             }
         }
 
-        
+        /// <summary> Major 패킷 등록 </summary>
+        public void AddPacket(BasePacket packet)
+        {
+            _packetList[packet.Major] = packet;
+            packet.OnPacketResult += OnBasePacketResult;
+        }
 
         /// <summary>
         /// Replies for majors with no packet in _packetList are dropped silently.

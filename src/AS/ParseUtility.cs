@@ -5,7 +5,8 @@ namespace AS {
 
         /// <summary>
         /// Numbers are parsed with the current culture, and text that does not parse throws. bool
-        /// is true only for "true" in any letter case. Any type not listed returns default(T).
+        /// is true only for "true" in any letter case. An enum is read by name or number in any
+        /// letter case. Any type not listed returns default(T).
         /// </summary>
         public static T GetValue<T>(string value) {
             System.Type type = typeof(T);
@@ -24,6 +25,8 @@ namespace AS {
                 return (T)System.Convert.ChangeType((value.ToLower() == "true"),typeof(T));
             else if (type == typeof(string))
                 return (T)System.Convert.ChangeType(value, typeof(T));
+            else if (type.IsEnum)
+                return (T)System.Enum.Parse(type, value, true);
 
             return default(T);
         }

@@ -76,12 +76,15 @@ namespace AS {
         public static bool IsUnderVersion()
         {
             // A missing or empty MIN_VERSION never forces an update. Otherwise the result is true
-            // when it sorts after the app version as text.
+            // when it is a later version than the app's (compared as text when one does not parse).
             string MIN_VERSION = GetValue<string>("MIN_VERSION");
             if (string.IsNullOrEmpty(MIN_VERSION))
                 return false;
 
-            if(string.Compare(MIN_VERSION,Application.version) > 0)
+            System.Version minVersion, appVersion;
+            if (System.Version.TryParse(MIN_VERSION, out minVersion) && System.Version.TryParse(Application.version, out appVersion)
+                ? minVersion > appVersion
+                : string.Compare(MIN_VERSION, Application.version) > 0)
             {
                 return true;
             }

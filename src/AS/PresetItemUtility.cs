@@ -233,8 +233,8 @@ namespace AS
             if (info.IsDefaultResource)
                 return true;
 
-            string bundlePath = PresetItemFolder + (info.ThumbnailFileFolder.Length > 0
-                                    ? "/" + info.ThumbnailFileFolder
+            string bundlePath = PresetItemFolder + (info.ObjectFileFolder.Length > 0
+                                    ? "/" + info.ObjectFileFolder
                                     : string.Empty);
             return ResourceLoad.IsCached(bundlePath);
         }

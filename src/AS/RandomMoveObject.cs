@@ -62,6 +62,7 @@ namespace AS
         private void OnDisable()
         {
             _isActive = false;
+            _isMoving = false;
 
             if (_moveTween != null)
             {

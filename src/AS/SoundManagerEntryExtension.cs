@@ -38,6 +38,9 @@ namespace AS {
 		}
 
 		public static void PlayPos(this FXSound e, GameObject obj, float volume = 1.0f) {
+			if (e == FX.None) {
+				return;
+			}
 			SoundManager.Instance.PlayPos(e, obj.transform.position, volume);
 		}
 

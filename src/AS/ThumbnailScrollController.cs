@@ -149,7 +149,7 @@ namespace AS
                     break;
 
                 case ThumbnailType.Parts:
-                    // Puts -100 first as the package entry in the first cell for Parts and Motion;
+                    // Puts -100 first as the "none" entry in the first cell for Parts and Motion;
                     // the cell UI must handle this index.
                     itemIndexList.Add(-100);//패키지용
 
@@ -241,7 +241,7 @@ namespace AS
                 case ThumbnailType.Motion:
                     itemIndexList.Add(-100);//패키지용
 
-                    // Motions follow the same order: package placeholder, owned package motions,
+                    // Motions follow the same order: the none entry, owned package motions,
                     // free, then ad.
                     List<AvatarAnimationCSVData> motionPackageInfoList = AvatarAnimationUtility.GetAvatarAnimationIInfoList(PurchaseType.Package, gender, true);
                     for (int i = 0; i < motionPackageInfoList.Count; i++)

@@ -7,7 +7,7 @@ using UnityEngine.UI;
 namespace AS
 {
     /// <summary>
-    /// One slot in a row: the list type and the data index, or -100 for the package entry.
+    /// One slot in a row: the list type and the data index, or -100 for the "none" entry.
     /// </summary>
     public class ThumbnailScrollInfo
     {

@@ -374,7 +374,7 @@ namespace AS
                         // waiting on checkProcessDone.
                         yield break;
                     }
-                    LoadingBlockUtility.Loading(gameObject, 0.0f, () => checkProcessDone);
+                    LoadingBlockUtility.Loading(gameObject, 0.0f, () => checkProcessDone || !gameObject.activeInHierarchy);
                     // Only one bundle download runs at a time. This polls once a second until the
                     // running one ends, then starts its own.
                     while (AssetBundleManager.Instance.IsThreadDownLoading)
@@ -412,11 +412,11 @@ namespace AS
                     FirebaseEvent firEvent = FirebaseEvent.None;
                     if (_currentInfo.Type == ThumbnailType.Parts || _currentInfo.Type == ThumbnailType.Motion)
                     {
-                        firEvent = FirebaseEvent.main_Rewards_advertising_button_touch;
+                        firEvent = FirebaseEvent.character_Rewards_advertising_button_touch;
                     }
                     else
                     {
-                        firEvent = FirebaseEvent.character_Rewards_advertising_button_touch;
+                        firEvent = FirebaseEvent.main_Rewards_advertising_button_touch;
                     }
                     FirebaseLogEvnet.FirebaseEventLog(firEvent);
 
@@ -463,7 +463,7 @@ namespace AS
                             ThumbnailBigScrollController.Instance.RefreshList();
 
                             MessageBoxUtility.MessageBoxConfirm(
-                                LanguageUtility.GetDescription(LanguageUtility.GetDescription("AD_REWARD_MSG_GET_ITEM")));
+                                LanguageUtility.GetDescription("AD_REWARD_MSG_GET_ITEM"));
                             // This is set to true only after the reward is recorded and saved.
                             adResult = true;
                         }

@@ -94,8 +94,8 @@ namespace AS
         {
             if (_type == ThumbnailType.Parts && DecorationCharacterController.Instance.IsSetCharacter)
             {
-                // The confirm branch saves but does not call OnClickClose, so the popup stays open
-                // after saving; only cancel closes it.
+                // Confirm saves, and the save's capture callback closes the popup; cancel closes it
+                // without saving.
                 MessageBoxUtility.MessageBoxConfirmCancel(LanguageUtility.GetDescription("CHARACTER_MSG_SAVE"), () =>
                 {
                     FirebaseEvent eNum = DecorationCharacterController.Instance.GetCurrentGender() == Gender.Male ? FirebaseEvent.Change_Avatar_Confirm_Male : FirebaseEvent.Change_Avatar_Confirm_Female;
@@ -186,7 +186,7 @@ namespace AS
             this.gameObject.SetActive(true);
 
             // Parts belongs to the avatar view; every other type shows the decoration icon.
-            MainIconUI.Instance.SetMainIcon(_type == ThumbnailType.Parts ? MainViewType.Avatar : MainViewType.Decoration);
+            MainIconUI.Instance.SetMainIcon(_type == ThumbnailType.Parts ? MainViewType.Character : MainViewType.Decoration);
             MainIconUI.Instance.SetEnableTopIcon(false);
 
             // Registers with the scene's popup list; DisAppearAction removes it, so calls must

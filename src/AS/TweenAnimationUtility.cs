@@ -143,11 +143,11 @@ namespace AS
 		{
 			// Turns 45° about the local back axis in 0.2 s, then shakes 5° ping-pong five times at
 			// 0.05 s each. The returned LTDescr controls only the first turn.
-			return LeanTween.rotateAroundLocal(rotateObject, Vector3.back, SECOND_HAN_ROTATE_ANGLE, SECOND_HAN_ROTATE_TIME).setOnComplete(()=> {
+			return LeanTween.rotateAroundLocal(rotateObject, Vector3.back, SECOND_HAN_ROTATE_ANGLE, SECOND_HAN_ROTATE_TIME).setIgnoreTimeScale(true).setOnComplete(()=> {
 				// Captured after the main turn so the shake ends exactly at this angle.
 				Vector3 currentAngle = rotateObject.transform.localEulerAngles;
 
-				LeanTween.rotateAroundLocal(rotateObject, Vector3.back, SECOND_HAN_ROTATE_PINGPONG_ANGLE, SECOND_HAN_ROTATE_PINGPONG_DURATION_TIME).setRepeat(PINGPONG_LOOP_COUNT).setEase(LeanTweenType.pingPong).setOnComplete(()=> {
+				LeanTween.rotateAroundLocal(rotateObject, Vector3.back, SECOND_HAN_ROTATE_PINGPONG_ANGLE, SECOND_HAN_ROTATE_PINGPONG_DURATION_TIME).setLoopPingPong(PINGPONG_LOOP_COUNT).setIgnoreTimeScale(true).setOnComplete(()=> {
 					rotateObject.transform.localEulerAngles = currentAngle;
 				});
 			});

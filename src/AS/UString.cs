@@ -396,7 +396,7 @@ namespace AS
 			i += 1 ;
 			do{
 				i += 1 ;
-				rn = rn % 1.0f ;
+				rn = (rn * 10) % 1.0f ;
 			}while(rn > 0.0f);
 
 			return i;
@@ -424,7 +424,7 @@ namespace AS
 			i += 1 ;
 			do{
 				i += 1 ;
-				rn = rn % 1.0 ;
+				rn = (rn * 10) % 1.0 ;
 			}while(rn > 0.0);
 
 			return i;
@@ -452,7 +452,7 @@ namespace AS
 			i += 1 ;
 			do{
 				i += 1 ;
-				rn = rn % 1.0m ;
+				rn = (rn * 10) % 1.0m ;
 			}while(rn > 0.0m);
 
 			return i;

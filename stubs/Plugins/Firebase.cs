@@ -8,7 +8,20 @@ namespace Firebase
 
     public sealed class FirebaseApp
     {
-        public static Task<DependencyStatus> CheckAndFixDependenciesAsync() => Task.FromResult(DependencyStatus.Available);
+        public static DependencyTask CheckAndFixDependenciesAsync() => new DependencyTask();
+    }
+
+    // The check has completed; a continuation runs at once on the caller's thread (a thread-pool one would
+    // race the simulated frames), so runs stay repeatable.
+    public sealed class DependencyTask : Task<DependencyStatus>
+    {
+        public DependencyTask() : base(() => DependencyStatus.Available) { RunSynchronously(); }
+
+        public new Task ContinueWith(System.Action<Task<DependencyStatus>> continuationAction)
+        {
+            continuationAction(this);
+            return Task.CompletedTask;
+        }
     }
 }
 

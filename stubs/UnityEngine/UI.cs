@@ -50,7 +50,13 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Button : Selectable { }
+    public class Button : Selectable
+    {
+        public class ButtonClickedEvent : UnityEvent { }
+
+        [SerializeField] ButtonClickedEvent _onClick = new ButtonClickedEvent();
+        public ButtonClickedEvent onClick => _onClick;
+    }
 
     public class Slider : Selectable
     {

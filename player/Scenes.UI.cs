@@ -1,0 +1,89 @@
+using System;
+using System.Linq;
+using AS;
+using UnityEngine;
+using UnityEngine.UI;
+
+public static partial class Scenes
+{
+    static void BuildLogoUI()
+    {
+        // Each persistent box keeps its parts as children, so hiding a part never stops the box itself.
+        var box = Add<MessageBox>();
+        Set(box, "_back", UIChild(box.transform, "Back", typeof(Image)));
+        Set(box, "_progressRotationTime", 1f);
+
+        var toast = Add<InstanceMessage>();
+        Set(toast, "_appearTime", 0.2f);
+        Set(toast, "_waitTime", 1.5f);
+        Set(toast, "_disAppearTime", 0.2f);
+
+        var block = Add<LoadingBlockUI>();
+        block.objLock = UIChild(block.transform, "Lock");
+        Set(block, "_loadingSprite", new Sprite[] { new Sprite(), new Sprite() });
+    }
+
+    static void BuildMainUI()
+    {
+        Add<MainIconUI>();
+
+        // The bottom bar: one icon a category (Preset shows only once presets exist).
+        var iconCell = EngineHost.CreatePrefab("BottomIconScrollItem", typeof(RectTransform), typeof(Button), typeof(BottomIconScrollItem));
+        Set(iconCell.GetComponent<BottomIconScrollItem>(), "_button", iconCell.GetComponent<Button>());
+        var bar = Add<BottomIconScrollController>();
+        ListContent(bar, iconCell);
+        var icons = new[] { BottomIcon_Type.Character, BottomIcon_Type.BG, BottomIcon_Type.Decoration_2D, BottomIcon_Type.Decoration_3D,
+            BottomIcon_Type.SpeechBubble, BottomIcon_Type.Motion, BottomIcon_Type.Preset };
+        Set(bar, "_iconInfoList", Array.ConvertAll(icons, t => new BottomIconInfo { IconType = t }));
+
+        // The thumbnail panel: a title, or the part tabs for Parts, over one of the lists below.
+        var panel = Add<ThumbnailUI>();
+        var titles = new[] { ThumbnailType.Character, ThumbnailType.Parts, ThumbnailType.BG, ThumbnailType.Decoration_2D, ThumbnailType.Decoration_3D,
+            ThumbnailType.SpeechBubble, ThumbnailType.Motion, ThumbnailType.Preset, ThumbnailType.DecorationSave };
+        Set(panel, "_thumbnailTitleInfoList", Array.ConvertAll(titles,
+            t => new ThumbnailTitleInfo { Type = t, TitleTextCode = "THUMBNAIL_TITLE_" + t.ToString().ToUpperInvariant() }));
+        var tabGroup = UIChild(panel.transform, "PartsTypeListUIGroup");
+        Set(panel, "_partsTypeListUIGroup", tabGroup);
+        var tabCell = EngineHost.CreatePrefab("PartsTypeListScrollItem", typeof(RectTransform), typeof(Button), typeof(PartsTypeListScrollItem));
+        Set(tabCell.GetComponent<PartsTypeListScrollItem>(), "_button", tabCell.GetComponent<Button>());
+        var tabs = Add<PartsTypeListScrollController>(tabGroup.transform);
+        ListContent(tabs, tabCell);
+        // The part slots, then the motions tab.
+        Set(tabs, "_listInfo", new[] { Parts.Hair, Parts.Face, Parts.Top, Parts.Bottom, Parts.Shoes, Parts.Accessory, Parts.None }.Select(
+            p => new PartsIconIconInfo { PartsType = p, IsMotion = p == Parts.None }).ToArray());
+
+        // Rows of six (parts, motions, bubbles, stickers, objects) and rows of three (backgrounds, presets).
+        ListContent(Add<ThumbnailScrollController>(), ThumbnailRow(6));
+        ListContent(Add<ThumbnailBigScrollController>(), ThumbnailRow(3));
+    }
+
+    // A row cell with its own slots, so that each clone gets its own.
+    static GameObject ThumbnailRow(int slotCount)
+    {
+        var cell = EngineHost.CreatePrefab("ThumbnailScrollItem" + slotCount, typeof(RectTransform), typeof(ThumbnailScrollItem));
+        var slots = new ThumbnailScrollUI[slotCount];
+        for (int i = 0; i < slots.Length; i++)
+        {
+            slots[i] = Add<ThumbnailScrollUI>(cell.transform);
+        }
+        Set(cell.GetComponent<ThumbnailScrollItem>(), "_thumbnailItemUIList", slots);
+        return cell;
+    }
+
+    static void ListContent(Component list, GameObject cell)
+    {
+        list.GetComponent<ScrollRect>().content = (RectTransform)UIChild(list.transform, "Content").transform;
+        Set(list, "_cellBase", cell);
+    }
+
+    static GameObject UIChild(Transform parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        foreach (var type in components)
+        {
+            go.AddComponent(type);
+        }
+        return go;
+    }
+}
