@@ -122,6 +122,13 @@ public class UITests
         Assert.Equal(ThumbnailType.None, ThumbnailUI.Instance.CurrentThumbnailType);
         Assert.False(ThumbnailUI.Instance.gameObject.activeSelf);
         Assert.True(bar.IsOpen);
+
+        // A category with no title entry is ignored.
+        var titles = Get<ThumbnailTitleInfo[]>(ThumbnailUI.Instance, "_thumbnailTitleInfoList");
+        SetField(ThumbnailUI.Instance, "_thumbnailTitleInfoList", titles.Where(t => t.Type != ThumbnailType.BG).ToArray());
+        ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.BG);
+        Assert.False(ThumbnailUI.Instance.IsOpen);
+        Assert.Equal(ThumbnailType.None, ThumbnailUI.Instance.CurrentThumbnailType);
     }
 
     [Fact]
