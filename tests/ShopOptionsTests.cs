@@ -118,6 +118,19 @@ public class ShopOptionsTests
     }
 
     [Fact]
+    public void ATabWithNoVisiblePackageIsHidden()
+    {
+        EnterMain();
+        foreach (var row in CSVDataManager.PACKAGE_ITEM_INFO.Values.Where(row => row.ItemType == PackageItemType.Special).ToList())
+        {
+            CSVDataManager.PACKAGE_ITEM_INFO.Remove(row.Index);
+        }
+        OpenShop();
+        var tabs = Field<PackageItemPop.PackageTabInfo[]>(Object.FindObjectOfType<PackageItemPop>(), "_tabInfoList");
+        Assert.Equal((true, false), (tabs[0].TabButton.gameObject.activeSelf, tabs[1].TabButton.gameObject.activeSelf));
+    }
+
+    [Fact]
     public void BuyFailsUnpaidAndRecordsTheApprovedPackage()
     {
         EnterMain();

@@ -132,6 +132,7 @@ namespace AS
         public void OpenePop()
         {
             AddPopUpIInterface();
+            SetEnableTab();
             SelectTab(_defaultSelectTab);
             this.gameObject.SetActive(true);
             TweenAnimationUtility.OpenPopUpTween(_uiGroup, _bg, 0.0f, () =>
