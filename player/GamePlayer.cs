@@ -163,7 +163,11 @@ public class GamePlayer
         {
             values[i] = i < args.Length ? Parse(args[i], parameters[i].ParameterType) : parameters[i].DefaultValue;
         }
-        method.Invoke(found[index], values);
+        object result = method.Invoke(found[index], values);
+        if (method.ReturnType != typeof(void))
+        {
+            Console.WriteLine(result);
+        }
     }
 
     static object Parse(string text, Type type)

@@ -49,7 +49,7 @@ public static partial class Scenes
         var tabs = Add<PartsTypeListScrollController>(tabGroup.transform);
         ListContent(tabs, tabCell);
         // The part slots, then the motions tab.
-        Set(tabs, "_listInfo", new[] { Parts.Hair, Parts.Face, Parts.Top, Parts.Bottom, Parts.Shoes, Parts.Accessory, Parts.None }.Select(
+        Set(tabs, "_listInfo", new[] { Parts.Hair, Parts.Face, Parts.Top, Parts.Bottom, Parts.Set, Parts.Shoes, Parts.Accessory, Parts.None }.Select(
             p => new PartsIconIconInfo { PartsType = p, IsMotion = p == Parts.None }).ToArray());
 
         // Rows of six (parts, motions, bubbles, stickers, objects) and rows of three (backgrounds, presets).

@@ -85,7 +85,7 @@ public static partial class Scenes
     }
 
     /// <summary>Sets an inspector field, private ones too, as a saved scene does.</summary>
-    internal static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value)
     {
         for (var type = target.GetType(); type != null; type = type.BaseType)
         {

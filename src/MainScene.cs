@@ -33,7 +33,19 @@ public class MainScene : SceneBase
 
         StartCoroutine(StartMainScene());
 
-        _loginDoneCallback = OnLoginDone;
+        // On login the current scene is reloaded. The reload does not wait for the message box: it
+        // starts one second later either way.
+        _loginDoneCallback = () =>
+        {
+            MessageBoxUtility.MessageBoxConfirm(GetDescription("MAIN_SCENE_RELOAD"), null, null, BtnStringType.Confirm_Cancel);
+
+            CommonUtility.InvokeDelay(() =>
+            {
+                // Targets the current scene so the fade-out reloads Main.
+                SceneLoader.Instance.LoadsceneType = GameManager.SceneCtr.CurrentScene;
+                FadeInOut.Instance.FadeOut();
+            }, 1.00f);
+        };
         LoginManager.Instance.LoginDoneCallback += _loginDoneCallback;
     }
 
@@ -42,20 +54,6 @@ public class MainScene : SceneBase
     {
         base.OnDestroy();
         LoginManager.Instance.LoginDoneCallback -= _loginDoneCallback;
-    }
-
-    // On login the current scene is reloaded. The reload does not wait for the message box: it
-    // starts one second later either way.
-    private void OnLoginDone()
-    {
-        MessageBoxUtility.MessageBoxConfirm(GetDescription("MAIN_SCENE_RELOAD"), null, null, BtnStringType.Confirm_Cancel);
-
-        CommonUtility.InvokeDelay(() =>
-        {
-            // Targets the current scene so the fade-out reloads Main.
-            SceneLoader.Instance.LoadsceneType = GameManager.SceneCtr.CurrentScene;
-            FadeInOut.Instance.FadeOut();
-        }, 1.00f);
     }
 
     /// <summary>

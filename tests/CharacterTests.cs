@@ -238,6 +238,9 @@ public class CharacterTests
         Assert.False(Field<Button>(tabs.First(t => t._info.PartsType == Parts.Top), "_button").interactable);
         Assert.True(Field<Button>(tabs.First(t => t._info.PartsType == Parts.Hair), "_button").interactable);
 
+        tabs.First(t => t._info.PartsType == Parts.Set).OnClickIcon();
+        Assert.Contains(701, rows.SelectMany(r => r).Select(i => i.Index));
+
         tabs.First(t => t._info.IsMotion).OnClickIcon();
         Assert.Equal(ThumbnailType.Motion, rows[0][1].Type);
     }
@@ -257,6 +260,33 @@ public class CharacterTests
         Stage.ChangeMotion(42);
         Assert.Equal(42, Stage.GetCurrentMotionIndex());
         Assert.Equal("animation_idle", animation.clip.name);
+    }
+
+    [Fact]
+    public void ABundledMotionIsDownloadedWhenTappedThenPlaysFromTheBundle()
+    {
+        string folder = StartMain();
+        CreateCharacter();
+        Object.FindObjectsOfType<PartsTypeListScrollItem>().First(t => t._info.IsMotion).OnClickIcon();
+        var cell = Object.FindObjectsOfType<ThumbnailScrollUI>().First(s => Field<ThumbnailScrollInfo>(s, "_currentInfo")?.Index == 7);
+        Assert.False(File.Exists(Path.Combine(folder, "Bundle", "avataranimation", "motion01")));
+
+        cell.OnClickItem();
+        // The download runs on a worker thread: real time is needed besides game time.
+        for (int i = 0; i < 200 && Stage.GetCurrentMotionIndex() != 7; i++)
+        {
+            EngineHost.Run(0.25f);
+            System.Threading.Thread.Sleep(10);
+        }
+        var animation = Field<Animation>(Avatar, "_animation");
+        Assert.Equal(7, Stage.GetCurrentMotionIndex());
+        Assert.True(File.Exists(Path.Combine(folder, "Bundle", "avataranimation", "motion01")));
+        Assert.Equal("animation_jump_01", animation.clip.name);
+        var clip = animation.clip;
+
+        Stage.ChangeMotion(0);
+        Stage.ChangeMotion(7);
+        Assert.Same(clip, animation.clip);
     }
 
     [Fact]

@@ -19,26 +19,12 @@ public class EffectsTests
         bool active = go.activeSelf;
         go.SetActive(false);
         var c = go.GetComponent<T>() ?? go.AddComponent<T>();
-        foreach (var (field, value) in fields) Set(c, field, value);
+        foreach (var (field, value) in fields) Scenes.Set(c, field, value);
         go.SetActive(active);
         return c;
     }
 
     internal static T Make<T>(params (string field, object value)[] fields) where T : Component => Make<T>(new GameObject(typeof(T).Name), fields);
-
-    internal static void Set(object target, string field, object value)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (info != null)
-            {
-                info.SetValue(target, value);
-                return;
-            }
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
 
     internal static object Get(object target, string field)
     {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text;
 using AS;
 using Assets.SimpleAndroidNotifications;
 using UnityEngine;
@@ -13,11 +14,12 @@ using Object = UnityEngine.Object;
 public class ShareTests
 {
     // Logo, Title (download prompt confirmed, so the login pass completes), Start, Main.
-    internal static string EnterMain(params string[] ownedProducts)
+    internal static string EnterMain(params string[] ownedProducts) => EnterMainFrom(GameRun.Start(), ownedProducts);
+
+    static string EnterMainFrom(string folder, params string[] ownedProducts)
     {
         StandInStore.ApprovePurchases = false;
         StandInStore.OwnedProducts = new HashSet<string>(ownedProducts);
-        string folder = GameRun.Start();
         var box = Object.FindObjectOfType<MessageBox>();
         for (int i = 0; i < 60 && !LoginManager.Instance.IsLoginProcessSuccess; i++)
         {
@@ -172,6 +174,23 @@ public class ShareTests
         Assert.True(log.IndexOf("Appodeal: interstitial shown and closed") < log.IndexOf("NativeShare:"));
         OffLineDataManager.Instance.LoadOffLineData();
         Assert.Equal(0, OffLineDataManager.Instance.UserInfo.AdCount);
+    }
+
+    [Fact]
+    public void DeviceOfGroupBIsPacedByTheGroupBRow()
+    {
+        string folder;
+        do folder = GameRun.Start();
+        while (BitConverter.ToInt32(Encoding.UTF8.GetBytes(SystemInfo.deviceUniqueIdentifier), 0) % 2 == 0);
+        EnterMainFrom(folder);
+        var user = OffLineDataManager.Instance.UserInfo;
+        Assert.Equal(ABTestType.B, user.TestType);
+        var ui = Object.FindObjectOfType<ScreenShotUI>();
+        string log = Output(() => { ui.OnClickScreenShotPicture(); EngineHost.Run(0.5f); });
+        Assert.Equal(2, user.AdCount);
+        log += Output(() => { ui.OnClickScreenShotPicture(); EngineHost.Run(0.5f); });
+        Assert.Equal(1, Count(log, "Appodeal: interstitial shown and closed"));
+        Assert.Equal(0, user.AdCount);
     }
 
     [Fact]

@@ -32,6 +32,12 @@ public class ShopOptionsTests
 
     static string Name(PackageScrollItem row) => Field<Text>(row, "_packageItemNameText").text;
 
+    static int[] Listed(ThumbnailType type, Gender gender = Gender.None, Parts parts = Parts.None)
+    {
+        ThumbnailScrollController.Instance.LoadData(type, gender, parts);
+        return Field<List<List<ThumbnailScrollInfo>>>(ThumbnailScrollController.Instance, "_tableData").SelectMany(row => row.Select(item => item.Index)).ToArray();
+    }
+
     [Fact]
     public void OptionsShowTheVolumesAndTheBgmSliderKeepsItsValue()
     {
@@ -140,16 +146,24 @@ public class ShopOptionsTests
         Assert.False(LoadingBlockUI.Instance.IsLock);
         Assert.Empty(OffLineDataManager.Instance.PurchaseInfo.PurchasePackageItemList);
         Object.FindObjectOfType<MessageBox>().ClickConfirmBtn();
+        Assert.DoesNotContain(403, Listed(ThumbnailType.Parts, Gender.Female, Parts.Bottom));
 
         StandInStore.ApprovePurchases = true;
         rows[1].OnClickPackageItem();
         Assert.Equal(LanguageUtility.GetDescription("PURCHASE_BTN_DONE"), Field<Text>(rows[1], "_packageItempPriceText").text);
         Assert.False(Field<Button>(rows[1], "_purchaseButton").interactable);
+        Assert.Equal(new[] { -100, 403 }, Listed(ThumbnailType.Parts, Gender.Female, Parts.Bottom).Take(2));
+        Assert.Equal(new[] { -100, 703 }, Listed(ThumbnailType.Parts, Gender.Female, Parts.Set).Take(2));
+        Assert.Equal(new[] { -100, 9 }, Listed(ThumbnailType.Motion, Gender.Female).Take(2));
+        Assert.DoesNotContain(303, Listed(ThumbnailType.Decoration_3D));
         string log = Output(() => rows[0].OnClickPackageItem());
         Assert.Contains("Appodeal: banner hidden", log);
         Assert.False(Field<GameObject>(MainIconUI.Instance, "_bannerOffsetObject").activeSelf);
+        Object.FindObjectOfType<PackageItemPop>().OnClickPackageItemTab(PackageItemType.Special);
+        Object.FindObjectOfType<PackageScrollItem>().OnClickPackageItem();
+        Assert.Equal(303, Listed(ThumbnailType.Decoration_3D)[0]);
         OffLineDataManager.Instance.LoadOffLineData();
-        Assert.Equal(new List<int> { 2, 1 }, OffLineDataManager.Instance.PurchaseInfo.PurchasePackageItemList);
+        Assert.Equal(new List<int> { 2, 1, 3 }, OffLineDataManager.Instance.PurchaseInfo.PurchasePackageItemList);
     }
 
     [Fact]
