@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using Xunit;
@@ -17,11 +16,9 @@ public static class GameRun
 {
     public static string Start(string scene = "Logo")
     {
-        // The test runner holds the pool's few threads; the game's ContinueWith callbacks (Firebase)
-        // need a free one at once, as on a device.
-        ThreadPool.SetMinThreads(8, 8);
         EngineHost.Reset();
         Time.timeScale = 1f;
+        UnityEngine.Purchasing.StandInStore.ApprovePurchases = false;
         foreach (var type in typeof(AS.GameManager).Assembly.GetTypes().Where(t => !t.IsGenericTypeDefinition))
         {
             foreach (var field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
