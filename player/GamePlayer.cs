@@ -123,7 +123,8 @@ public class GamePlayer
         var found = Active(FindType(typeName));
         for (int i = 0; i < found.Count; i++)
         {
-            Console.WriteLine(i + " " + PathOf(found[i].transform));
+            var text = found[i] as UnityEngine.UI.Text;
+            Console.WriteLine(i + " " + PathOf(found[i].transform) + (text != null ? " \"" + text.text + "\"" : ""));
         }
     }
 

@@ -423,6 +423,16 @@ public class RoomTests
         MakeRoom();
         Objects.AddAvatar(Gender.Male, true, null, 0);
 
+        string cancelled = ShareTests.Output(() =>
+        {
+            MainIconUI.Instance.OnClickInitDecorationBtn();
+            EngineHost.Run(0.5f);
+            Object.FindObjectOfType<MessageBox>().ClickCancelBtn();
+        });
+        Assert.DoesNotContain("main_reset_O", cancelled);
+        Assert.Contains("main_reset_X", cancelled);
+        Assert.NotEmpty(Objects.ObjectItemList);
+
         MainIconUI.Instance.OnClickInitDecorationBtn();
         Confirm();
 

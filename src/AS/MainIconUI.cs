@@ -249,9 +249,6 @@ namespace AS
 
         public void OnClickInitDecorationBtn()
         {
-            // This success event is logged here before the dialog opens and again after the user
-            // confirms.
-            FirebaseLogEvnet.FirebaseEventLog(FirebaseEvent.main_reset_success_button_touch);
             MessageBoxUtility.MessageBoxConfirmCancel(LanguageUtility.GetDescription("DECORATION_ALL_DELETE"), () =>
             {
                 DecorationBGController.Instance.InitBG();
