@@ -20,9 +20,7 @@ public static partial class Scenes
     {
         // The character stage.
         var stage = Add<DecorationCharacterController>();
-        var stageParent = new GameObject("CharacterObjectParent", typeof(RectTransform));
-        stageParent.transform.SetParent(stage.transform, false);
-        Set(stage, "_characterObjectParent", (RectTransform)stageParent.transform);
+        Set(stage, "_characterObjectParent", RectChild(stage.transform, "CharacterObjectParent"));
         Set(stage, "_captureCharacterScale", new Vector3(1.5f, 1.5f, 1f));
         Set(stage, "_captureCharacterPosition", new Vector3(0f, -200f, 0f));
         var rotate = Add<DecorationCharacterRotateUI>();
@@ -30,17 +28,7 @@ public static partial class Scenes
         Set(rotate, "_maxRotate", new Vector3(0f, 180f, 0f));
 
         // The saved characters: rows of three slots.
-        var row = EngineHost.CreatePrefab("CharacterScrollItem", typeof(RectTransform), typeof(CharacterScrollItem));
-        var slots = new CharacterItemUI[3];
-        for (int i = 0; i < slots.Length; i++)
-        {
-            slots[i] = Add<CharacterItemUI>(row.transform);
-        }
-        Set(row.GetComponent<CharacterScrollItem>(), "_characterItemUIList", slots);
-        var list = Add<CharacterScrollController>();
-        list.GetComponent<ScrollRect>().content = (RectTransform)new GameObject("Content", typeof(RectTransform)).transform;
-        list.GetComponent<ScrollRect>().content.SetParent(list.transform, false);
-        Set(list, "_cellBase", row);
+        ListContent(Add<CharacterScrollController>(), Row<CharacterScrollItem, CharacterItemUI>("CharacterScrollItem", "_characterItemUIList", 3));
     }
 
     /// <summary>An avatar: its drag components, idle clip, parts parent, bones and one default part a slot.</summary>

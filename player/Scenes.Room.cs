@@ -30,22 +30,7 @@ public static partial class Scenes
         Set(trash, "_bgImage", trashBG.gameObject.AddComponent<Image>());
 
         // The saved rooms: rows of three slots.
-        var cell = EngineHost.CreatePrefab("DecorationThumbnailScrollItem", typeof(RectTransform), typeof(DecorationThumbnailScrollItem));
-        var slots = new DecorationThumbnailItemUI[3];
-        for (int i = 0; i < slots.Length; i++)
-        {
-            slots[i] = Add<DecorationThumbnailItemUI>(cell.transform);
-        }
-        Set(cell.GetComponent<DecorationThumbnailScrollItem>(), "_itemUIList", slots);
-        var list = Add<DecorationThumbnailScrollController>();
-        list.GetComponent<ScrollRect>().content = RectChild(list.transform, "Content");
-        Set(list, "_cellBase", cell);
-    }
-
-    static RectTransform RectChild(Transform parent, string name)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        return (RectTransform)go.transform;
+        ListContent(Add<DecorationThumbnailScrollController>(),
+            Row<DecorationThumbnailScrollItem, DecorationThumbnailItemUI>("DecorationThumbnailScrollItem", "_itemUIList", 3));
     }
 }

@@ -9,8 +9,7 @@ public static partial class Scenes
     {
         // The options popup, closed: its language list clones the template entry once per language.
         var option = Add<OptionPop>();
-        var languagePop = new GameObject("LanguagePop", typeof(RectTransform));
-        languagePop.transform.SetParent(option.transform, false);
+        var languagePop = UIChild(option.transform, "LanguagePop");
         Set(option, "_languagePop", languagePop);
         Set(option, "_languageUIParent", languagePop.transform);
         Set(option, "_languageUI", Add<OptionPopLanguageUI>(languagePop.transform));
@@ -30,13 +29,10 @@ public static partial class Scenes
         Set(shop, "_defaultTextColor", Color.gray);
         var list = new GameObject("PackageScrollController", typeof(RectTransform), typeof(ScrollRect), typeof(PackageScrollController));
         list.transform.SetParent(shop.transform, false);
-        var content = new GameObject("Content", typeof(RectTransform));
-        content.transform.SetParent(list.transform, false);
-        list.GetComponent<ScrollRect>().content = (RectTransform)content.transform;
         var cell = EngineHost.CreatePrefab("PackageScrollItem", typeof(RectTransform), typeof(Image), typeof(PackageScrollItem));
         Set(cell.GetComponent<PackageScrollItem>(), "_bg", cell.GetComponent<Image>());
         Set(cell.GetComponent<PackageScrollItem>(), "_bgColor", new[] { new Color(1f, 0.9f, 0.6f, 1f), new Color(0.7f, 0.9f, 1f, 1f) });
-        Set(list.GetComponent<PackageScrollController>(), "_cellBase", cell);
+        ListContent(list.GetComponent<PackageScrollController>(), cell);
         shop.gameObject.SetActive(false);
     }
 }

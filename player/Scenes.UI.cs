@@ -53,37 +53,7 @@ public static partial class Scenes
             p => new PartsIconIconInfo { PartsType = p, IsMotion = p == Parts.None }).ToArray());
 
         // Rows of six (parts, motions, bubbles, stickers, objects) and rows of three (backgrounds, presets).
-        ListContent(Add<ThumbnailScrollController>(), ThumbnailRow(6));
-        ListContent(Add<ThumbnailBigScrollController>(), ThumbnailRow(3));
-    }
-
-    // A row cell with its own slots, so that each clone gets its own.
-    static GameObject ThumbnailRow(int slotCount)
-    {
-        var cell = EngineHost.CreatePrefab("ThumbnailScrollItem" + slotCount, typeof(RectTransform), typeof(ThumbnailScrollItem));
-        var slots = new ThumbnailScrollUI[slotCount];
-        for (int i = 0; i < slots.Length; i++)
-        {
-            slots[i] = Add<ThumbnailScrollUI>(cell.transform);
-        }
-        Set(cell.GetComponent<ThumbnailScrollItem>(), "_thumbnailItemUIList", slots);
-        return cell;
-    }
-
-    static void ListContent(Component list, GameObject cell)
-    {
-        list.GetComponent<ScrollRect>().content = (RectTransform)UIChild(list.transform, "Content").transform;
-        Set(list, "_cellBase", cell);
-    }
-
-    static GameObject UIChild(Transform parent, string name, params Type[] components)
-    {
-        var go = new GameObject(name, typeof(RectTransform));
-        go.transform.SetParent(parent, false);
-        foreach (var type in components)
-        {
-            go.AddComponent(type);
-        }
-        return go;
+        ListContent(Add<ThumbnailScrollController>(), Row<ThumbnailScrollItem, ThumbnailScrollUI>("ThumbnailScrollItem6", "_thumbnailItemUIList", 6));
+        ListContent(Add<ThumbnailBigScrollController>(), Row<ThumbnailScrollItem, ThumbnailScrollUI>("ThumbnailScrollItem3", "_thumbnailItemUIList", 3));
     }
 }

@@ -2,6 +2,7 @@ using System;
 using System.Reflection;
 using AS;
 using UnityEngine;
+using UnityEngine.UI;
 
 /// <summary>
 /// What each of the four scenes holds: its root objects, their components and the inspector
@@ -82,6 +83,40 @@ public static partial class Scenes
             go.transform.SetParent(parent, false);
         }
         return go.AddComponent<T>();
+    }
+
+    /// <summary>A child object with a RectTransform and those components.</summary>
+    static GameObject UIChild(Transform parent, string name, params Type[] components)
+    {
+        var go = new GameObject(name, typeof(RectTransform));
+        go.transform.SetParent(parent, false);
+        foreach (var type in components)
+        {
+            go.AddComponent(type);
+        }
+        return go;
+    }
+
+    static RectTransform RectChild(Transform parent, string name) => (RectTransform)UIChild(parent, name).transform;
+
+    /// <summary>A list row prefab with its own slots, so that each clone gets its own.</summary>
+    static GameObject Row<TRow, TSlot>(string name, string slotsField, int slotCount) where TRow : Component where TSlot : Component
+    {
+        var cell = EngineHost.CreatePrefab(name, typeof(RectTransform), typeof(TRow));
+        var slots = new TSlot[slotCount];
+        for (int i = 0; i < slots.Length; i++)
+        {
+            slots[i] = Add<TSlot>(cell.transform);
+        }
+        Set(cell.GetComponent<TRow>(), slotsField, slots);
+        return cell;
+    }
+
+    /// <summary>A scroll list's content object and the row prefab it clones.</summary>
+    static void ListContent(Component list, GameObject cell)
+    {
+        list.GetComponent<ScrollRect>().content = RectChild(list.transform, "Content");
+        Set(list, "_cellBase", cell);
     }
 
     /// <summary>Sets an inspector field, private ones too, as a saved scene does.</summary>

@@ -6,39 +6,10 @@ using AS;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 public class CharacterTests
 {
-    // Logo → Title (download) → Start → Main, as the player types it; Main makes the two default characters.
-    static string StartMain()
-    {
-        string folder = GameRun.Start();
-        // The first launch asks to download the bundles once the login has checked the server.
-        for (int i = 0; i < 4000 && (MessageBox.Instance == null || MessageBox.Instance.IsEmpty); i++)
-        {
-            EngineHost.RunFrame();
-        }
-        MessageBox.Instance.ClickConfirmBtn();
-        for (int i = 0; i < 4000 && !LoginManager.Instance.IsLoginProcessSuccess; i++)
-        {
-            EngineHost.RunFrame();
-        }
-        Object.FindObjectOfType<TitleScene>().OnClickStart();
-        EngineHost.Run(8f);
-        Assert.Equal("Main", GameRun.ActiveScene);
-        return folder;
-    }
-
-    static T Field<T>(object target, string name)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (info != null) return (T)info.GetValue(target);
-        }
-        return default;
-    }
-
     static DecorationCharacterController Stage => DecorationCharacterController.Instance;
     static LocalCharacterInfoData Characters => OffLineDataManager.Instance.CharacterInfo;
     static AvatarController Avatar => Field<ObjectPoolWrapper<AvatarController>>(Stage, "_characterObject")?.Value;
@@ -70,7 +41,7 @@ public class CharacterTests
     [Fact]
     public void FirstRunCreatesTheFemaleThenTheMaleWithThumbnails()
     {
-        string folder = StartMain();
+        string folder = ToMain();
 
         Assert.Equal(new[] { 2, 1 }, Characters.CharacterList.Select(c => c.CharacterIndex));
         Assert.Equal(new[] { Gender.Male, Gender.Female }, Characters.CharacterList.Select(c => c.Gender));
@@ -89,7 +60,7 @@ public class CharacterTests
     [Fact]
     public void AvatarPoolGrowsAndHandsBackReleasedAvatarsBare()
     {
-        StartMain();
+        ToMain();
         var taken = Enumerable.Range(0, 3).Select(_ => AvatarManager.Instance.GetAvatar(Gender.Female)).ToList();
         var parent = Field<Transform>(AvatarManager.Instance, "_avatarParentTransform");
 
@@ -110,7 +81,7 @@ public class CharacterTests
     [Fact]
     public void CharacterListShowsThePlusSlotThenCharactersInRowsOfThree()
     {
-        StartMain();
+        ToMain();
         OpenList();
         var rows = Field<List<List<CharacterScrollInfo>>>(CharacterScrollController.Instance, "_tableData");
         Assert.Equal(new[] { CharacterScrollType.Plus, CharacterScrollType.Character, CharacterScrollType.Character }, rows.Single().Select(s => s.ScrollType));
@@ -127,7 +98,7 @@ public class CharacterTests
     [Fact]
     public void PlusSlotOpensANewFemaleInDefaultsUntilTenCharacters()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
 
         Assert.True(Stage.IsSetCharacter);
@@ -151,7 +122,7 @@ public class CharacterTests
     [Fact]
     public void EditOpensTheStoredPartsAndMotion()
     {
-        StartMain();
+        ToMain();
         Characters.InsetCharacter(3, Gender.Female, new List<int> { 105, 701 }, 3);
         OpenList();
 
@@ -168,7 +139,7 @@ public class CharacterTests
     [Fact]
     public void DressingReplacesOverlappingSlotsAndRestoresDefaults()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
 
         Stage.EquipParts(701);
@@ -193,7 +164,7 @@ public class CharacterTests
     [Fact]
     public void PartsBindTheAvatarBonesByName()
     {
-        StartMain();
+        ToMain();
         var prefab = Resources.Load<GameObject>("Prefabs/Parts/f_hair_03").GetComponent<PartsController>();
         prefab.BoneNameList = new List<string> { "Bip001 Spine", "Bip001 Tail" };
         prefab.RootBoneName = "Bip001";
@@ -211,7 +182,7 @@ public class CharacterTests
     [Fact]
     public void SetDefaultPartsRefillsOnlyTheAskedSlots()
     {
-        StartMain();
+        ToMain();
         var avatar = AvatarManager.Instance.GetAvatar(Gender.Male).Value;
         var defaults = Field<List<DefaultPartsInfo>>(avatar, "_defaultPartsInfoList");
         // A default hair that also covers the accessory slot.
@@ -225,7 +196,7 @@ public class CharacterTests
     [Fact]
     public void PartTabsSwitchTheListToThatSlotOrTheMotions()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
         var rows = Field<List<List<ThumbnailScrollInfo>>>(ThumbnailScrollController.Instance, "_tableData");
         var tabs = Object.FindObjectsOfType<PartsTypeListScrollItem>();
@@ -248,7 +219,7 @@ public class CharacterTests
     [Fact]
     public void MotionPlaysItsClipAndUnknownOrResetPlaysIdle()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
         var animation = Field<Animation>(Avatar, "_animation");
 
@@ -265,19 +236,14 @@ public class CharacterTests
     [Fact]
     public void ABundledMotionIsDownloadedWhenTappedThenPlaysFromTheBundle()
     {
-        string folder = StartMain();
+        string folder = ToMain();
         CreateCharacter();
         Object.FindObjectsOfType<PartsTypeListScrollItem>().First(t => t._info.IsMotion).OnClickIcon();
         var cell = Object.FindObjectsOfType<ThumbnailScrollUI>().First(s => Field<ThumbnailScrollInfo>(s, "_currentInfo")?.Index == 7);
         Assert.False(File.Exists(Path.Combine(folder, "Bundle", "avataranimation", "motion01")));
 
         cell.OnClickItem();
-        // The download runs on a worker thread: real time is needed besides game time.
-        for (int i = 0; i < 200 && Stage.GetCurrentMotionIndex() != 7; i++)
-        {
-            EngineHost.Run(0.25f);
-            System.Threading.Thread.Sleep(10);
-        }
+        RunUntil(() => Stage.GetCurrentMotionIndex() == 7);
         var animation = Field<Animation>(Avatar, "_animation");
         Assert.Equal(7, Stage.GetCurrentMotionIndex());
         Assert.True(File.Exists(Path.Combine(folder, "Bundle", "avataranimation", "motion01")));
@@ -292,7 +258,7 @@ public class CharacterTests
     [Fact]
     public void RotateButtonsTurnThePreviewWithinTheRange()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
         var rotate = Object.FindObjectOfType<DecorationCharacterRotateUI>();
         var slider = Field<Slider>(rotate, "_rotateSlider");
@@ -313,7 +279,7 @@ public class CharacterTests
     [Fact]
     public void GenderChangeTakesTheOtherPoolInDefaultsForTheSameSlot()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
         var female = Avatar;
         Stage.EquipParts(701);
@@ -332,7 +298,7 @@ public class CharacterTests
     [Fact]
     public void ResetPutsBackDefaultsIdleAndFrontRotation()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
         Stage.EquipParts(701);
         Stage.ChangeMotion(3);
@@ -358,7 +324,7 @@ public class CharacterTests
     [Fact]
     public void SaveStoresTheCharacterAndShowsAnAdEveryThirdSave()
     {
-        string folder = StartMain();
+        string folder = ToMain();
         var user = OffLineDataManager.Instance.UserInfo;
         user.TestType = ABTestType.None;
         Assert.Equal(0, user.AdCount);
@@ -405,7 +371,7 @@ public class CharacterTests
     [Fact]
     public void FailedAdOrCaptureStoresNothing()
     {
-        string folder = StartMain();
+        string folder = ToMain();
         OffLineDataManager.Instance.UserInfo.TestType = ABTestType.None;
         OffLineDataManager.Instance.UserInfo.AdCount = 2;
         var adLoaded = typeof(AppodealAds.Unity.Api.Appodeal).GetField("_initialized", BindingFlags.Static | BindingFlags.NonPublic);
@@ -433,7 +399,7 @@ public class CharacterTests
     [Fact]
     public void CancelledEditGoesBackToTheListWithoutSaving()
     {
-        StartMain();
+        ToMain();
         CreateCharacter();
         MainIconUI.Instance.OnClickCharacterBackBtn();
         Assert.Equal(LanguageUtility.GetDescription("CHARACTER_EDIT_CANCEL"), BoxText);
@@ -447,7 +413,7 @@ public class CharacterTests
     [Fact]
     public void DeleteRemovesTheEntryAndItsImage()
     {
-        string folder = StartMain();
+        string folder = ToMain();
         OpenList();
 
         Slots()[1].OnClickCharacterDeleteBtn();
@@ -463,7 +429,7 @@ public class CharacterTests
     [Fact]
     public void PlacingASavedCharacterAddsACopyToTheRoom()
     {
-        StartMain();
+        ToMain();
         OpenList();
 
         Slots()[1].OnClickCharacterBtn();

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Globalization;
 using System.Linq;
-using System.Reflection;
 using AS;
 using AS.UI;
 using UnityEngine;
@@ -25,16 +24,6 @@ public class EffectsTests
     }
 
     internal static T Make<T>(params (string field, object value)[] fields) where T : Component => Make<T>(new GameObject(typeof(T).Name), fields);
-
-    internal static object Get(object target, string field)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var info = type.GetField(field, BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.Public);
-            if (info != null) return info.GetValue(target);
-        }
-        throw new MissingFieldException(target.GetType().Name, field);
-    }
 
     static void Near(Vector3 expected, Vector3 actual, float tolerance = 1e-3f) =>
         Assert.True(Distance(expected, actual) < tolerance, $"expected {expected}, got {actual}");
@@ -258,7 +247,7 @@ public class EffectsTests
     public void HudObjectSlidesInAndOut()
     {
         GameRun.Start();
-        var list = (System.Collections.IList)Get(CurrentScene, "_appearDisappearList");
+        var list = GameRun.Field<System.Collections.IList>(CurrentScene, "_appearDisappearList");
         var direct = new GameObject("Direct");
         direct.SetActive(false);
         var slider = MakeSlider(true, direct);

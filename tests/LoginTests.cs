@@ -2,12 +2,12 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using AS;
 using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 /// <summary>
 /// Title's login pass against a bundle server built into a temporary folder (GAME_BUNDLE_SERVER_URL).
@@ -44,13 +44,10 @@ public class LoginTests : IDisposable
         File.WriteAllLines(path, File.ReadAllLines(path).Select(l => l.StartsWith(key + ",") ? key + "," + value : l));
     }
 
-    static object Field(object target, string name) =>
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-
     static MessageBox Box => UnityEngine.Object.FindObjectOfType<MessageBox>();
 
     // The message of the box on screen, or null.
-    static string Shown() => (bool)Field(Box, "_messageState") ? ((Text)Field(Box, "_notifyText")).text : null;
+    static string Shown() => Field<bool>(Box, "_messageState") ? Field<Text>(Box, "_notifyText").text : null;
 
     static string Text(string key, params object[] args) => string.Format(LanguageUtility.GetDescription(key), args);
 
@@ -60,10 +57,7 @@ public class LoginTests : IDisposable
     static string FirstLaunch()
     {
         string folder = GameRun.Start();
-        EngineHost.Run(10f);
-        Box.ClickConfirmBtn();
-        EngineHost.Run(2f);
-        Assert.True(Login.IsLoginProcessSuccess);
+        GameRun.Login();
         return folder;
     }
 
@@ -84,7 +78,7 @@ public class LoginTests : IDisposable
         var names = AssetBundleManager.Instance.DefaultDownloadList.Select(d => d.DownloadBundleName).ToList();
         Assert.Equal(Text("TITEL_MSG_DOWNLOAD", ResourceLoad.GetBundleFileSize(names)), Shown());
         var progress = UnityEngine.Object.FindObjectOfType<ProgressUI>();
-        var group = (GameObject)Field(progress, "_loginProcessUIGroup");
+        var group = Field<GameObject>(progress, "_loginProcessUIGroup");
         Login.OnDownloadStart += () => events.Add("start " + group.activeSelf);
         Login.OnProgress += (current, max, rate, file) => events.Add(current + "/" + max + " " + rate);
         Login.OnDownloadCompleted += () => events.Add("completed " + group.activeSelf);
@@ -94,8 +88,8 @@ public class LoginTests : IDisposable
 
         Assert.Equal("start True", events.First());
         Assert.Equal(new[] { "5/5 1", "completed False" }, events.Skip(events.Count - 2));
-        Assert.Equal(Text("TITEL_NOTICE_BUNDLE", 5, 5, 100), ((Text)Field(progress, "_downloadText")).text);
-        Assert.Equal(1f, ((Image)Field(progress, "_downloadGauge")).fillAmount);
+        Assert.Equal(Text("TITEL_NOTICE_BUNDLE", 5, 5, 100), Field<Text>(progress, "_downloadText").text);
+        Assert.Equal(1f, Field<Image>(progress, "_downloadGauge").fillAmount);
         Assert.True(File.Exists(Path.Combine(folder, "Bundle", "csvdata")));
         Assert.Contains(AssetBundleManager.Instance.AssetBundleManifest.GetAssetBundleHash("csvdata").ToString(), File.ReadAllText(Path.Combine(folder, "bundleInfo.data")));
         Assert.True(CSVDataManager.Instance.LoadedDone);
@@ -105,7 +99,7 @@ public class LoginTests : IDisposable
         Assert.True(user.PlayValidState);
         Assert.True(user.IsGuest);
         Assert.Equal(SystemInfo.deviceUniqueIdentifier, user.SnId);
-        Assert.True(((GameObject)Field(UnityEngine.Object.FindObjectOfType<TitleScene>(), "_startUIGroup")).activeSelf);
+        Assert.True(Field<GameObject>(UnityEngine.Object.FindObjectOfType<TitleScene>(), "_startUIGroup").activeSelf);
 
         UnityEngine.Object.FindObjectOfType<TitleScene>().OnClickStart();
         EngineHost.Run(10f);
@@ -182,7 +176,7 @@ public class LoginTests : IDisposable
         EngineHost.Run(10f);
 
         Assert.Equal(Text("TITLE_MSG_LOGIN_ERR", "Manifest Download Fail"), Shown());
-        Assert.Empty((Queue<MessageInfo>)Field(Box, "_messageQueue"));
+        Assert.Empty(Field<Queue<MessageInfo>>(Box, "_messageQueue"));
     }
 
     [Fact]

@@ -6,31 +6,10 @@ using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 public class RoomTests
 {
-    // Logo → Title → Start → Main, as the player types it.
-    static string StartMain()
-    {
-        string folder = GameRun.Start();
-        EngineHost.Run(8f);
-        Object.FindObjectOfType<TitleScene>().OnClickStart();
-        EngineHost.Run(8f);
-        // The login's prompts (the bundle download) are confirmed as a player does.
-        for (int i = 0; i < 5 && Field<object>(Object.FindObjectOfType<MessageBox>(), "_currentMessage") != null; i++)
-        {
-            Object.FindObjectOfType<MessageBox>().ClickConfirmBtn();
-            EngineHost.Run(4f);
-        }
-        Assert.Equal("Main", GameRun.ActiveScene);
-        return folder;
-    }
-
-    static T Field<T>(object target, string name)
-    {
-        return (T)target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.NonPublic).GetValue(target);
-    }
-
     static DecorationObjectListController Objects => DecorationObjectListController.Instance;
     static DecorationUIListController UIItems => DecorationUIListController.Instance;
 
@@ -43,7 +22,7 @@ public class RoomTests
     [Fact]
     public void AddObjectItemPlacesTheModelUnderItsTypeParent()
     {
-        StartMain();
+        ToMain();
         var car = AddObject(301);
         var dog = AddObject(302);
 
@@ -58,7 +37,7 @@ public class RoomTests
     [Fact]
     public void SpeechBubbleKeepsItsTextAndRowStyle()
     {
-        StartMain();
+        ToMain();
         UIItems.AddUIItem(201, new Vector3(10, 20, 0), "Hello");
         UIItems.AddUIItem(401);
 
@@ -74,7 +53,7 @@ public class RoomTests
     [Fact]
     public void SetBGRecordsTheItemAndInitBGClearsIt()
     {
-        StartMain();
+        ToMain();
         DecorationBGController.Instance.SetBG(101);
         Assert.Equal(101, DecorationBGController.Instance.BGItemIndex);
 
@@ -88,7 +67,7 @@ public class RoomTests
     [Fact]
     public void DragMovesTheItemAndADropOnTheTrashDeletesIt()
     {
-        StartMain();
+        ToMain();
         var car = AddObject(301);
         var drag = car.DragMoveObject;
         var trash = DecorationObjectDeleteUI.Instance;
@@ -113,7 +92,7 @@ public class RoomTests
     [Fact]
     public void DeleteCallbackReturnsTheItemToThePool()
     {
-        StartMain();
+        ToMain();
         var car = AddObject(301);
         AddObject(302);
 
@@ -128,7 +107,7 @@ public class RoomTests
     [Fact]
     public void ReleaseAfterThePoolDestroyedTheItemIsHarmless()
     {
-        StartMain();
+        ToMain();
         var car = AddObject(301);
         Object.Destroy(car.gameObject);
         EngineHost.Run(0.1f);
@@ -149,7 +128,6 @@ public class RoomTests
         EngineHost.Run(0.5f);
     }
 
-    // The slots of the saved-rooms list, in order; the first is the save slot.
     static string MessageText()
     {
         return Field<Text>(Object.FindObjectOfType<MessageBox>(), "_notifyText").text;
@@ -163,6 +141,7 @@ public class RoomTests
         typeof(CSVDataManager).GetProperty("INTERSTITIAL_AD_INFO").SetValue(null, rows);
     }
 
+    // The slots of the saved-rooms list, in order; the first is the save slot.
     static List<DecorationThumbnailItemUI> OpenSavedRooms()
     {
         DecorationThumbnailScrollController.Instance.LoadData();
@@ -195,7 +174,7 @@ public class RoomTests
     [Fact]
     public void SavedRoomsListTheSaveSlotThenEachRoomInRowsOfThree()
     {
-        StartMain();
+        ToMain();
         var slots = OpenSavedRooms();
         Assert.Single(slots);
         Assert.True(Field<GameObject>(slots[0], "_plusGroup").activeSelf);
@@ -214,7 +193,7 @@ public class RoomTests
     [Fact]
     public void SaveStoresTheRoomAndItsScreenshotAndRoundTrips()
     {
-        string folder = StartMain();
+        string folder = ToMain();
         MakeRoom();
         SaveRoom();
 
@@ -239,7 +218,7 @@ public class RoomTests
     [Fact]
     public void FourthSaveNeedsARewardAndTheEleventhIsRefused()
     {
-        StartMain();
+        ToMain();
         for (int i = 0; i < 4; i++)
             SaveRoom();
         Assert.Equal(3, Saved.Count);
@@ -257,7 +236,7 @@ public class RoomTests
     [Fact]
     public void FailedCaptureStoresNothing()
     {
-        string folder = StartMain();
+        string folder = ToMain();
         Directory.CreateDirectory(folder + "/ScreenShot/Decoration_1.png");
         SaveRoom();
         EngineHost.Run(0.3f);
@@ -270,7 +249,7 @@ public class RoomTests
     [Fact]
     public void LoadRebuildsTheRoomAndEveryThirdLoadShowsAnInterstitial()
     {
-        StartMain();
+        ToMain();
         MakeRoom();
         SaveRoom();
         DecorationBGController.Instance.InitBG();
@@ -297,7 +276,7 @@ public class RoomTests
     [Fact]
     public void AFailingInterstitialLoadsNothingAndClosesThePanel()
     {
-        StartMain();
+        ToMain();
         MakeRoom();
         SaveRoom();
         Objects.DeleteItemAll();
@@ -321,7 +300,7 @@ public class RoomTests
     [Fact]
     public void AdSkipLoadsWithoutCountingAds()
     {
-        StartMain();
+        ToMain();
         MakeRoom();
         SaveRoom();
         Objects.DeleteItemAll();
@@ -338,7 +317,7 @@ public class RoomTests
     [Fact]
     public void DeleteRemovesTheSavedRoomAndItsScreenshot()
     {
-        string folder = StartMain();
+        string folder = ToMain();
         SaveRoom();
         SaveRoom();
 
@@ -353,7 +332,7 @@ public class RoomTests
     [Fact]
     public void NextDecorationIndexIsTheSmallestUnused()
     {
-        StartMain();
+        ToMain();
         Saved.Add(new DecorationInfoData { Index = 2 });
         Saved.Add(new DecorationInfoData { Index = 3 });
         Assert.Equal(1, OffLineDataManager.Instance.DecorationInfo.GetNextDecorationIndex());
@@ -364,7 +343,7 @@ public class RoomTests
     [Fact]
     public void AddAvatarPlacesItWithItsPartsAndDragOn()
     {
-        StartMain();
+        ToMain();
         int count = Objects.ObjectItemList.Count;
         Objects.AddAvatar(Gender.Female, FemaleParts, new Vector3(1, 2, 0), Quaternion.Euler(0, 30, 0), new Vector3(1.5f, 1.5f, 1.5f), -4f, 1);
 
@@ -380,7 +359,7 @@ public class RoomTests
     [Fact]
     public void SelectBringsTheItemToTheFrontAndTheButtonsScaleAndRotateIt()
     {
-        StartMain();
+        ToMain();
         var car = AddObject(301);
         AddObject(302);
         car.OnClickObject();
@@ -403,10 +382,10 @@ public class RoomTests
     [Fact]
     public void ATurnBelowZeroReopensAtTheSameRotation()
     {
-        StartMain();
+        ToMain();
         var ui = Field<DecorationObjectScaleRotateUI>(Objects, "_scaleRotateUI");
-        ui.GetType().GetField("_minRotate", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ui, new Vector3(0, -180, 0));
-        ui.GetType().GetField("_maxRotate", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(ui, new Vector3(0, 180, 0));
+        Scenes.Set(ui, "_minRotate", new Vector3(0, -180, 0));
+        Scenes.Set(ui, "_maxRotate", new Vector3(0, 180, 0));
         Objects.AddObjectItem(302, Vector3.zero, Quaternion.Euler(0, -90, 0), Vector3.one, -1f);
         var dog = Objects.ObjectItemList[Objects.ObjectItemList.Count - 1].DecorationObject;
 
@@ -419,7 +398,7 @@ public class RoomTests
     [Fact]
     public void ResetEmptiesTheRoomAfterItsConfirm()
     {
-        StartMain();
+        ToMain();
         MakeRoom();
         Objects.AddAvatar(Gender.Male, true, null, 0);
 
@@ -444,7 +423,7 @@ public class RoomTests
     [Fact]
     public void AddDecorationDataSortsTheRoomAndPutsItFirst()
     {
-        StartMain();
+        ToMain();
         Objects.DeleteItemAll();
         MakeRoom();
         Objects.AddAvatar(Gender.Female, FemaleParts, Vector3.zero, Quaternion.identity, Vector3.one, -2f, 1);
@@ -466,7 +445,7 @@ public class RoomTests
     [Fact]
     public void PresetReplacesTheRoomWithItsLists()
     {
-        StartMain();
+        ToMain();
         MakeRoom();
         ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.Preset);
         EngineHost.Run(0.5f);

@@ -9,28 +9,18 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.SocialPlatforms;
 using Xunit;
+using static GameRun;
 using Object = UnityEngine.Object;
 
 public class ShareTests
 {
-    // Logo, Title (download prompt confirmed, so the login pass completes), Start, Main.
+    // A first launch up to Main (GameRun.ToMain) whose store account owns those products.
     internal static string EnterMain(params string[] ownedProducts) => EnterMainFrom(GameRun.Start(), ownedProducts);
 
     static string EnterMainFrom(string folder, params string[] ownedProducts)
     {
-        StandInStore.ApprovePurchases = false;
         StandInStore.OwnedProducts = new HashSet<string>(ownedProducts);
-        var box = Object.FindObjectOfType<MessageBox>();
-        for (int i = 0; i < 60 && !LoginManager.Instance.IsLoginProcessSuccess; i++)
-        {
-            EngineHost.Run(0.5f);
-            if (!box.IsEmpty) box.ClickConfirmBtn();
-        }
-        Object.FindObjectOfType<TitleScene>().OnClickStart();
-        EngineHost.Run(15f);
-        Assert.Equal("Main", GameRun.ActiveScene);
-        Assert.True(LoginManager.Instance.IsLoginProcessSuccess);
-        return folder;
+        return GameRun.ToMain(folder);
     }
 
     internal static string Output(Action action)
@@ -42,9 +32,6 @@ public class ShareTests
         finally { Console.SetOut(console); }
         return writer.ToString();
     }
-
-    internal static T Field<T>(object target, string name) =>
-        (T)target.GetType().GetField(name, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(target);
 
     static int Count(string text, string line) => text.Split('\n').Count(l => l.Trim() == line);
 

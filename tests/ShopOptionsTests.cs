@@ -5,6 +5,7 @@ using UnityEngine;
 using UnityEngine.Purchasing;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 using static ShareTests;
 using Object = UnityEngine.Object;
 

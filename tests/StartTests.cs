@@ -56,12 +56,9 @@ public class StartTests
         Assert.True(SoundManager.Instance.GlobalBGM.isPlaying);
         Assert.Same(FXSound.BGM.GetAudioClip(), SoundManager.Instance.GlobalBGM.clip);
         Assert.False(startGroup.activeSelf);
-        // The download prompt comes once Firebase's ContinueWith has run on a pool thread.
+        // The download prompt comes once the login has checked the server.
         var box = First<MessageBox>();
-        for (int i = 0; i < 400 && box.IsEmpty; i++)
-        {
-            EngineHost.RunFrame();
-        }
+        GameRun.RunUntil(() => !box.IsEmpty);
         box.ClickConfirmBtn();
         EngineHost.Run(2f);
         Assert.True(startGroup.activeSelf);

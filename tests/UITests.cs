@@ -3,71 +3,25 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Threading;
 using AS;
 using UnityEngine;
 using UnityEngine.EventSystems;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using Xunit;
+using static GameRun;
 
 public class UITests
 {
-    // Logo places the persistent boxes. Offline, Main is reached at once, with no bundle tables;
-    // with a login, as a first launch: the download prompt is confirmed at Title.
-    static string ToMain(bool login = false)
+    // Logo places the persistent boxes, then Main is reached at once, offline: with no bundle tables.
+    static string OfflineToMain()
     {
-        // The tables are static properties, which GameRun leaves as the last test had them.
-        foreach (var table in typeof(CSVDataManager).GetProperties(BindingFlags.Static | BindingFlags.Public).Where(p => p.CanWrite))
-        {
-            table.SetValue(null, null);
-        }
         string folder = GameRun.Start();
-        if (login)
-        {
-            EngineHost.Run(8f);
-            MessageBox.Instance.ClickConfirmBtn();
-            RunUntil(() => LoginManager.Instance.IsLoginProcessSuccess);
-            UnityEngine.Object.FindObjectOfType<TitleScene>().OnClickStart();
-            EngineHost.Run(10f);
-        }
-        else
-        {
-            EngineHost.Run(0.1f);
-            SceneManager.LoadScene("Main");
-            EngineHost.Run(8f);
-        }
+        EngineHost.Run(0.1f);
+        SceneManager.LoadScene("Main");
+        EngineHost.Run(8f);
         Assert.Equal("Main", GameRun.ActiveScene);
         return folder;
-    }
-
-    // Downloads run on a real thread, so game time alone may not be enough.
-    static void RunUntil(Func<bool> done)
-    {
-        for (int i = 0; i < 200 && !done(); i++)
-        {
-            EngineHost.Run(0.25f);
-            Thread.Sleep(10);
-        }
-        Assert.True(done());
-    }
-
-    static T Get<T>(object target, string name)
-    {
-        for (var type = target.GetType(); type != null; type = type.BaseType)
-        {
-            var field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-            if (field != null)
-            {
-                return (T)field.GetValue(target);
-            }
-        }
-        throw new MissingFieldException(name);
-    }
-
-    static void SetField(object target, string name, object value)
-    {
-        target.GetType().GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     static void SetRow(object row, string property, object value)
@@ -83,13 +37,13 @@ public class UITests
     // The live slots of the open list, in order: their item indices.
     static List<int> Slots()
     {
-        return Active<ThumbnailScrollUI>().Where(s => Get<GameObject>(s, "_uiGroup").activeSelf)
-            .Select(s => Get<ThumbnailScrollInfo>(s, "_currentInfo").Index).ToList();
+        return Active<ThumbnailScrollUI>().Where(s => Field<GameObject>(s, "_uiGroup").activeSelf)
+            .Select(s => Field<ThumbnailScrollInfo>(s, "_currentInfo").Index).ToList();
     }
 
     static ThumbnailScrollUI Slot(int index)
     {
-        return Active<ThumbnailScrollUI>().First(s => Get<GameObject>(s, "_uiGroup").activeSelf && Get<ThumbnailScrollInfo>(s, "_currentInfo").Index == index);
+        return Active<ThumbnailScrollUI>().First(s => Field<GameObject>(s, "_uiGroup").activeSelf && Field<ThumbnailScrollInfo>(s, "_currentInfo").Index == index);
     }
 
     static void OpenFromBar(BottomIcon_Type type)
@@ -98,14 +52,14 @@ public class UITests
         EngineHost.Run(0.3f);
     }
 
-    static string BoxText => Get<Text>(MessageBox.Instance, "_notifyText").text;
+    static string BoxText => Field<Text>(MessageBox.Instance, "_notifyText").text;
 
-    static bool BoxOpen => Get<GameObject>(MessageBox.Instance, "_messageGroup").activeSelf;
+    static bool BoxOpen => Field<GameObject>(MessageBox.Instance, "_messageGroup").activeSelf;
 
     [Fact]
     public void BottomBarOpensThePanelAndTheCloseBringsItBack()
     {
-        ToMain();
+        OfflineToMain();
         var bar = BottomIconScrollController.Instance;
         Assert.True(bar.IsOpen);
         // No preset rows before the bundle tables are loaded: no Preset icon.
@@ -124,8 +78,8 @@ public class UITests
         Assert.True(bar.IsOpen);
 
         // A category with no title entry is ignored.
-        var titles = Get<ThumbnailTitleInfo[]>(ThumbnailUI.Instance, "_thumbnailTitleInfoList");
-        SetField(ThumbnailUI.Instance, "_thumbnailTitleInfoList", titles.Where(t => t.Type != ThumbnailType.BG).ToArray());
+        var titles = Field<ThumbnailTitleInfo[]>(ThumbnailUI.Instance, "_thumbnailTitleInfoList");
+        Scenes.Set(ThumbnailUI.Instance, "_thumbnailTitleInfoList", titles.Where(t => t.Type != ThumbnailType.BG).ToArray());
         ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.BG);
         Assert.False(ThumbnailUI.Instance.IsOpen);
         Assert.Equal(ThumbnailType.None, ThumbnailUI.Instance.CurrentThumbnailType);
@@ -134,15 +88,15 @@ public class UITests
     [Fact]
     public void PanelListsEachCategoryInRowsWithFreeThenAdAndOwnedPackages()
     {
-        ToMain();
+        OfflineToMain();
         // Stickers: the new one first, then the others, then the AD one; 405 is not on view yet.
         OpenFromBar(BottomIcon_Type.Decoration_2D);
         Assert.Equal(new[] { 402, 401, 403 }, Slots());
         Assert.Single(Active<ThumbnailScrollItem>());
         Assert.Equal(6, Active<ThumbnailScrollUI>().Count);
         var ad = Slot(403);
-        Assert.True(Get<Image>(ad, "_adItemImage").enabled);
-        Assert.True(Get<Image>(Slot(402), "_newImage").enabled);
+        Assert.True(Field<Image>(ad, "_adItemImage").enabled);
+        Assert.True(Field<Image>(Slot(402), "_newImage").enabled);
         ThumbnailUI.Instance.OnClickClose();
 
         // Objects: the package pet only once its package is owned, and before the free ones.
@@ -164,7 +118,7 @@ public class UITests
     [Fact]
     public void ThumbnailTapAppliesTheItemAfterItsAdAndNeedsLoginToDownload()
     {
-        string folder = ToMain();
+        string folder = OfflineToMain();
         var objects = DecorationObjectListController.Instance.ObjectItemList;
         int before = objects.Count;
         OpenFromBar(BottomIcon_Type.Decoration_3D);
@@ -200,7 +154,7 @@ public class UITests
         EngineHost.Run(2f);
         Assert.True(OffLineDataManager.Instance.PurchaseInfo.IsADPurchaseDecorationItem(403));
         Assert.Single(stickers);
-        Assert.False(Get<Image>(Slot(403), "_adItemImage").enabled);
+        Assert.False(Field<Image>(Slot(403), "_adItemImage").enabled);
         Assert.Equal(LanguageUtility.GetDescription("AD_REWARD_MSG_GET_ITEM"), BoxText);
         Assert.True(File.Exists(Path.Combine(folder, "Data", "PurchaseInfo.data")));
     }
@@ -208,17 +162,17 @@ public class UITests
     [Fact]
     public void MainIconsShowTheGroupsOfEachView()
     {
-        ToMain();
+        OfflineToMain();
         var icons = MainIconUI.Instance;
         string[] groups = { "_shopBtnGroup", "_optionBtnGroup", "_decorationSaveBtnGroup", "_initDecorationBtnGroup", "_characterSaveBtnGroup",
             "_screenShotShareBtnGroup", "_characterGenderChangeBtnGroup", "_achieveLeaderBoardShowBtnGroup", "_achieveBtnGroup" };
-        Func<string[]> shown = () => groups.Where(g => Get<GameObject>(icons, g).activeSelf).ToArray();
+        Func<string[]> shown = () => groups.Where(g => Field<GameObject>(icons, g).activeSelf).ToArray();
         string[] decoration = { "_shopBtnGroup", "_optionBtnGroup", "_decorationSaveBtnGroup", "_initDecorationBtnGroup", "_screenShotShareBtnGroup", "_achieveLeaderBoardShowBtnGroup" };
         Assert.Equal(decoration, shown());
 
         icons.OnClickcAchieveLeaderBoardShow();
-        Assert.True(Get<GameObject>(icons, "_achieveBtnGroup").activeSelf);
-        Assert.True(Get<GameObject>(icons, "_leaderBoardBtnGroup").activeSelf);
+        Assert.True(Field<GameObject>(icons, "_achieveBtnGroup").activeSelf);
+        Assert.True(Field<GameObject>(icons, "_leaderBoardBtnGroup").activeSelf);
 
         // The part editor shows the character view (it used to hide every group).
         ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.Parts, Gender.Female);
@@ -232,28 +186,28 @@ public class UITests
         icons.SetEnableTopIcon(true);
         icons.OnClickTopBtn();
         Assert.True(BottomIconScrollController.Instance.IsOpen);
-        Assert.False(Get<GameObject>(icons, "_topBtnGroup").activeSelf);
+        Assert.False(Field<GameObject>(icons, "_topBtnGroup").activeSelf);
     }
 
     [Fact]
     public void MessageBoxesQueueShowOneAtATimeAndTheBackKeyActsAsXOrCancel()
     {
-        ToMain();
+        OfflineToMain();
         var calls = new List<string>();
         MessageBoxUtility.MessageBoxConfirm("first", () => calls.Add("ok1"), () => calls.Add("x1"));
         MessageBoxUtility.MessageBoxConfirmCancel("second", () => calls.Add("ok2"), () => calls.Add("cancel2"), btnstringType: BtnStringType.Yes_No);
         EngineHost.Run(0.5f);
         Assert.Equal("first", BoxText);
-        Assert.True(Get<Image>(MessageBox.Instance, "_exitBtnImage").enabled);
-        Assert.False(Get<GameObject>(MessageBox.Instance, "_cancelBtsGroup").activeSelf);
-        Assert.Equal(LanguageUtility.GetDescription("CONFIRM"), Get<Text>(MessageBox.Instance, "_confirmText").text);
+        Assert.True(Field<Image>(MessageBox.Instance, "_exitBtnImage").enabled);
+        Assert.False(Field<GameObject>(MessageBox.Instance, "_cancelBtsGroup").activeSelf);
+        Assert.Equal(LanguageUtility.GetDescription("CONFIRM"), Field<Text>(MessageBox.Instance, "_confirmText").text);
 
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Run(0.5f);
         Assert.Equal("second", BoxText);
         Assert.True(BoxOpen);
-        Assert.True(Get<GameObject>(MessageBox.Instance, "_cancelBtsGroup").activeSelf);
-        Assert.Equal(LanguageUtility.GetDescription("NO"), Get<Text>(MessageBox.Instance, "_cancelText").text);
+        Assert.True(Field<GameObject>(MessageBox.Instance, "_cancelBtsGroup").activeSelf);
+        Assert.Equal(LanguageUtility.GetDescription("NO"), Field<Text>(MessageBox.Instance, "_cancelText").text);
 
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Run(0.5f);
@@ -274,7 +228,7 @@ public class UITests
         MessageBoxUtility.MessageBoxWaiting("waiting", () => done);
         EngineHost.Run(1.5f);
         Assert.Equal("waiting", BoxText);
-        Assert.True(Get<Image>(MessageBox.Instance, "_progressImage").enabled);
+        Assert.True(Field<Image>(MessageBox.Instance, "_progressImage").enabled);
         EngineHost.PressKey(KeyCode.Escape);
         EngineHost.Run(0.5f);
         Assert.True(BoxOpen);
@@ -286,16 +240,16 @@ public class UITests
     [Fact]
     public void ToastsShowInTurnAndTheLoadingBlockHoldsUntilItsCondition()
     {
-        ToMain();
+        OfflineToMain();
         var toast = InstanceMessage.Instance;
-        var group = Get<GameObject>(toast, "_uiGroup");
+        var group = Field<GameObject>(toast, "_uiGroup");
         InstanceMessageUtility.SetInstanceMessage("one\\ntwo");
         InstanceMessageUtility.SetInstanceMessage("three");
         EngineHost.Run(1f);
         Assert.True(group.activeSelf);
-        Assert.Equal("one\ntwo", Get<Text>(toast, "_messageText").text);
+        Assert.Equal("one\ntwo", Field<Text>(toast, "_messageText").text);
         EngineHost.Run(1.2f);
-        Assert.Equal("three", Get<Text>(toast, "_messageText").text);
+        Assert.Equal("three", Field<Text>(toast, "_messageText").text);
         EngineHost.Run(2f);
         Assert.False(group.activeSelf);
 
@@ -308,7 +262,7 @@ public class UITests
         drag.OnBeginDrag(new PointerEventData(null));
         EngineHost.Run(0.5f);
         Assert.True(group.activeSelf);
-        Assert.Equal(LanguageUtility.GetDescription("3D_OBJECT_DRAG_MESSAGE"), Get<Text>(toast, "_messageText").text);
+        Assert.Equal(LanguageUtility.GetDescription("3D_OBJECT_DRAG_MESSAGE"), Field<Text>(toast, "_messageText").text);
         Assert.False(ThumbnailUI.Instance.IsOpen);
         EngineHost.Run(2f);
         MainIconUI.Instance.OnClickTopBtn();
@@ -337,28 +291,28 @@ public class UITests
     [Fact]
     public void TableViewLaysCellsEndToEndAndReusesThemWhenTheDataShrinksOrGrows()
     {
-        ToMain();
+        OfflineToMain();
         var bar = BottomIconScrollController.Instance;
-        var cells = Get<LinkedList<TableViewCell<BottomIconInfo>>>(bar, "_cells");
+        var cells = Field<LinkedList<TableViewCell<BottomIconInfo>>>(bar, "_cells");
         var content = bar.GetComponent<ScrollRect>().content;
         Assert.Equal(new[] { 0f, 100f, 200f, 300f, 400f, 500f }, cells.Select(c => c.Left.x));
         Assert.Equal(600f, content.sizeDelta.x);
 
         var all = bar.IconInfoList;
-        SetField(bar, "_iconInfoList", all.Take(2).ToArray());
+        Scenes.Set(bar, "_iconInfoList", all.Take(2).ToArray());
         bar.LoadData();
         Assert.Equal(2, cells.Count);
         Assert.Equal(2, Active<BottomIconScrollItem>().Count);
         Assert.Equal(200f, content.sizeDelta.x);
 
-        SetField(bar, "_iconInfoList", new BottomIconInfo[0]);
+        Scenes.Set(bar, "_iconInfoList", new BottomIconInfo[0]);
         bar.LoadData();
         Assert.Empty(cells);
         Assert.Empty(Active<BottomIconScrollItem>());
 
         // With preset rows the Preset icon is listed too, in a new cell.
         typeof(CSVDataManager).GetProperty("PRESET_ITEM_INFO").SetValue(null, new Dictionary<int, PresetItemCSVData> { { 1, new PresetItemCSVData() } });
-        SetField(bar, "_iconInfoList", all);
+        Scenes.Set(bar, "_iconInfoList", all);
         bar.LoadData();
         Assert.Equal(all, cells.Select(c => ((BottomIconScrollItem)c)._info));
         Assert.Equal(7, content.childCount);
@@ -368,7 +322,7 @@ public class UITests
     [Fact]
     public void ListsPackSixOrThreeToARow()
     {
-        ToMain();
+        OfflineToMain();
         var table = CSVDataManager.DEFAULT_DECORATIONITEMINFO;
         var clone = typeof(object).GetMethod("MemberwiseClone", BindingFlags.Instance | BindingFlags.NonPublic);
         Action<int, int, int> copy = (from, first, count) =>
@@ -383,8 +337,8 @@ public class UITests
         copy(401, 900, 11);
         copy(101, 950, 5);
 
-        Func<int[]> rows = () => Active<ThumbnailScrollItem>().Select(r => Get<ThumbnailScrollUI[]>(r, "_thumbnailItemUIList")
-            .Count(s => Get<GameObject>(s, "_uiGroup").activeSelf)).ToArray();
+        Func<int[]> rows = () => Active<ThumbnailScrollItem>().Select(r => Field<ThumbnailScrollUI[]>(r, "_thumbnailItemUIList")
+            .Count(s => Field<GameObject>(s, "_uiGroup").activeSelf)).ToArray();
         OpenFromBar(BottomIcon_Type.Decoration_2D);
         Assert.Equal(new[] { 6, 6, 2 }, rows());
         ThumbnailUI.Instance.OnClickClose();
@@ -395,7 +349,7 @@ public class UITests
     [Fact]
     public void BackKeyClosesThePanelOnceAndAsksToSaveAnEditedCharacter()
     {
-        ToMain();
+        OfflineToMain();
         var panel = ThumbnailUI.Instance;
         OpenFromBar(BottomIcon_Type.BG);
         // Shown again while open (as a gender change does): still one back closes it.
@@ -424,7 +378,7 @@ public class UITests
     [Fact]
     public void LoadingBlockEndsOnTimeOutDestroyedCallerCloseOrAClosedPanel()
     {
-        ToMain();
+        OfflineToMain();
         var caller = new GameObject("Caller");
         // Only the first time-out counts.
         LoadingBlockUtility.Loading(caller, 0.5f, () => false);
@@ -446,7 +400,7 @@ public class UITests
         Assert.False(LoadingBlockUtility.IsLoading());
 
         // A download cut short by closing the panel does not leave the block up.
-        SetField(LoginManager.Instance, "_isLoginProcessSuccess", true);
+        Scenes.Set(LoginManager.Instance, "_isLoginProcessSuccess", true);
         SetRow(DecorationItemUtility.GetDecorationItemInfo(302), "IsDefaultResource", false);
         OpenFromBar(BottomIcon_Type.Decoration_3D);
         Slot(302).OnClickItem();
@@ -459,20 +413,20 @@ public class UITests
     [Fact]
     public void MessageBoxCaptionsFollowALanguageChange()
     {
-        ToMain();
+        OfflineToMain();
         OptionDataManager.Instance.LanguageType = LanguageType.KO_KR;
         MessageBoxUtility.RefreshMessageBoxTitleText(LanguageType.KO_KR);
         MessageBoxUtility.MessageBoxConfirmCancel("question");
         EngineHost.Run(0.5f);
-        Assert.Equal("확인", Get<Text>(MessageBox.Instance, "_confirmText").text);
-        Assert.Equal(LanguageUtility.GetDescription("CANCEL"), Get<Text>(MessageBox.Instance, "_cancelText").text);
-        Assert.Equal(LanguageUtility.GetDescription("MAIN_NOTICE_TITLE"), Get<Text>(MessageBox.Instance, "_titleText").text);
+        Assert.Equal("확인", Field<Text>(MessageBox.Instance, "_confirmText").text);
+        Assert.Equal(LanguageUtility.GetDescription("CANCEL"), Field<Text>(MessageBox.Instance, "_cancelText").text);
+        Assert.Equal(LanguageUtility.GetDescription("MAIN_NOTICE_TITLE"), Field<Text>(MessageBox.Instance, "_titleText").text);
     }
 
     [Fact]
     public void LoggedInTapDownloadsAnItemThatIsNotBuiltInBeforeApplyingIt()
     {
-        string folder = ToMain(login: true);
+        string folder = GameRun.ToMain();
         string bundle = Path.Combine(folder, "Bundle", "prefabs", "decorationitem", "room01");
         Assert.False(File.Exists(bundle));
         OpenFromBar(BottomIcon_Type.Decoration_2D);

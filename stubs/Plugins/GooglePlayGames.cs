@@ -27,7 +27,6 @@ namespace GooglePlayGames
     {
         private sealed class LocalUser : ILocalUser
         {
-            public string userName => string.Empty;
             public string id => string.Empty;
             public bool authenticated => false;
             public void Authenticate(Action<bool> callback) => callback?.Invoke(false);

@@ -54,11 +54,9 @@ namespace UnityEngine
         public static float deltaTime => _deltaTime;
         public static float unscaledDeltaTime => Step;
         public static float time => (float)_time;
-        public static float unscaledTime => (float)_unscaled;
         public static float realtimeSinceStartup => (float)_unscaled;
         public static int frameCount { get; private set; }
         public static float timeScale { get; set; } = 1f;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
 
         internal static void Advance()
         {
@@ -100,7 +98,6 @@ namespace UnityEngine
     public static class Debug
     {
         public static void Log(object message) => Console.WriteLine(message);
-        public static void LogWarning(object message) => Console.WriteLine("Warning: " + message);
         public static void LogError(object message) => Console.WriteLine("Error: " + message);
         public static void LogException(Exception exception) => Console.WriteLine("Exception: " + exception);
     }

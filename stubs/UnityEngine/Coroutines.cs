@@ -25,31 +25,12 @@ namespace UnityEngine
         public void Reset() { }
     }
 
-    public class WaitForSecondsRealtime : CustomYieldInstruction
-    {
-        readonly float _seconds;
-        double _until = -1;
-        public WaitForSecondsRealtime(float time) => _seconds = time;
-
-        public override bool keepWaiting
-        {
-            get
-            {
-                if (_until < 0) _until = Time._unscaled + _seconds;
-                if (Time._unscaled < _until - 1e-6) return true;
-                _until = -1;
-                return false;
-            }
-        }
-    }
-
     public class AsyncOperation : YieldInstruction
     {
         internal bool _done, _ready;
         internal float _progress;
         public bool isDone => _done;
         public float progress => _progress;
-        public bool allowSceneActivation { get; set; } = true;
 
         internal AsyncOperation Complete()
         {

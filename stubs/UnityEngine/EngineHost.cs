@@ -320,7 +320,7 @@ namespace UnityEngine
             obj._destroyed = true;
         }
 
-        // Scenes: a load waits for the start of the next frame; an async one also waits for allowSceneActivation.
+        // Scenes: a load waits for the start of the next frame; an async one first reports progress 0.9 for a frame.
         internal static bool QueueScene(string name, LoadSceneMode mode, AsyncOperation op)
         {
             if (!_scenes.ContainsKey(name))
@@ -343,7 +343,6 @@ namespace UnityEngine
                     op._progress = 0.9f;
                     return;
                 }
-                if (op != null && !op.allowSceneActivation) return;
                 _sceneQueue.RemoveAt(0);
                 if (mode == LoadSceneMode.Single)
                 {

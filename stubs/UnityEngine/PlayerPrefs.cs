@@ -41,31 +41,13 @@ namespace UnityEngine
         public static void SetFloat(string key, float value) => Set(key, () => D.Floats[key] = value);
         public static void SetString(string key, string value) => Set(key, () => D.Strings[key] = value);
 
+        // A key holds one type at a time: setting it drops its value of any other type.
         static void Set(string key, System.Action set)
-        {
-            Remove(key);
-            set();
-            Save();
-        }
-
-        static void Remove(string key)
         {
             D.Ints.Remove(key);
             D.Floats.Remove(key);
             D.Strings.Remove(key);
-        }
-
-        public static void DeleteKey(string key)
-        {
-            Remove(key);
-            Save();
-        }
-
-        public static void DeleteAll()
-        {
-            D.Ints.Clear();
-            D.Floats.Clear();
-            D.Strings.Clear();
+            set();
             Save();
         }
 

@@ -1,10 +1,9 @@
 // Stand-in for Unity's Transform and RectTransform (engine stand-in: TRS composed through the parents, no layout).
-using System.Collections;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public class Transform : Component, IEnumerable
+    public class Transform : Component
     {
         internal Transform _parent;
         internal readonly List<Transform> _children = new List<Transform>();
@@ -31,9 +30,6 @@ namespace UnityEngine
 
         public Vector3 eulerAngles { get => rotation.eulerAngles; set => rotation = Quaternion.Euler(value); }
         public Vector3 lossyScale => _parent is null ? _localScale : Vector3.Scale(_parent.lossyScale, _localScale);
-        public Vector3 right => rotation * Vector3.right;
-        public Vector3 up => rotation * Vector3.up;
-        public Vector3 forward => rotation * Vector3.forward;
 
         public Vector3 TransformPoint(Vector3 p)
         {
@@ -54,9 +50,6 @@ namespace UnityEngine
         public Transform root => _parent is null ? this : _parent.root;
         public int childCount => _children.Count;
         public Transform GetChild(int index) => _children[index];
-        public IEnumerator GetEnumerator() => _children.ToArray().GetEnumerator();
-
-        public void SetParent(Transform p) => SetParent(p, true);
 
         public void SetParent(Transform p, bool worldPositionStays)
         {
@@ -88,19 +81,6 @@ namespace UnityEngine
                 if (t is null) return null;
             }
             return t;
-        }
-
-        List<Transform> Siblings => _parent?._children;
-        public int GetSiblingIndex() => Siblings?.IndexOf(this) ?? 0;
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-
-        public void SetSiblingIndex(int index)
-        {
-            var list = Siblings;
-            if (list == null) return;
-            list.Remove(this);
-            list.Insert(Mathf.Clamp(index, 0, list.Count), this);
         }
 
         internal void CopyLocal(Transform from)
