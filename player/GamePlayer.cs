@@ -181,6 +181,15 @@ public class GamePlayer
         {
             return text;
         }
+        // A point "x,y[,z]" in screen pixels; a drag event is a pointer at that point.
+        if (type == typeof(Vector2) || type == typeof(Vector3) || type == typeof(UnityEngine.EventSystems.PointerEventData))
+        {
+            float[] v = text.Split(',').Select(n => float.Parse(n, CultureInfo.InvariantCulture)).ToArray();
+            var point = new Vector3(v[0], v[1], v.Length > 2 ? v[2] : 0f);
+            if (type == typeof(Vector2)) return (Vector2)point;
+            if (type == typeof(Vector3)) return point;
+            return new UnityEngine.EventSystems.PointerEventData(null) { position = point };
+        }
         return Convert.ChangeType(text, type, CultureInfo.InvariantCulture);
     }
 }
