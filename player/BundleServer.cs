@@ -3,15 +3,15 @@ using System.Collections.Generic;
 using System.IO;
 using System.IO.Compression;
 using System.Linq;
+using System.Reflection;
 using System.Security.Cryptography;
 using System.Text;
-using System.Text.RegularExpressions;
 using Newtonsoft.Json;
 
 /// <summary>
 /// Builds the bundle server's files from stubs/bundle-server: each folder of bundles-src that holds
 /// files becomes a zip bundle (entries named by the game's bundle asset prefix, read from
-/// src/AS/ResourceLoad.cs, and the path below bundles-src, lowercased), plus the manifest bundle
+/// ResourceLoad in the game assembly, and the path below bundles-src, lowercased), plus the manifest bundle
 /// and bundlefileInfo.data; the two CSV files of the platform folder are copied beside them.
 /// </summary>
 public static class BundleServer
@@ -21,8 +21,7 @@ public static class BundleServer
     /// <summary>Writes the server into target/Android; files whose content is unchanged are left alone.</summary>
     public static void Build(string source, string target)
     {
-        string prefix = Regex.Match(File.ReadAllText(Path.Combine(GamePlayer.RepositoryRoot, "src", "AS", "ResourceLoad.cs")),
-            "BUNDLE_LOAD_PREFIX = \"([^\"]*)\"").Groups[1].Value.ToLowerInvariant();
+        string prefix = ((string)typeof(AS.ResourceLoad).GetField("BUNDLE_LOAD_PREFIX", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null)).ToLowerInvariant();
         string bundlesSource = Path.Combine(source, "bundles-src");
         string outFolder = Path.Combine(target, Platform);
         var manifest = new List<object>();

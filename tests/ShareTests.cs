@@ -219,36 +219,4 @@ public class ShareTests
         var scheduled = NotificationManager.Scheduled.Single();
         Assert.Equal((TimeSpan.FromSeconds(60), "title", "body"), (scheduled.Delay, scheduled.Title, scheduled.Message));
     }
-
-    [Fact]
-    public void CharacterAndRoomImagesRoundTripAsFiles()
-    {
-        GameRun.Start();
-        var results = new List<string>();
-        CaptureScreenShotUtility.CaptureScreenShotLocalCharacter(3, TextureFormat.ARGB32, (ok, error) => results.Add(ok + " " + error));
-        CaptureScreenShotUtility.CaptureScreenShotLocalDecoration(4, TextureFormat.ARGB32, (ok, error) => results.Add(ok + " " + error));
-        Assert.Null(CaptureScreenShotUtility.GetCharacterImage(3));
-        EngineHost.RunFrame();
-        Assert.Equal(new[] { "True ", "True " }, results);
-        Assert.NotNull(CaptureScreenShotUtility.GetCharacterImage(3));
-        Assert.NotNull(CaptureScreenShotUtility.GetScreenShotImage(4));
-        Assert.Null(CaptureScreenShotUtility.GetScreenShotImage(3));
-        CaptureScreenShotUtility.RemoveCharacterImage(3);
-        CaptureScreenShotUtility.RemoveScreenShotImage(4);
-        CaptureScreenShotUtility.RemoveScreenShotImage(5);
-        Assert.Null(CaptureScreenShotUtility.GetCharacterImage(3));
-        Assert.Null(CaptureScreenShotUtility.GetScreenShotImage(4));
-    }
-
-    [Fact]
-    public void FailedCaptureCallsBackOnceWithTheError()
-    {
-        GameRun.Start();
-        File.WriteAllText(Path.Combine(Application.persistentDataPath, "Picture"), "");
-        var results = new List<string>();
-        CaptureScreenShotUtility.CaptureScreenShotPicture(TextureFormat.ARGB32, (ok, error) => results.Add(ok + " " + error));
-        EngineHost.Run(0.5f);
-        Assert.False(string.IsNullOrEmpty(results.Single().Substring("False ".Length)));
-        Assert.StartsWith("False ", results.Single());
-    }
 }

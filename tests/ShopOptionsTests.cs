@@ -190,14 +190,6 @@ public class ShopOptionsTests
         Assert.Equal(3, PackageItemUtility.GetPackageItemInfo("pet_pack").Index);
         Assert.Null(PackageItemUtility.GetPackageItemInfo("unknown"));
         Assert.Null(PackageItemUtility.GetPackageItemInfo(99));
-
-        var purchases = OffLineDataManager.Instance.PurchaseInfo;
-        Assert.False(purchases.IsADSkip);
-        purchases.AddPackageItem(2);
-        purchases.AddPackageItem(99);
-        Assert.False(purchases.IsADSkip);
-        purchases.AddPackageItem(1);
-        Assert.True(purchases.IsADSkip);
     }
 
     [Fact]

@@ -35,23 +35,11 @@ namespace AS
                 callback.ValidInvoke();
             }
 
-            public void onInterstitialShown()
-            {
-            }
-
             public void onInterstitialClosed()
             {
                 Action callback = _interstitialClosedCallback;
                 _interstitialClosedCallback = null;
                 callback.ValidInvoke();
-            }
-
-            public void onRewardedVideoShown()
-            {
-            }
-
-            public void onRewardedVideoFinished(double amount, string name)
-            {
             }
 
             public void onRewardedVideoClosed(bool finished)

@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 
 namespace AS
@@ -7,7 +6,7 @@ namespace AS
     /// <summary>
     /// Bundle server address and platform folder. The address is a setting: the environment
     /// variable GAME_BUNDLE_SERVER_URL (GAME_BUNDLE_SERVER_URL_DQ for the DQ server, else the same),
-    /// by default a file:// URL of stubs/bundle-server under the working folder.
+    /// which the player sets when it is not given.
     /// </summary>
     public static class AssetBundleUtility
     {
@@ -17,11 +16,7 @@ namespace AS
         {
             get
             {
-                string url = Environment.GetEnvironmentVariable("GAME_BUNDLE_SERVER_URL");
-                if (string.IsNullOrEmpty(url))
-                {
-                    url = "file://" + Path.Combine(Environment.CurrentDirectory, "stubs", "bundle-server");
-                }
+                string url = Environment.GetEnvironmentVariable("GAME_BUNDLE_SERVER_URL") ?? "";
 
                 if (_bundleServerType == BundleServerType.DQ)
                 {

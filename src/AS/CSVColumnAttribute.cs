@@ -10,14 +10,12 @@ namespace AS
     {
         public string Name { get; private set; }
         public bool IsPrimaryKey { get; private set; }
-        // The cell may name several flags of a [Flags] enum.
-        public bool IsFlags { get; private set; }
 
+        // isFlags marks a [Flags] enum column (PartsCSVData.Parts); the enum parser reads such a cell either way.
         public CSVColumnAttribute(string name, bool isPrimaryKey = false, bool isFlags = false)
         {
             Name = name;
             IsPrimaryKey = isPrimaryKey;
-            IsFlags = isFlags;
         }
     }
 }

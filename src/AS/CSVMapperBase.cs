@@ -144,14 +144,6 @@ namespace AS
             {
                 return (value, column) => ParseInt(value);
             }
-            if (fieldType == typeof(long))
-            {
-                return (value, column) =>
-                {
-                    long result;
-                    return long.TryParse(value, NumberStyles.Integer, CultureInfo.InvariantCulture, out result) ? result : 0L;
-                };
-            }
             if (fieldType == typeof(float))
             {
                 return (value, column) =>

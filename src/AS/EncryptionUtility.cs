@@ -13,7 +13,7 @@ namespace AS
 
         private static byte[] GetKey(EncryptType type)
         {
-            return SHA256.HashData(Encoding.UTF8.GetBytes("AS.EncryptionUtility." + type));
+            return SHA256.Create().ComputeHash(Encoding.UTF8.GetBytes("AS.EncryptionUtility." + type));
         }
 
         public static byte[] EncryptData(byte[] data, EncryptType type)
@@ -25,9 +25,9 @@ namespace AS
 
             using (Aes aes = Aes.Create())
             {
-                aes.Key = GetKey(type);
-                byte[] iv = RandomNumberGenerator.GetBytes(IV_SIZE);
-                byte[] cipher = aes.EncryptCbc(data, iv);
+                byte[] iv = new byte[IV_SIZE];
+                RandomNumberGenerator.Create().GetBytes(iv);
+                byte[] cipher = aes.CreateEncryptor(GetKey(type), iv).TransformFinalBlock(data, 0, data.Length);
 
                 byte[] result = new byte[IV_SIZE + cipher.Length];
                 Buffer.BlockCopy(iv, 0, result, 0, IV_SIZE);
@@ -48,8 +48,9 @@ namespace AS
             {
                 using (Aes aes = Aes.Create())
                 {
-                    aes.Key = GetKey(type);
-                    return aes.DecryptCbc(new ReadOnlySpan<byte>(data, IV_SIZE, data.Length - IV_SIZE), new ReadOnlySpan<byte>(data, 0, IV_SIZE));
+                    byte[] iv = new byte[IV_SIZE];
+                    Buffer.BlockCopy(data, 0, iv, 0, IV_SIZE);
+                    return aes.CreateDecryptor(GetKey(type), iv).TransformFinalBlock(data, IV_SIZE, data.Length - IV_SIZE);
                 }
             }
             catch (CryptographicException)

@@ -22,11 +22,7 @@ namespace AS
             // A copy, so a handler may change the list.
             foreach (Action action in _eventList.ToArray())
             {
-                UnityEngine.Object target = action.Target as UnityEngine.Object;
-                if (ReferenceEquals(target, null) || target != null)
-                {
-                    action();
-                }
+                action.ValidInvoke();
             }
         }
     }

@@ -297,10 +297,10 @@ namespace AS
         public void RefreshTitleText(LanguageType type)
         {
             _titleText.text = LanguageUtility.GetDescription("MAIN_NOTICE_TITLE");
-			_confirmstring = LanguageUtility.GetDescription("CONFIRM");
-			_cancelstring = LanguageUtility.GetDescription("CANCEL");
-			_yesstring = LanguageUtility.GetDescription("YES");
-			_nostring = LanguageUtility.GetDescription("NO");
+            _confirmstring = LanguageUtility.GetDescription("CONFIRM");
+            _cancelstring = LanguageUtility.GetDescription("CANCEL");
+            _yesstring = LanguageUtility.GetDescription("YES");
+            _nostring = LanguageUtility.GetDescription("NO");
         }
 
 		public void MessageBoxPop(MessageBoxType type, string msg, Action confirm = null, Action cancel = null, Action exit = null, Func<bool> waitEnd = null, BtnStringType btnstringType = BtnStringType.Confirm_Cancel, int waitTime = 0)

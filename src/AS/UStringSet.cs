@@ -1,171 +1,204 @@
 using System;
-using System.Numerics;
 
 namespace AS
 {
-    /// <summary>
-    /// The writing half of UString: Set writes in place into UnsafeText and raises Length;
-    /// the buffer is replaced by a larger one when it is full. Each _set returns the number of
-    /// chars written, which equals the matching _cnt.
-    /// </summary>
-    public partial class UString
-    {
-        public void Set(string src, int srcIndex, int dstIndex, int count)
-        {
-            Set(src.AsSpan(srcIndex, count), dstIndex);
-        }
+	/// <summary>
+	/// The writing half of UString: Set writes in place into UnsafeText and raises Length;
+	/// the buffer is replaced by a larger one when it is full. Each _set returns the number of
+	/// chars written, which equals the matching _cnt.
+	/// </summary>
+	public partial class UString
+	{
+		public unsafe void Set(string src, int srcIndex, int dstIndex, int count)
+		{
+			fixed (char* s = src)
+			{
+				Set(s + srcIndex, dstIndex, count);
+			}
+		}
 
-        public void Set(char[] src, int srcIndex, int dstIndex, int count)
-        {
-            Set(new ReadOnlySpan<char>(src, srcIndex, count), dstIndex);
-        }
+		public unsafe void Set(char[] src, int srcIndex, int dstIndex, int count)
+		{
+			fixed (char* s = src)
+			{
+				Set(s + srcIndex, dstIndex, count);
+			}
+		}
 
-        public unsafe void Set(char c, int index)
-        {
-            Reserve(index + 1);
-            fixed (char* text = UnsafeText)
-            {
-                text[index] = c;
-            }
-            Length = Math.Max(Length, index + 1);
-        }
+		public unsafe void Set(char c, int index)
+		{
+			Set(&c, index, 1);
+		}
 
-        private unsafe void Set(ReadOnlySpan<char> src, int dstIndex)
-        {
-            Reserve(dstIndex + src.Length);
-            fixed (char* text = UnsafeText)
-            {
-                src.CopyTo(new Span<char>(text + dstIndex, src.Length));
-            }
-            Length = Math.Max(Length, dstIndex + src.Length);
-        }
+		unsafe void Set(char* src, int dstIndex, int count)
+		{
+			Reserve(dstIndex + count);
+			fixed (char* text = UnsafeText)
+			{
+				_set(text, src, dstIndex, count);
+			}
+			Length = Math.Max(Length, dstIndex + count);
+		}
 
-        private unsafe void Reserve(int size)
-        {
-            if (size <= Capacity)
-            {
-                return;
-            }
+		void Reserve(int size)
+		{
+			if (size > Capacity)
+			{
+				Capacity = Math.Max(size, Capacity * 2);
+				UnsafeText = UnsafeText.PadRight(Capacity, '\0');
+			}
+		}
 
-            int capacity = Math.Max(size, Capacity * 2);
-            string text = new string('\0', capacity);
-            fixed (char* dst = text)
-            {
-                UnsafeText.AsSpan().CopyTo(new Span<char>(dst, capacity));
-            }
-            UnsafeText = text;
-            Capacity = capacity;
-        }
+		/// <summary>
+		/// Copies the text and replaces each {n} with args[n]; other braces stay as they are.
+		/// </summary>
+		public unsafe UString AppendFormat(string fmtText, ref StructArray<object> args)
+		{
+			for (int i = 0; i < fmtText.Length; ++i)
+			{
+				int close = fmtText[i] == '{' ? fmtText.IndexOf('}', i + 1) : -1;
+				int n;
+				if (close > i && int.TryParse(fmtText.Substring(i + 1, close - i - 1), out n) && n >= 0 && n < args.Length)
+				{
+					object arg = args[n];
+					Reserve(Length + _cntObject(arg));
+					fixed (char* text = UnsafeText)
+					{
+						Length += _setObject(text, arg, Length);
+					}
+					i = close;
+				}
+				else
+				{
+					Set(fmtText[i], Length);
+				}
+			}
 
-        /// <summary>
-        /// Copies the text and replaces each {n} with args[n]; other braces stay as they are.
-        /// </summary>
-        public unsafe UString AppendFormat(string fmtText, ref StructArray<object> args)
-        {
-            int i = 0;
-            while (i < fmtText.Length)
-            {
-                int close = fmtText[i] == '{' ? fmtText.IndexOf('}', i + 1) : -1;
-                int n;
-                if (close > i && int.TryParse(fmtText.AsSpan(i + 1, close - i - 1), out n) && n >= 0 && n < args.Length)
-                {
-                    object arg = args[n];
-                    Reserve(Length + _cntObject(arg));
-                    fixed (char* text = UnsafeText)
-                    {
-                        Length += _setObject(text, arg, Length);
-                    }
-                    i = close + 1;
-                }
-                else
-                {
-                    Set(fmtText[i], Length);
-                    ++i;
-                }
-            }
+			return this;
+		}
 
-            return this;
-        }
+		unsafe int _set(char* text, char* src, int offset, int length)
+		{
+			for (int i = 0; i < length; ++i)
+			{
+				text[offset + i] = src[i];
+			}
+			return length;
+		}
 
-        unsafe int _set(char* text, string src, int offset, int length)
-        {
-            src.AsSpan(0, length).CopyTo(new Span<char>(text + offset, length));
-            return length;
-        }
+		unsafe int _set(char* text, string src, int offset, int length)
+		{
+			fixed (char* s = src)
+			{
+				return _set(text, s, offset, length);
+			}
+		}
 
-        unsafe int _set(char* text, char[] src, int offset, int length)
-        {
-            new ReadOnlySpan<char>(src, 0, length).CopyTo(new Span<char>(text + offset, length));
-            return length;
-        }
+		unsafe int _set(char* text, char[] src, int offset, int length)
+		{
+			fixed (char* s = src)
+			{
+				return _set(text, s, offset, length);
+			}
+		}
 
-        unsafe int _set(char* text, char c, int offset)
-        {
-            text[offset] = c;
-            return 1;
-        }
+		unsafe int _set(char* text, char c, int offset)
+		{
+			return _set(text, &c, offset, 1);
+		}
 
-        unsafe int _set(char* text, int n, int offset) { return _setInteger(text, n, offset); }
-        unsafe int _set(char* text, short n, int offset) { return _setInteger(text, n, offset); }
-        unsafe int _set(char* text, long n, int offset) { return _setInteger(text, n, offset); }
-        unsafe int _set(char* text, ulong n, int offset) { return _setInteger(text, n, offset); }
-        unsafe int _set(char* text, sbyte n, int offset) { return _setInteger(text, n, offset); }
-        unsafe int _set(char* text, float rn, int offset) { return _setReal(text, rn, offset); }
-        unsafe int _set(char* text, double rn, int offset) { return _setReal(text, rn, offset); }
-        unsafe int _set(char* text, decimal rn, int offset) { return _setReal(text, rn, offset); }
+		/// <summary>
+		/// The count comes from the _cnt of the caller's type, so the text written always fits
+		/// what _cntObject reserved.
+		/// </summary>
+		unsafe int _set(char* text, sbyte n, int offset)
+		{
+			return _setDigits(text, n, offset, _cnt(n));
+		}
 
-        // Sign and digits, counted the way _cnt counts them.
-        unsafe int _setInteger<T>(char* text, T n, int offset) where T : IBinaryInteger<T>
-        {
-            int start = offset;
-            if (n < T.Zero)
-            {
-                text[offset++] = '-';
-                n = -n;
-            }
+		unsafe int _set(char* text, short n, int offset)
+		{
+			return _setDigits(text, n, offset, _cnt(n));
+		}
 
-            T ten = T.CreateTruncating(10);
-            int digits = 0;
-            T rest = n;
-            do
-            {
-                ++digits;
-            }
-            while ((rest /= ten) > T.Zero);
+		unsafe int _set(char* text, int n, int offset)
+		{
+			return _setDigits(text, n, offset, _cnt(n));
+		}
 
-            for (int i = digits - 1; i >= 0; --i)
-            {
-                text[offset + i] = (char)('0' + int.CreateTruncating(n % ten));
-                n /= ten;
-            }
+		unsafe int _set(char* text, long n, int offset)
+		{
+			return _setDigits(text, n, offset, _cnt(n));
+		}
 
-            return offset + digits - start;
-        }
+		unsafe int _set(char* text, ulong n, int offset)
+		{
+			return _setDigits(text, n, offset, _cnt(n));
+		}
 
-        // Sign, integer digits, '.', then one fraction digit per (rn * 10) % 1 step (at least one).
-        unsafe int _setReal<T>(char* text, T rn, int offset) where T : IFloatingPoint<T>
-        {
-            int start = offset;
-            if (rn < T.Zero)
-            {
-                text[offset++] = '-';
-                rn = -rn;
-            }
+		unsafe int _setDigits(char* text, long n, int offset, int count)
+		{
+			if (n < 0)
+			{
+				text[offset] = '-';
+				return 1 + _setDigits(text, (ulong)-n, offset + 1, count - 1);
+			}
+			return _setDigits(text, (ulong)n, offset, count);
+		}
 
-            offset += _setInteger(text, ulong.CreateTruncating(rn), offset);
+		/// <summary>
+		/// Writes the last count digits of n, from the last one back.
+		/// </summary>
+		unsafe int _setDigits(char* text, ulong n, int offset, int count)
+		{
+			for (int i = count - 1; i >= 0; --i, n /= 10)
+			{
+				text[offset + i] = (char)('0' + (int)(n % 10));
+			}
+			return count;
+		}
 
-            T ten = T.CreateTruncating(10);
-            rn = rn % T.One;
-            text[offset++] = '.';
-            do
-            {
-                rn = rn * ten;
-                text[offset++] = (char)('0' + int.CreateTruncating(rn));
-                rn = rn % T.One;
-            }
-            while (rn > T.Zero);
+		/// <summary>
+		/// Sign, integer digits and '.', then one fraction digit per (rn * 10) % 1 step (at least one).
+		/// </summary>
+		unsafe int _set(char* text, float rn, int offset)
+		{
+			int i = offset + _setHead(text, rn < 0, (ulong)Math.Abs(rn), offset);
+			do
+			{
+				text[i++] = (char)('0' + (int)(rn = Math.Abs(rn % 1.0f) * 10));
+			}
+			while (rn % 1.0f > 0.0f);
+			return i - offset;
+		}
 
-            return offset - start;
-        }
-    }
+		unsafe int _set(char* text, double rn, int offset)
+		{
+			int i = offset + _setHead(text, rn < 0, (ulong)Math.Abs(rn), offset);
+			do
+			{
+				text[i++] = (char)('0' + (int)(rn = Math.Abs(rn % 1.0) * 10));
+			}
+			while (rn % 1.0 > 0.0);
+			return i - offset;
+		}
+
+		unsafe int _set(char* text, decimal rn, int offset)
+		{
+			int i = offset + _setHead(text, rn < 0, (ulong)Math.Abs(rn), offset);
+			do
+			{
+				text[i++] = (char)('0' + (int)(rn = Math.Abs(rn % 1.0m) * 10));
+			}
+			while (rn % 1.0m > 0.0m);
+			return i - offset;
+		}
+
+		unsafe int _setHead(char* text, bool negative, ulong n, int offset)
+		{
+			int i = negative ? _set(text, '-', offset) : 0;
+			i += _set(text, n, offset + i);
+			return i + _set(text, '.', offset + i);
+		}
+	}
 }

@@ -11,14 +11,11 @@ namespace AppodealAds.Unity.Common
 
     public interface IInterstitialAdListener
     {
-        void onInterstitialShown();
         void onInterstitialClosed();
     }
 
     public interface IRewardedVideoAdListener
     {
-        void onRewardedVideoShown();
-        void onRewardedVideoFinished(double amount, string name);
         void onRewardedVideoClosed(bool finished);
     }
 }
@@ -62,14 +59,11 @@ namespace AppodealAds.Unity.Api
             else if (adTypes == INTERSTITIAL)
             {
                 Debug.Log("Appodeal: interstitial shown and closed");
-                _interstitial?.onInterstitialShown();
                 _interstitial?.onInterstitialClosed();
             }
             else if (adTypes == REWARDED_VIDEO)
             {
                 Debug.Log("Appodeal: rewarded video finished");
-                _rewarded?.onRewardedVideoShown();
-                _rewarded?.onRewardedVideoFinished(1, "reward");
                 _rewarded?.onRewardedVideoClosed(true);
             }
             else return false;

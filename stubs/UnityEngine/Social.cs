@@ -38,8 +38,8 @@ namespace UnityEngine.SocialPlatforms
         void ShowLeaderboardUI();
     }
 
-    // The default platform: nobody signs in, nothing is stored.
-    class NoAccountPlatform : ISocialPlatform, ILocalUser
+    // The default platform, and the Play Games stand-in's base: nobody signs in, nothing is stored.
+    public class NoAccountPlatform : ISocialPlatform, ILocalUser
     {
         public ILocalUser localUser => this;
         public string id => "";
