@@ -28,7 +28,8 @@ public static partial class Scenes
         Set(rotate, "_maxRotate", new Vector3(0f, 180f, 0f));
 
         // The saved characters: rows of three slots.
-        ListContent(Add<CharacterScrollController>(), Row<CharacterScrollItem, CharacterItemUI>("CharacterScrollItem", "_characterItemUIList", 3));
+        ListContent(Add<CharacterScrollController>(), Row<CharacterScrollItem, CharacterItemUI>("CharacterScrollItem", "_characterItemUIList", 3,
+            s => { Inside(s, "_uiGroup", "_plusUIGroup", "_characterUIGroup"); Inside(s, "_characterUIGroup", "_characterImage"); }));
     }
 
     /// <summary>An avatar: its drag components, idle clip, parts parent, bones and one default part a slot.</summary>

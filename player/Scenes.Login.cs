@@ -9,5 +9,6 @@ public static partial class Scenes
         var progress = Add<ProgressUI>();
         Set(progress, "_helpImageCount", 3);
         Set(progress, "_moveX", 720f);
+        Inside(progress, "_loginProcessUIGroup", "_downloadText", "_downloadGauge", "_moveObject", "_leftButton", "_rightButton", "_descriptionText");
     }
 }

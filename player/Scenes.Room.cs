@@ -31,6 +31,7 @@ public static partial class Scenes
 
         // The saved rooms: rows of three slots.
         ListContent(Add<DecorationThumbnailScrollController>(),
-            Row<DecorationThumbnailScrollItem, DecorationThumbnailItemUI>("DecorationThumbnailScrollItem", "_itemUIList", 3));
+            Row<DecorationThumbnailScrollItem, DecorationThumbnailItemUI>("DecorationThumbnailScrollItem", "_itemUIList", 3,
+                s => { Inside(s, "_uiGroup", "_thumbnailGroup", "_plusGroup"); Inside(s, "_thumbnailGroup", "_thumbnailImage"); Inside(s, "_plusGroup", "_adIcon"); }));
     }
 }

@@ -100,13 +100,14 @@ public static partial class Scenes
     static RectTransform RectChild(Transform parent, string name) => (RectTransform)UIChild(parent, name).transform;
 
     /// <summary>A list row prefab with its own slots, so that each clone gets its own.</summary>
-    static GameObject Row<TRow, TSlot>(string name, string slotsField, int slotCount) where TRow : Component where TSlot : Component
+    static GameObject Row<TRow, TSlot>(string name, string slotsField, int slotCount, Action<TSlot> dress = null) where TRow : Component where TSlot : Component
     {
         var cell = EngineHost.CreatePrefab(name, typeof(RectTransform), typeof(TRow));
         var slots = new TSlot[slotCount];
         for (int i = 0; i < slots.Length; i++)
         {
             slots[i] = Add<TSlot>(cell.transform);
+            dress?.Invoke(slots[i]);
         }
         Set(cell.GetComponent<TRow>(), slotsField, slots);
         return cell;
@@ -119,16 +120,33 @@ public static partial class Scenes
         Set(list, "_cellBase", cell);
     }
 
+    /// <summary>
+    /// The fields' objects as children of the group object (made unless set) that the code hides,
+    /// so that they hide with it.
+    /// </summary>
+    static void Inside(Component target, string group, params string[] fields)
+    {
+        var groupObject = (GameObject)Field(target, group).GetValue(target) ?? UIChild(target.transform, group);
+        Set(target, group, groupObject);
+        foreach (string field in fields)
+        {
+            var type = Field(target, field).FieldType;
+            var child = UIChild(groupObject.transform, field);
+            Set(target, field, type == typeof(GameObject) ? child : child.AddComponent(type));
+        }
+    }
+
     /// <summary>Sets an inspector field, private ones too, as a saved scene does.</summary>
-    public static void Set(object target, string field, object value)
+    public static void Set(object target, string field, object value) => Field(target, field).SetValue(target, value);
+
+    static FieldInfo Field(object target, string field)
     {
         for (var type = target.GetType(); type != null; type = type.BaseType)
         {
             var info = type.GetField(field, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
             if (info != null)
             {
-                info.SetValue(target, value);
-                return;
+                return info;
             }
         }
         throw new MissingFieldException(target.GetType().Name, field);

@@ -302,7 +302,8 @@ public class CharacterTests
         CreateCharacter();
         Stage.EquipParts(701);
         Stage.ChangeMotion(3);
-        Object.FindObjectOfType<DecorationCharacterRotateUI>().OnClickRightBtn();
+        var rotate = Object.FindObjectOfType<DecorationCharacterRotateUI>();
+        rotate.OnClickRightBtn();
 
         MainIconUI.Instance.OnClickCharacterInitBtn();
         Assert.Equal(LanguageUtility.GetDescription("PARTS_CLEAR"), BoxText);
@@ -311,6 +312,8 @@ public class CharacterTests
         Assert.Equal(new[] { "f_bottom_01", "f_face_01", "f_hair_01", "f_shoes_01", "f_top_01" }, PartNames(Avatar));
         Assert.Equal(0, Avatar.AnimationIndex);
         Assert.Equal(Quaternion.identity, Avatar.CurrentRotate);
+        rotate.OnClickRightBtn();
+        Assert.Equal(36f, Avatar.CurrentRotate.eulerAngles.y, 2);
     }
 
     static void Save()

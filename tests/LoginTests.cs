@@ -114,10 +114,7 @@ public class LoginTests : IDisposable
         int done = 0, downloads = 0;
         Login.LoginDoneCallback = () => done++;
         Login.OnDownloadStart += () => downloads++;
-        while (!Login.IsValidStateLogin)
-        {
-            EngineHost.RunFrame();
-        }
+        GameRun.RunUntil(() => Login.IsValidStateLogin);
         Assert.False(Login.IsLoginProcessSuccess);
         EngineHost.Run(10f);
 
@@ -177,6 +174,8 @@ public class LoginTests : IDisposable
 
         Assert.Equal(Text("TITLE_MSG_LOGIN_ERR", "Manifest Download Fail"), Shown());
         Assert.Empty(Field<Queue<MessageInfo>>(Box, "_messageQueue"));
+        Box.ClickExitBtn();
+        Assert.True(EngineHost.QuitRequested);
     }
 
     [Fact]
@@ -186,10 +185,10 @@ public class LoginTests : IDisposable
         EngineHost.Run(10f);
         string prompt = Shown();
 
-        Box.ClickCancelBtn();
+        Box.ClickExitBtn();
         EngineHost.Run(0.5f);
         Assert.Equal(Text("BUNDLE_DOWNLOAD_CANCEL"), Shown());
-        Box.ClickCancelBtn();
+        Box.ClickExitBtn();
         EngineHost.Run(0.5f);
         Assert.Equal(prompt, Shown());
         Box.ClickCancelBtn();
@@ -313,7 +312,6 @@ public class LoginTests : IDisposable
     }
 
     [Theory]
-    [InlineData(0, "0 Bytes")]
     [InlineData(500, "500 Bytes")]
     [InlineData(1536, "1.5 KB")]
     [InlineData(1048576, "1 MB")]

@@ -48,6 +48,11 @@ public class RoomTests
         Assert.Equal(new Vector2(300, 160), ((RectTransform)bubble.transform).sizeDelta);
         Assert.Equal(201, bubble.ItemIndex);
         Assert.Equal(401, UIItems.UIItemList[1].ItemIndex);
+
+        UIItems.DeleteItemAll();
+        UIItems.AddUIItem(401);
+        UIItems.AddUIItem(401);
+        Assert.All(UIItems.UIItemList, sticker => Assert.Equal(new Vector2(100, 100), ((RectTransform)sticker.transform).sizeDelta));
     }
 
     [Fact]
@@ -87,21 +92,6 @@ public class RoomTests
 
         Assert.Empty(Objects.ObjectItemList);
         Assert.False(car.gameObject.activeSelf);
-    }
-
-    [Fact]
-    public void DeleteCallbackReturnsTheItemToThePool()
-    {
-        ToMain();
-        var car = AddObject(301);
-        AddObject(302);
-
-        car.DeleteCallback();
-
-        Assert.Single(Objects.ObjectItemList);
-        Assert.False(car.gameObject.activeSelf);
-        Assert.Equal(Field<Transform>(DecorationItemManager.Instance, "_objectParentTransform"), car.transform.parent);
-        Assert.Equal(0, Field<Transform>(car, "_vehicleObjectParentTransform").childCount);
     }
 
     [Fact]

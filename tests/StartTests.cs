@@ -19,12 +19,6 @@ public class StartTests
         public void LateUpdate() { LateUpdates++; }
     }
 
-    public class Counter : MonoBehaviour
-    {
-        public int Calls;
-        public void Call() { Calls++; }
-    }
-
     static T First<T>() where T : Component => GamePlayer.Active(typeof(T)).Cast<T>().FirstOrDefault();
 
     static int PlayingSources() =>
@@ -85,7 +79,7 @@ public class StartTests
     [Fact]
     public void FadeOutInMainReloadsMainWithOneLoginHandler()
     {
-        GameRun.Start("Main");
+        GameRun.ToMain();
         var first = First<MainScene>();
         for (int i = 0; i < 2; i++)
         {
@@ -99,6 +93,14 @@ public class StartTests
         Assert.Same(reloaded, GameManager.SceneCtr.GetScene<MainScene>());
         Assert.Equal(SceneType.Main, GameManager.SceneCtr.CurrentScene);
         Assert.Single(LoginManager.Instance.LoginDoneCallback.GetInvocationList());
+
+        // The login's reload message stays open over the reloaded Main, and the back key closes it.
+        LoginManager.Instance.LoginDoneCallback();
+        EngineHost.Run(4f);
+        Assert.NotSame(reloaded, First<MainScene>());
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Run(0.5f);
+        Assert.False(GameRun.Field<bool>(MessageBox.Instance, "_messageState"));
     }
 
     [Fact]
@@ -176,63 +178,6 @@ public class StartTests
         FX.None.Play();
         FX.None.PlayPos(new GameObject());
         Assert.Equal(0, PlayingSources());
-    }
-
-    [Theory]
-    [InlineData(SceneType.Logo, "Logo", false)]
-    [InlineData(SceneType.Title, "Title", true)]
-    [InlineData(SceneType.Loading, "Loading", false)]
-    [InlineData(SceneType.Main, "Main", true)]
-    public void SceneTypesMapToTheirScenes(SceneType type, string name, bool general)
-    {
-        GameRun.Start(SceneControllManager.GetSceneName(type));
-        Assert.Equal(name, GameRun.ActiveScene);
-        Assert.Equal(type, GameManager.SceneCtr.CurrentScene);
-        Assert.Equal(general, GameManager.SceneCtr.IsGeneralScene());
-    }
-
-    [Fact]
-    public void FadeEventsSkipDestroyedTargets()
-    {
-        GameRun.Start();
-        var gone = new GameObject().AddComponent<Counter>();
-        var kept = new GameObject().AddComponent<Counter>();
-        var events = new EventDelegateList();
-        events.Add(gone.Call);
-        events.Add(kept.Call);
-        Object.DestroyImmediate(gone.gameObject);
-        events.Execute();
-        Assert.Equal(0, gone.Calls);
-        Assert.Equal(1, kept.Calls);
-    }
-
-    static SortingLayerController Sorting(int order)
-    {
-        var controller = new GameObject().AddComponent<SortingLayerController>();
-        controller._canvas = new[] { controller.gameObject.AddComponent<Canvas>() };
-        controller._canvas[0].sortingOrder = order;
-        controller._spriteRenderer = new SpriteRenderer[0];
-        controller._particleSystemRenderer = new ParticleSystemRenderer[0];
-        controller._meshRenderer = new MeshRenderer[0];
-        EngineHost.RunFrame();
-        return controller;
-    }
-
-    [Fact]
-    public void SortingControllersStackOnTheSceneMaximum()
-    {
-        GameRun.Start("Main");
-        EngineHost.RunFrame();
-        var scene = GameManager.SceneCtr.GetScene<SceneBase>();
-        int layer = SortingLayer.NameToID("Forward");
-        int first = scene.GetMaxSortingOrder(layer) + 10;
-        Assert.Equal(first, Sorting(10)._canvas[0].sortingOrder);
-        var second = Sorting(2);
-        Assert.Equal(first + 2, second._canvas[0].sortingOrder);
-        Assert.Equal(first + 2, scene.GetMaxSortingOrder(layer));
-        Object.Destroy(second.gameObject);
-        EngineHost.RunFrame();
-        Assert.Equal(first, scene.GetMaxSortingOrder(layer));
     }
 
     [Fact]

@@ -64,7 +64,7 @@ public class UITests
         Assert.True(bar.IsOpen);
         // No preset rows before the bundle tables are loaded: no Preset icon.
         Assert.Equal(new[] { BottomIcon_Type.Character, BottomIcon_Type.BG, BottomIcon_Type.Decoration_2D, BottomIcon_Type.Decoration_3D,
-            BottomIcon_Type.SpeechBubble, BottomIcon_Type.Motion }, Active<BottomIconScrollItem>().Select(i => i._info.IconType));
+            BottomIcon_Type.SpeechBubble }, Active<BottomIconScrollItem>().Select(i => i._info.IconType));
 
         OpenFromBar(BottomIcon_Type.BG);
         Assert.True(ThumbnailUI.Instance.IsOpen);
@@ -295,8 +295,8 @@ public class UITests
         var bar = BottomIconScrollController.Instance;
         var cells = Field<LinkedList<TableViewCell<BottomIconInfo>>>(bar, "_cells");
         var content = bar.GetComponent<ScrollRect>().content;
-        Assert.Equal(new[] { 0f, 100f, 200f, 300f, 400f, 500f }, cells.Select(c => c.Left.x));
-        Assert.Equal(600f, content.sizeDelta.x);
+        Assert.Equal(new[] { 0f, 100f, 200f, 300f, 400f }, cells.Select(c => c.Left.x));
+        Assert.Equal(500f, content.sizeDelta.x);
 
         var all = bar.IconInfoList;
         Scenes.Set(bar, "_iconInfoList", all.Take(2).ToArray());
@@ -315,7 +315,7 @@ public class UITests
         Scenes.Set(bar, "_iconInfoList", all);
         bar.LoadData();
         Assert.Equal(all, cells.Select(c => ((BottomIconScrollItem)c)._info));
-        Assert.Equal(7, content.childCount);
+        Assert.Equal(6, content.childCount);
         typeof(CSVDataManager).GetProperty("PRESET_ITEM_INFO").SetValue(null, null);
     }
 
@@ -432,6 +432,11 @@ public class UITests
         OpenFromBar(BottomIcon_Type.Decoration_2D);
         Slot(404).OnClickItem();
         Assert.True(LoadingBlockUtility.IsLoading());
+        // Closing the panel does not stop the download, so the next tap does not wait on it for ever.
+        ThumbnailUI.Instance.OnClickClose();
+        EngineHost.Run(0.5f);
+        OpenFromBar(BottomIcon_Type.Decoration_2D);
+        Slot(404).OnClickItem();
         RunUntil(() => !LoadingBlockUtility.IsLoading());
         Assert.True(File.Exists(bundle));
         Assert.Single(DecorationUIListController.Instance.UIItemList);

@@ -353,6 +353,7 @@ namespace AS
                 _characterObject.Value.SetDefaultPartsAll();
                 _characterObject.Value.SetAnimation(0);
                 _characterObject.Value.CurrentRotate = Quaternion.identity;
+                _decorationCharacterRotateUI.SetCharacterRotateUI(true, _characterObject.Value);
             }
         }
 

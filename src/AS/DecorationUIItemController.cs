@@ -89,6 +89,11 @@ namespace AS
                 _speechBubbleText.rectTransform.anchoredPosition = new Vector2(itemInfo.SpeechBubbleInputOffsetX, itemInfo.SpeechBubbleInputOffsetY);
                 _speechBubbleText.color = itemInfo.SpeechBubbleTextColor;
             }
+            else if (_currentDecorationItem && transform is RectTransform && _currentDecorationItem.transform is RectTransform)
+            {
+                // A pooled item may still hold a bubble's size; any other item takes its model's.
+                ((RectTransform)transform).sizeDelta = ((RectTransform)_currentDecorationItem.transform).sizeDelta;
+            }
         }
 
         /// <summary>

@@ -194,6 +194,7 @@ namespace AS
             {
                 MessageBoxUtility.MessageBoxConfirmCancel(string.Format(LanguageUtility.GetDescription("TITLE_MSG_LOGIN_ERR"), errorMsg),
                     () => { Restart(); },
+                    () => { Application.Quit(); },
                     () => { Application.Quit(); });
             }
         }
@@ -607,11 +608,7 @@ namespace AS
 
         private void DownloadMessage(string downloadFileSize)
         {
-            MessageBoxUtility.MessageBoxConfirmCancel(string.Format(LanguageUtility.GetDescription("TITEL_MSG_DOWNLOAD"), downloadFileSize),
-                confirm: () => // {0} MB을 사용해서 추가
-                {
-                    _messageBoxConfirm = true;
-                }, cancel: () =>
+            System.Action cancel = () =>
                 {
                     // A returning player may decline and play on existing data. A first-time
                     // player must download or quit, and declining the quit prompt shows the
@@ -626,7 +623,12 @@ namespace AS
                     {
                         DownloadCancelMessage(downloadFileSize);
                     }
-                });
+                };
+            MessageBoxUtility.MessageBoxConfirmCancel(string.Format(LanguageUtility.GetDescription("TITEL_MSG_DOWNLOAD"), downloadFileSize),
+                confirm: () => // {0} MB을 사용해서 추가
+                {
+                    _messageBoxConfirm = true;
+                }, cancel: cancel, exit: cancel);
         }
 
         private void DownloadCancelMessage(string downloadFileSize)
@@ -635,6 +637,9 @@ namespace AS
                 LanguageUtility.GetDescription("BUNDLE_DOWNLOAD_CANCEL"), () =>
                 {
                     Application.Quit();
+                }, () =>
+                {
+                    DownloadMessage(downloadFileSize);
                 }, () =>
                 {
                     DownloadMessage(downloadFileSize);

@@ -16,7 +16,8 @@ namespace AS
         private SceneType _sceneType;
         public SceneType SceneType { get { return _sceneType; } }
 
-        private List<IPopUp> _popUpList = new List<IPopUp>();
+        // Held by SceneCtr, so a message box left open over a reloaded scene stays on the stack.
+        private List<IPopUp> PopUpList { get { return GameManager.SceneCtr.PopUpList; } }
         private List<IAppearDisappearObject> _appearDisappearList = new List<IAppearDisappearObject>();
 
         // sorting layer id -> registered object -> order
@@ -64,27 +65,27 @@ namespace AS
 
         public void AddPopUp(IPopUp popUp)
         {
-            if (!_popUpList.Contains(popUp))
+            if (!PopUpList.Contains(popUp))
             {
-                _popUpList.Add(popUp);
+                PopUpList.Add(popUp);
             }
         }
 
         public void RemovePopUp(IPopUp popUp)
         {
-            _popUpList.Remove(popUp);
+            PopUpList.Remove(popUp);
         }
 
         // The popup removes itself when it closes.
         private void CloseTopPopUp()
         {
-            while (_popUpList.Count > 0)
+            while (PopUpList.Count > 0)
             {
-                IPopUp top = _popUpList[_popUpList.Count - 1];
+                IPopUp top = PopUpList[PopUpList.Count - 1];
                 Object obj = top as Object;
                 if (!ReferenceEquals(obj, null) && obj == null)
                 {
-                    _popUpList.RemoveAt(_popUpList.Count - 1);
+                    PopUpList.RemoveAt(PopUpList.Count - 1);
                     continue;
                 }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections;
+using System.Collections.Generic;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 
@@ -20,9 +21,8 @@ namespace AS
         private SceneType _nextSceneType = SceneType.Logo;
         public SceneType NextSceneType { get { return _nextSceneType; } }
 
-        public SceneControllManager()
-        {
-        }
+        private List<IPopUp> _popUpList = new List<IPopUp>();
+        public List<IPopUp> PopUpList { get { return _popUpList; } }
 
         public void SetCurrentScene(SceneBase scene)
         {

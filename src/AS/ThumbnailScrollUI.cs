@@ -383,7 +383,7 @@ namespace AS
                     }
 
                     // bundle 다운로드
-                    StartCoroutine(AssetBundleManager.Instance.BundleDownLoadListThread(downloadBundleList,
+                    CommonUtility.StartCoroutine(AssetBundleManager.Instance.BundleDownLoadListThread(downloadBundleList,
                         errorMsg => {
                             // A failed download sets false, so the item is not selected. The ad
                             // step below still runs and can still record a reward.
