@@ -248,6 +248,12 @@ public class DataTests : IDisposable
         public string Text => _text;
     }
 
+    class AssetRow : ScriptableObject
+    {
+        [CSVColumn("Key", true)] public string Key;
+        [CSVColumn("Count")] public int Count;
+    }
+
     class CellCounter : CSVParser
     {
         public List<int> Counts = new List<int>();
@@ -296,6 +302,11 @@ public class DataTests : IDisposable
         row = Parse("'90s,abc");
         Assert.Equal(string.Empty, row.Key);
         Assert.Equal(string.Empty, row.Text);
+
+        // A ScriptableObject row is made by CreateInstance and mapped like any other.
+        var asset = CSVUtility.DeserializeList<AssetRow>("Key,Count\na,3\n").Single();
+        Assert.Equal("a", asset.Key);
+        Assert.Equal(3, asset.Count);
     }
 
     [Fact]

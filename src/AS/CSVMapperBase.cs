@@ -79,13 +79,25 @@ namespace AS
 
         protected virtual void Parsing(List<string> list, int length)
         {
+            T instance = (T)Activator.CreateInstance(typeof(T), true);
+            if (SetValues(instance, list, length) && Callback != null)
+            {
+                Callback(instance);
+            }
+        }
+
+        /// <summary>
+        /// Sets each mapped member of instance from the row's cells. The first row is the header:
+        /// it is read instead, and false is returned.
+        /// </summary>
+        protected bool SetValues(T instance, List<string> list, int length)
+        {
             if (!_isHeaderRead)
             {
                 ReadHeader(list, length);
-                return;
+                return false;
             }
 
-            T instance = (T)Activator.CreateInstance(typeof(T), true);
             for (int i = 0; i < _columnList.Count; ++i)
             {
                 ColumnInfo column = _columnList[i];
@@ -103,10 +115,7 @@ namespace AS
                 }
             }
 
-            if (Callback != null)
-            {
-                Callback(instance);
-            }
+            return true;
         }
 
         private void ReadHeader(List<string> list, int length)

@@ -16,6 +16,10 @@ namespace AS
             if (typeof(T).IsSubclassOf(typeof(ScriptableObject)))
             {
                 instance = (T)(System.Object)ScriptableObject.CreateInstance(typeof(T));
+                if (!SetValues(instance, list, length))
+                {
+                    return;
+                }
             }
             else if (instance == null)
             {
