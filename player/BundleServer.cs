@@ -12,7 +12,8 @@ using Newtonsoft.Json;
 /// Builds the bundle server's files from stubs/bundle-server: each folder of bundles-src that holds
 /// files becomes a zip bundle (entries named by the game's bundle asset prefix, read from
 /// ResourceLoad in the game assembly, and the path below bundles-src, lowercased), plus the manifest bundle
-/// and bundlefileInfo.data; the two CSV files of the platform folder are copied beside them.
+/// and bundlefileInfo.data (encrypted, as the game saves it); the two CSV files of the platform folder are
+/// copied beside them.
 /// </summary>
 public static class BundleServer
 {
@@ -36,7 +37,7 @@ public static class BundleServer
             sizes.Add(new { _bundlePath = name, _bundleSize = zip.LongLength });
         }
         Write(Path.Combine(outFolder, Platform), Zip(new[] { ("AssetBundleManifest", Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { bundles = manifest }))) }));
-        Write(Path.Combine(outFolder, "bundlefileInfo.data"), Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { _bundleFileinfoList = sizes })));
+        Write(Path.Combine(outFolder, "bundlefileInfo.data"), AS.EncryptionUtility.EncryptData(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(new { _bundleFileinfoList = sizes })), AS.EncryptType.File));
         foreach (string file in Directory.GetFiles(Path.Combine(source, Platform)))
         {
             Write(Path.Combine(outFolder, Path.GetFileName(file)), File.ReadAllBytes(file));

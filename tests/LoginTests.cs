@@ -122,6 +122,12 @@ public class LoginTests : IDisposable
         Assert.Equal(1, done);
         Assert.Equal(0, downloads);
         Assert.Null(Shown());
+
+        // The sizes, downloaded or saved by the game, read back at the next start.
+        long size = ResourceLoad.GetFileSize("csvdata");
+        Assert.True(size > 0);
+        AssetBundleManager.Instance._bundleInfo.SaveBundleFileInfo();
+        Assert.Equal(size, new AssetBundleInfo().GetBundleFileSize("csvdata"));
     }
 
     [Fact]
@@ -309,6 +315,33 @@ public class LoginTests : IDisposable
         Assert.Equal(1, done);
         Assert.All(bundles, b => Assert.True(ResourceLoad.IsCached(b)));
         Assert.NotNull(ResourceLoad.Load<GameObject>("prefabs/parts/clothes01", "prefabs/parts/clothes01/f_top_02.prefab"));
+    }
+
+    [Fact]
+    public void DefaultDownloadFetchesEveryBundleAndAFailedOneKeepsNoHash()
+    {
+        string folder = GameRun.Start();
+        EngineHost.Run(10f);
+        var manager = AssetBundleManager.Instance;
+        var rates = new List<float>();
+        bool loaded = false;
+        manager._defaultResourceLoadedCallback = () => loaded = true;
+        CommonUtility.StartCoroutine(manager.DefaultBundleDownLoad(0f, (i, count, rate, name) => rates.Add(rate), null, null, null));
+        RunUntil(() => loaded);
+        Assert.All(manager.AssetBundleManifest.GetAllAssetBundles(), b => Assert.True(ResourceLoad.IsCached(b)));
+        Assert.Equal(1f, rates.Last());
+
+        var names = new List<string> { "textures/partsthumbnail/clothes01", "nosuchbundle" };
+        var hashes = new List<Hash128> { manager.GetAssetBundleHash(names[0]), new Hash128() };
+        var saved = new List<string>();
+        string error = null;
+        bool done = false;
+        string copy = Path.Combine(folder, "copy");
+        manager.BundleDownLoadforThread(names, hashes, copy, (i, count, rate, name) => { }, e => error = e, (name, hash) => saved.Add(name), () => done = true);
+        Assert.True(File.Exists(Path.Combine(copy, "Bundle", names[0])));
+        Assert.Equal(names.Take(1), saved);
+        Assert.NotNull(error);
+        Assert.False(done);
     }
 
     [Theory]

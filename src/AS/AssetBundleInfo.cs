@@ -106,7 +106,8 @@ namespace AS
 			FileInfo bundleSizeFileInfo = new FileInfo(Application.persistentDataPath + _fileSizePath);
 			if(bundleSizeFileInfo.Exists == true)
 			{
-				byte[] bytes = File.ReadAllBytes(Application.persistentDataPath + _fileSizePath);
+				// Encrypted as SaveBundleFileInfo writes it; null when it does not decrypt.
+				byte[] bytes = EncryptionUtility.DecryptData(File.ReadAllBytes(Application.persistentDataPath + _fileSizePath), EncryptType.File);
 				if(bytes != null)
 				{
 					_bundleFileinfo = JsonUtility.FromJson<BundleFileInfo>(Encoding.UTF8.GetString(bytes));

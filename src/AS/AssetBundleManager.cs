@@ -544,6 +544,11 @@ namespace AS
                         {
                             st = rs.GetResponseStream();
                             string tempPath = defaultPath + _forder + wuritcodename.ToLower();
+                            string dirPath = System.IO.Path.GetDirectoryName(tempPath);
+                            if (!System.IO.Directory.Exists(dirPath))
+                            {
+                                System.IO.Directory.CreateDirectory(dirPath);
+                            }
                             so = System.IO.File.Create(tempPath);
                             byte[] by = new byte[1024];
                             int osize;
@@ -556,13 +561,15 @@ namespace AS
                             while (osize > 0);
 
                             DownloadCallback(i + 1, downList.Count, 1f, string.Empty);
+                            // Hash 저장..
+                            downloadDoneCallback(wuritcodename, hash);
                         }
                     }
                 }
                 catch (Exception e)
                 {
                     errorCallback(e.Message);
-                    break;
+                    return;
                 }
                 finally
                 {
@@ -578,8 +585,6 @@ namespace AS
                     {
                         so.Close();
                     }
-                    // Hash 저장..
-                    downloadDoneCallback(wuritcodename, hash);
                 }
             }
             doneCallback();
@@ -695,9 +700,13 @@ namespace AS
             {
                 string[] bundles = _assetBundleManifest.GetAllAssetBundles();
                 _downBundleList.Clear();
+                for (int i = 0; i < bundles.Length; i++)
+                {
+                    AddDownLoadList(bundles[i], false);
+                }
                 _downloadListCheck = true;
             }
-            long totalSize = 0;
+            long totalSize = ResourceLoad.GetFileSize(_downBundleList.ConvertAll(value => value._bundleName));
             if (!_availableSpaceCheck)
             {
                 if (_downBundleList.Count > 0)
@@ -723,7 +732,6 @@ namespace AS
                             );
                         yield break;
                     }
-                    totalSize = ResourceLoad.GetFileSize(bundleNames);
                 }
                 _availableSpaceCheck = true;
             }
@@ -918,6 +926,12 @@ namespace AS
                 while (bundle == null)
                 {
                     _loadedAssetBundles.TryGetValue(bundleName, out bundle);
+                    // The first load has ended without the bundle.
+                    if (bundle == null && !_asyncloadingBundle.Contains(bundleName))
+                    {
+                        callback(null);
+                        yield break;
+                    }
                     yield return null;
                 }
                 callback(bundle._assetBundle);
