@@ -43,7 +43,7 @@ namespace AS
                 InitializeCreateCount = _defaultCreateCount,
                 ExpandCreateCount = _expandCreateCount,
                 OnObjectDestroy = (value) => {
-                    Destroy(value);
+                    Destroy(value.gameObject);
                 },
                 OnTake = (value) =>
                 {
@@ -100,7 +100,7 @@ namespace AS
                 InitializeCreateCount = _defaultCreateCount,
                 ExpandCreateCount = _expandCreateCount,
                 OnObjectDestroy = (value) => {
-                    Destroy(value);
+                    Destroy(value.gameObject);
                 },
                 OnTake = (value) =>
                 {

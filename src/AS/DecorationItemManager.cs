@@ -53,7 +53,7 @@ namespace AS
             _decorationObjectPool = new ObjectPool<DecorationObjectItemController>();
             _decorationObjectPool.InitializeCreateCount = _defaultCreateCount;
             _decorationObjectPool.ExpandCreateCount = _expandCreateCount;
-            _decorationObjectPool.OnObjectDestroy = (value) => { Destroy(value); };
+            _decorationObjectPool.OnObjectDestroy = (value) => { Destroy(value.gameObject); };
             _decorationObjectPool.OnTake = (value) =>
             {
             };
@@ -104,7 +104,7 @@ namespace AS
             _decorationUIPool = new ObjectPool<DecorationUIItemController>();
             _decorationUIPool.InitializeCreateCount = _defaultCreateCount;
             _decorationUIPool.ExpandCreateCount = _expandCreateCount;
-            _decorationUIPool.OnObjectDestroy = (value) => { Destroy(value); };
+            _decorationUIPool.OnObjectDestroy = (value) => { Destroy(value.gameObject); };
             _decorationUIPool.OnTake = (value) =>
             {
             };
