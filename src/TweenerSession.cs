@@ -295,9 +295,9 @@ public class TweenerSession
                 Transform trans = target.transform;
                 tween = LeanTween.value(target, (v) => {
                     Vector3 temp = trans.eulerAngles;
-                    // Adds the tweened value to the current angle every frame instead of setting
-                    // it, so the rotation accumulates.
-                    temp.x += v;
+                    // Sets this axis to the tweened angle; the other two keep their current
+                    // values.
+                    temp.x = v;
                     trans.eulerAngles = temp;
                 }, from.x, to.x, duration);
             }
@@ -307,7 +307,7 @@ public class TweenerSession
                 Transform trans = target.transform;
                 tween = LeanTween.value(target, (v) => {
                     Vector3 temp = trans.eulerAngles;
-                    temp.y += v;
+                    temp.y = v;
                     trans.eulerAngles = temp;
                 }, from.x, to.x, duration);
             }
@@ -317,7 +317,7 @@ public class TweenerSession
                 Transform trans = target.transform;
                 tween = LeanTween.value(target, (v) => {
                     Vector3 temp = trans.eulerAngles;
-                    temp.z += v;
+                    temp.z = v;
                     trans.eulerAngles = temp;
                 }, from.x, to.x, duration);
             }
@@ -336,7 +336,7 @@ public class TweenerSession
                 Transform trans = target.transform;
                 tween = LeanTween.value(target, (v) => {
                     Vector3 temp = trans.localEulerAngles;
-                    temp.x += v;
+                    temp.x = v;
                     trans.localEulerAngles = temp;
                 }, from.x, to.x, duration);
             }
@@ -346,7 +346,7 @@ public class TweenerSession
                 Transform trans = target.transform;
                 tween = LeanTween.value(target, (v) => {
                     Vector3 temp = trans.localEulerAngles;
-                    temp.y += v;
+                    temp.y = v;
                     trans.localEulerAngles = temp;
                 }, from.x, to.x, duration);
             }
@@ -356,7 +356,7 @@ public class TweenerSession
                 Transform trans = target.transform;
                 tween = LeanTween.value(target, (v) => {
                     Vector3 temp = trans.localEulerAngles;
-                    temp.z += v;
+                    temp.z = v;
                     trans.localEulerAngles = temp;
                 }, from.x, to.x, duration);
             }

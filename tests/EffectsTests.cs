@@ -140,6 +140,10 @@ public class EffectsTests
         MakeTween(rotate, TweenSession.TweenType.LocalRotate, s => s.to = new Vector3(0, 0, 90));
         var scale = new GameObject("Scale");
         MakeTween(scale, TweenSession.TweenType.ScaleY, s => { s.from = new Vector3(1, 0, 0); s.to = new Vector3(3, 0, 0); });
+        var rotateX = new GameObject("RotateX");
+        MakeTween(rotateX, TweenSession.TweenType.RotateX, s => s.to = new Vector3(90, 0, 0));
+        var rotateZ = new GameObject("LocalRotateZ");
+        MakeTween(rotateZ, TweenSession.TweenType.LocalRotateZ, s => s.to = new Vector3(45, 0, 0));
         var moveX = new GameObject("LocalMoveX");
         MakeTween(moveX, TweenSession.TweenType.LocalMoveX, s => s.to = new Vector3(4, 0, 0));
         var eased = new GameObject("Eased");
@@ -152,6 +156,8 @@ public class EffectsTests
         Assert.Equal(0.25f, image.color.a, 3);
         Assert.Equal(0f, group.alpha, 3);
         Assert.Equal(90f, rotate.transform.localEulerAngles.z, 2);
+        Assert.Equal(90f, rotateX.transform.eulerAngles.x, 2);
+        Assert.Equal(45f, rotateZ.transform.localEulerAngles.z, 2);
         Assert.Equal(3f, scale.transform.localScale.y, 3);
         Assert.Equal(4f, moveX.transform.localPosition.x, 3);
         Assert.Equal(2f, eased.transform.localPosition.y, 3);
