@@ -92,6 +92,7 @@ public class TweenerSession
     public UnityEvent OnFinished = new UnityEvent();
 
     private List<LTDescr> tweens = new List<LTDescr>();
+    private int completedCount;
     [HideInInspector] public bool     _isStarted;
     [HideInInspector] public bool     _isCompleted;
 
@@ -203,6 +204,7 @@ public class TweenerSession
 
         _isStarted = false;
         _isCompleted = false;
+        completedCount = 0;
 
         if(targets == null || targets.Count == 0)
         {
@@ -525,14 +527,13 @@ public class TweenerSession
 
 	private void OnTweenComplete()
 	{
-        // Every target's tween calls this; only the first completion fires OnFinished and clears
-        // the list, so later targets' completions do nothing.
-        if (_isCompleted)
+        // Every target's tween calls this; only the last of them to complete fires OnFinished and
+        // clears the list, so until then Stop can still cancel the others.
+        if (_isCompleted || ++completedCount < tweens.Count)
             return;
 
         _isCompleted = true;
 		OnFinished.Invoke();
-		// Clears references to the remaining targets' tweens, so a later Stop cannot cancel them.
 		tweens.Clear();
 		_isStarted = false;
 	}

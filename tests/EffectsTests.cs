@@ -167,7 +167,7 @@ public class EffectsTests
     public void TweenSessionOptions()
     {
         GameRun.Start();
-        // PingPong once with disableEnd: out and back, then each target switches itself off; OnFinished fires once.
+        // PingPong once with disableEnd: out and back, then each target switches itself off; OnFinished fires once, after the last.
         var a = new GameObject("A");
         var b = new GameObject("B");
         int finished = 0;
@@ -188,9 +188,25 @@ public class EffectsTests
         Assert.Equal(0f, a.transform.localPosition.x, 3);
         Assert.False(a.activeSelf);
         Assert.True(b.activeSelf);
+        Assert.Equal(0, finished);
         EngineHost.Run(0.3f);
         Assert.False(b.activeSelf);
         Assert.Equal(1, finished);
+
+        // Stop after the first target has finished still stops the later one.
+        var late = new GameObject("Late");
+        var pair = MakeTween(new GameObject("Pair"), TweenSession.TweenType.LocalMoveX, s =>
+        {
+            s.targets = new List<GameObject> { new GameObject("Early"), late };
+            s.to = new Vector3(2, 0, 0);
+            s.isMultiDelay = true;
+            s.delays = new[] { 0f, 0.5f };
+        });
+        EngineHost.Run(0.6f);
+        pair.Stop();
+        float held = late.transform.localPosition.x;
+        EngineHost.Run(0.5f);
+        Assert.Equal(held, late.transform.localPosition.x);
 
         // fromOnAwake snaps to from before any Play; enableStart activates the target.
         var snap = new GameObject("Snap");
