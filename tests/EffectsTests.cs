@@ -681,5 +681,10 @@ public class EffectsTests
 
         var lonely = Make<ParticleFollowRotate>();
         Assert.False(lonely.gameObject.activeSelf);
+
+        // The scratch component wakes without an action set and fills its collections.
+        var scratch = Make<TestListDic>(("ListCount", 10));
+        EngineHost.RunFrame();
+        Assert.Equal(10, GameRun.Field<System.Collections.IList>(scratch, "_list").Count);
     }
 }

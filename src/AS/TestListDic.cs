@@ -57,13 +57,19 @@ namespace AS
             {
                 Debug.Log(data);
             });
-            _action("asd");
+            if (_action != null)
+            {
+                _action("asd");
+            }
             if (_action != null)
             {
                 _action("asd");
             }
 
-            _action("asd");
+            if (_action != null)
+            {
+                _action("asd");
+            }
             
             LeanTween.delayedCall(this.gameObject, 0.1f,() => { Debug.Log("asd"); });
             LeanTween.delayedCall(0.1f,() => { Debug.Log("asd"); });
