@@ -368,6 +368,11 @@ public class EffectsTests
         AssertLoop(move, () => moving.transform.localPosition.x, 90f, 110f);
         Assert.InRange(moving.transform.localPosition.y, 45f, 55f);
 
+        var curving = new GameObject("Curving");
+        curving.transform.localPosition = new Vector3(100, 50, 0);
+        var curve = Make<RandomMoveObject>(curving, ("_moveDistance", new Vector2(20, 10)), ("_minMoveTime", 0.2f), ("_maxMoveTime", 0.3f),
+            ("_AniTweenType", Eases), ("_isSpline", true));
+        AssertLoop(curve, () => curving.transform.localPosition.x, 90f, 110f);
 
         var rotate = Make<RandomRotate>(("_minRotate", new Vector3(0, 0, 10)), ("_maxRotate", new Vector3(0, 0, 40)),
             ("_minAniTime", 0.3f), ("_maxAniTime", 0.5f), ("_tweenTypeList", Eases), ("_isPingpong", false));

@@ -101,9 +101,9 @@ namespace AS
                     _splinePos[i].Set(x, y, 0);
                 }
 
-                // This tween is not stored in _moveTween, so OnDisable does not cancel it;
-                // _isActive stops further cycles.
-                LeanTween.value(this.gameObject, (value) =>
+                // Stored in _moveTween like the straight move, so OnDisable cancels it and a
+                // re-enable starts one new chain.
+                _moveTween = LeanTween.value(this.gameObject, (value) =>
                 {
                     this.transform.localPosition = BezierCurve(value, _splinePos[0], _splinePos[1], _splinePos[2]);
                 }, 0, 1f, tweenTime * 2.0f).setOnComplete(() =>
