@@ -32,10 +32,10 @@ public class Chage : MonoBehaviour
         // Collects every Transform under the first child of baseObj, including that child itself.
         // Indexes here line up with aniBonesName.
         aniBones = new List<Transform>(baseObj.GetChild(0).GetComponentsInChildren<Transform>());
+        // Entries already set in the inspector are dropped, so the names keep the aniBones indexes.
+        aniBonesName.Clear();
         for (int i = 0; i < aniBones.Count; i++)
         {
-            // Adds to the serialized list without clearing it, so entries already set in the
-            // inspector would shift the names away from the aniBones indexes.
             aniBonesName.Add(aniBones[i].name);
         }
     }
