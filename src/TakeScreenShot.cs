@@ -10,6 +10,7 @@ public class TakeScreenShot : MonoBehaviour
     public Canvas canvas;
 
     Rect rect;
+    Texture2D tex;
 
     // Update is called once per frame
     void Update()
@@ -30,7 +31,9 @@ public class TakeScreenShot : MonoBehaviour
         // centred at (500,400), gives rect (300,300,400,200).
         rect = new Rect((rectTransformToSH.position - new Vector3(rectTransformToSH.sizeDelta.x * 0.5f * canvas.scaleFactor, rectTransformToSH.sizeDelta.y * 0.5f * canvas.scaleFactor)), rectTransformToSH.sizeDelta * canvas.scaleFactor);
         Debug.LogError("rect is : " + rect);
-        Texture2D tex = new Texture2D((int)rect.width, (int)rect.height);
+        // Frees the previous capture: textures are not reclaimed by the garbage collector.
+        Destroy(tex);
+        tex = new Texture2D((int)rect.width, (int)rect.height);
         tex.ReadPixels(rect, 0, 0, true);
         tex.Apply();
         renderer.material.mainTexture = tex;
