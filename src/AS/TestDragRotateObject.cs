@@ -13,6 +13,11 @@ namespace AS
             _dragCheck.RateCallback += SetRate;
         }
 
+        private void OnDestroy()
+        {
+            _dragCheck.RateCallback -= SetRate;
+        }
+
         /// <summary>
         /// Each callback subtracts rate from the local Y angle, in degrees.
         /// </summary>
