@@ -241,7 +241,14 @@ public class UITests
     public void ToastsShowInTurnAndTheLoadingBlockHoldsUntilItsCondition()
     {
         OfflineToMain();
+        // A toast woken in this frame, before its Start, takes the first notice and shows it.
+        var woken = InstanceMessage.Instance.gameObject;
+        woken.SetActive(false);
+        var copy = UnityEngine.Object.Instantiate(woken);
+        UnityEngine.Object.DestroyImmediate(woken);
+        copy.SetActive(true);
         var toast = InstanceMessage.Instance;
+        Assert.Same(copy, toast.gameObject);
         var group = Field<GameObject>(toast, "_uiGroup");
         InstanceMessageUtility.SetInstanceMessage("one\\ntwo");
         InstanceMessageUtility.SetInstanceMessage("three");

@@ -44,7 +44,7 @@ namespace AS
         [SerializeField]
         private LeanTweenType _disAppearTweenType = LeanTweenType.linear;
 
-		private Queue<InstanceMessageInfo> _instanceMessageQueue;
+		private Queue<InstanceMessageInfo> _instanceMessageQueue = new Queue<InstanceMessageInfo>();
 
 		private bool _isMessage;
 		#endregion
@@ -52,8 +52,11 @@ namespace AS
 		#region [MonoBehaviour]
 		private void Start()
 		{
-			_instanceMessageQueue = new Queue<InstanceMessageInfo>();
-			_uiGroup.SetActive(false);
+			// A notice posted before Start is already showing.
+			if (!_isMessage)
+			{
+				_uiGroup.SetActive(false);
+			}
 		}
 		#endregion
 
