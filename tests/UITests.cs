@@ -235,6 +235,22 @@ public class UITests
         done = true;
         EngineHost.Run(1.5f);
         Assert.False(BoxOpen);
+
+        // A cleared box is gone: its wait does not close the next box, nor does the back key reach it.
+        bool cleared = false;
+        MessageBoxUtility.MessageBoxWaiting("cleared", () => cleared);
+        EngineHost.Run(0.5f);
+        MessageBoxUtility.MessageBoxClear();
+        MessageBoxUtility.MessageBoxConfirm("next", null, () => calls.Add("x-next"));
+        EngineHost.Run(0.5f);
+        cleared = true;
+        EngineHost.Run(1.5f);
+        Assert.True(BoxOpen);
+        Assert.Equal("next", BoxText);
+        MessageBoxUtility.MessageBoxClear();
+        EngineHost.PressKey(KeyCode.Escape);
+        EngineHost.Run(0.5f);
+        Assert.Equal("timed", calls.Last());
     }
 
     [Fact]

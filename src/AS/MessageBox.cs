@@ -325,14 +325,26 @@ namespace AS
 
 		/// <summary>
 		/// Drops queued messages and hides the box without calling any callbacks; the current
-		/// message object is kept.
+		/// message object is kept, but its wait or countdown stops and back input no longer
+		/// reaches it.
 		/// </summary>
 		public void Clear()
 		{
 			_messageQueue.Clear();
 			_messageState = false;
+			if (waitTimeTextCoroutine != null)
+			{
+				StopCoroutine(waitTimeTextCoroutine);
+				waitTimeTextCoroutine = null;
+			}
+			if (waitEndCoroutine != null)
+			{
+				StopCoroutine(waitEndCoroutine);
+				waitEndCoroutine = null;
+			}
 			if (_messageGroup != null)
 			{
+				RemovePopUpIInterface();
 				_messageGroup.SetActive(false);
 				_back.SetActive(false);
 			}
@@ -371,7 +383,7 @@ namespace AS
 
 				if (_currentMessage.Type == MessageBoxType.Type_Waiting)
 				{
-					StartCoroutine(CheckWaitEnd(_currentMessage.WaitEnd));
+					waitEndCoroutine = StartCoroutine(CheckWaitEnd(_currentMessage.WaitEnd));
 				}
 
 				// Set after setup so the enqueue in MessageBoxPop does not start a second box.
@@ -478,6 +490,7 @@ namespace AS
 		}
 
 		Coroutine waitTimeTextCoroutine;
+		Coroutine waitEndCoroutine;
 
 		IEnumerator WaitTimeText(string msg, int waitTime)
 		{
