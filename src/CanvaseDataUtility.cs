@@ -12,7 +12,7 @@ public class CanvaseDataUtility
 
     /// <summary>
     /// Stores whatever GetComponent returns, so a canvas without a CanvasScaler adds a null entry
-    /// that SetCanverSetting will then use.
+    /// that SetCanverSetting then skips.
     /// </summary>
     static public void  AddCanvasData(AS.UICameraType cameraType, Canvas canvas)
     {
@@ -35,7 +35,7 @@ public class CanvaseDataUtility
 
     /// <summary>
     /// Applies one match mode and width-or-height weight to every scaler registered for this camera
-    /// type. An unknown type does nothing.
+    /// type. An unknown type does nothing; a missing or destroyed scaler is skipped.
     /// </summary>
     static public void SetCanverSetting(AS.UICameraType cameraType, float matchWidthOrHeight, CanvasScaler.ScreenMatchMode screenMatchMode)
     {
@@ -45,6 +45,10 @@ public class CanvaseDataUtility
             for(int i= 0; i < canvasList.Count; i++)
             {
                 var canvasScaler = canvasList[i];
+                if (canvasScaler == null)
+                {
+                    continue;
+                }
                 canvasScaler.screenMatchMode = screenMatchMode;
                 canvasScaler.matchWidthOrHeight = matchWidthOrHeight;
             }

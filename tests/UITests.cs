@@ -464,4 +464,21 @@ public class UITests
         Assert.True(File.Exists(bundle));
         Assert.Single(DecorationUIListController.Instance.UIItemList);
     }
+
+    [Fact]
+    public void CanvasSettingsReachTheScalersPastACanvasWithoutOne()
+    {
+        GameRun.Start();
+        CanvaseDataUtility.ClearCanvasData();
+        var bare = new GameObject("Bare");
+        bare.AddComponent<Canvas>();
+        EffectsTests.Make<CanvasCamera>(bare, ("_cameraType", UICameraType.UICamera));
+        var scaled = new GameObject("Scaled");
+        scaled.AddComponent<Canvas>();
+        var scaler = scaled.AddComponent<CanvasScaler>();
+        EffectsTests.Make<CanvasCamera>(scaled, ("_cameraType", UICameraType.UICamera));
+        CanvaseDataUtility.SetCanverSetting(UICameraType.UICamera, 0.7f, CanvasScaler.ScreenMatchMode.Expand);
+        Assert.Equal(0.7f, scaler.matchWidthOrHeight);
+        CanvaseDataUtility.ClearCanvasData();
+    }
 }
