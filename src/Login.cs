@@ -71,11 +71,14 @@ public class Login : MonoBehaviour
     {
         if (pResult == true)
         {
-            // A signed-in user whose saved state is guest gets no SetLoginDate call, so
-            // completeLogin stays false and LoginComplte keeps waiting.
+            // A signed-in user whose saved state is guest keeps the saved guest id.
             if (AS.OptionDataManager.Instance.IsGuest == false)
             {
                 SetLoginDate(false, Social.localUser.id);
+            }
+            else
+            {
+                SetLoginDate(true, AS.OptionDataManager.Instance.UserId);
             }
         }
         else

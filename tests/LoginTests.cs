@@ -5,6 +5,7 @@ using System.Linq;
 using AS;
 using UnityEngine;
 using UnityEngine.Purchasing;
+using UnityEngine.SocialPlatforms;
 using UnityEngine.UI;
 using Xunit;
 using static GameRun;
@@ -342,6 +343,30 @@ public class LoginTests : IDisposable
         Assert.Equal(names.Take(1), saved);
         Assert.NotNull(error);
         Assert.False(done);
+    }
+
+    // A platform account that signs in.
+    class SignedInPlatform : NoAccountPlatform, ILocalUser
+    {
+        public new string id => "player";
+        public new bool authenticated => true;
+        public new void Authenticate(Action<bool, string> callback) => callback(true, "");
+    }
+
+    [Fact]
+    public void SignInOfASavedGuestCompletesTheLoginAsThatGuest()
+    {
+        GameRun.Start();
+        OptionDataManager.Instance.IsGuest = true;
+        OptionDataManager.Instance.UserId = "device";
+        var login = new GameObject("Login").AddComponent<global::Login>();
+        var platform = Social.Active;
+        Social.Active = new SignedInPlatform();
+        try { login.Signin(); }
+        finally { Social.Active = platform; }
+        Assert.False(global::Login.LoginComplte().MoveNext());
+        Assert.Equal("device", global::Login.Userdata.Id);
+        Assert.True(OptionDataManager.Instance.IsGuest);
     }
 
     [Theory]
