@@ -6,7 +6,7 @@ namespace AS
     public static class GlobalValueUtility
     {
         /// <summary>
-        /// Defaults to true so messages show even before the loading scene sets the value.
+        /// Defaults to true, so the first hint is shown.
         /// </summary>
         static GlobalValueUtility()
         {
