@@ -533,9 +533,10 @@ public class TweenerSession
             return;
 
         _isCompleted = true;
-		OnFinished.Invoke();
+		// Cleared first, so a listener that plays the session again keeps its new run.
 		tweens.Clear();
 		_isStarted = false;
+		OnFinished.Invoke();
 	}
 
     /// <summary>

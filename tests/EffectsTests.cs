@@ -208,6 +208,17 @@ public class EffectsTests
         EngineHost.Run(0.5f);
         Assert.Equal(held, late.transform.localPosition.x);
 
+        // A listener that plays the session again keeps the new run.
+        TweenerSession again = null;
+        MakeTween(new GameObject("Again"), TweenSession.TweenType.LocalMoveX, s =>
+        {
+            again = s;
+            s.to = new Vector3(2, 0, 0);
+            s.OnFinished.AddListener(() => again.Play());
+        });
+        EngineHost.Run(0.6f);
+        Assert.True(again._isStarted);
+
         // fromOnAwake snaps to from before any Play; enableStart activates the target.
         var snap = new GameObject("Snap");
         snap.transform.localScale = new Vector3(5, 5, 5);
