@@ -299,7 +299,8 @@ public class LoginTests : IDisposable
     public void ItemBundlesDownloadOnDemandWithOneDoneCall()
     {
         string folder = FirstLaunch();
-        var bundles = new List<string> { "prefabs/parts/clothes01", "textures/partsthumbnail/clothes01", "avataranimation/motion01" };
+        // Named as the tables name them (PartsUtility: "Prefabs/Parts/…").
+        var bundles = new List<string> { "Prefabs/Parts/clothes01", "textures/partsthumbnail/clothes01", "avataranimation/motion01" };
         int done = 0;
         string error = null;
         CommonUtility.StartCoroutine(AssetBundleManager.Instance.BundleDownLoadListThread(bundles, e => error = e, () => done++));

@@ -123,7 +123,7 @@ namespace UnityEngine
             return manifest;
         }
 
-        int Index(string name) => _bundles.FindIndex(b => string.Equals(b.name, name, StringComparison.OrdinalIgnoreCase));
+        int Index(string name) => _bundles.FindIndex(b => b.name == name);
 
         public string[] GetAllAssetBundles() => _bundles.Select(b => b.name).ToArray();
         public string[] GetAllAssetBundlesWithVariant() => _bundles.Select(b => b.name).Where(n => n.Contains('.')).ToArray();
