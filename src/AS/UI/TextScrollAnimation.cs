@@ -92,13 +92,13 @@ namespace AS.UI
             movePos *= Direction;
 
             MoveRectTransform(_originTextRectTransform, movePos, _resetPosition, limitPositionX);
-            MoveRectTransform(_cloneRectTransfrom, movePos, _resetPosition, limitPositionX);
+            MoveRectTransform(_cloneRectTransform, movePos, _resetPosition, limitPositionX);
         }
 
         #region [초록 Text Clone]
         GameObject _cloneObject;
         Text _cloneText;
-        RectTransform _cloneRectTransfrom;
+        RectTransform _cloneRectTransform;
 
         bool IsActiveAnimation()
         {
@@ -155,10 +155,10 @@ namespace AS.UI
                 _cloneText = _cloneObject.GetComponent<Text>();
 
                 //위치 정렬
-                _cloneRectTransfrom = _cloneObject.GetComponent<RectTransform>();
-                _cloneRectTransfrom.localPosition = _originTextRectTransform.localPosition;
-                _cloneRectTransfrom.localRotation = _originTextRectTransform.localRotation;
-                _cloneRectTransfrom.localScale = _originTextRectTransform.localScale;
+                _cloneRectTransform = _cloneObject.GetComponent<RectTransform>();
+                _cloneRectTransform.localPosition = _originTextRectTransform.localPosition;
+                _cloneRectTransform.localRotation = _originTextRectTransform.localRotation;
+                _cloneRectTransform.localScale = _originTextRectTransform.localScale;
             }
 
             ResetPosition();
@@ -188,7 +188,7 @@ namespace AS.UI
 
             if (_cloneObject != null)
             {
-                _cloneRectTransfrom.anchoredPosition = _resetPosition;
+                _cloneRectTransform.anchoredPosition = _resetPosition;
             }
         }
 
