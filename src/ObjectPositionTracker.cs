@@ -36,21 +36,21 @@ public class ObjectPositionTracker : MonoBehaviour
         // Copies the target's world position plus offSet axis by axis, keeping frozen axes at this
         // object's current value.
         Vector3 setPosition = target.position;
-        Vector3 setMyPostion = _myTransform.position;
+        Vector3 setMyPosition = _myTransform.position;
 
         if (!freezeX)
         {
-            setMyPostion.x = setPosition.x + offSet.x;
+            setMyPosition.x = setPosition.x + offSet.x;
         }
         if (!freezeY)
         {
-            setMyPostion.y = setPosition.y + offSet.y;
+            setMyPosition.y = setPosition.y + offSet.y;
         }
         if (!freezeZ)
         {
-            setMyPostion.z = setPosition.z + offSet.z;
+            setMyPosition.z = setPosition.z + offSet.z;
         }
 
-        _myTransform.position = setMyPostion;
+        _myTransform.position = setMyPosition;
     }
 }
