@@ -42,7 +42,7 @@ public class Chage : MonoBehaviour
 
     public void TestButtons()
     {
-        SetAvater(itemName);
+        SetAvatar(itemName);
     }
 
 
@@ -67,7 +67,7 @@ public class Chage : MonoBehaviour
     /// The first letter of each item name chooses the Resources folder used in path. Empty names
     /// are skipped, and the letters q, r and u and any unlisted letters load nothing.
     /// </summary>
-    private void SetAvater(string[] itemdata)
+    private void SetAvatar(string[] itemdata)
     {
         for (int i = 0; i < itemdata.Length; i++)
         {
