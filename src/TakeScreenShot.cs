@@ -4,7 +4,7 @@ using UnityEngine;
 
 public class TakeScreenShot : MonoBehaviour
 {
-    bool takeScrenShoot;
+    bool takeScreenShot;
     public RectTransform rectTransformToSH;
     public Renderer renderer;
     public Canvas canvas;
