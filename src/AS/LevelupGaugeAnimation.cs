@@ -83,9 +83,9 @@ namespace AS
 
             _rectTransform.localPosition = Vector3.Lerp(_startPos, _endPos, updatePosValue);
 
-            Vector2 updateCetSizeDelta = _rectTransform.sizeDelta;
-            updateCetSizeDelta.x = Mathf.Lerp(_startWidth, _endWidth, updateWidthValue);
-            _rectTransform.sizeDelta = updateCetSizeDelta;
+            Vector2 updateSizeDelta = _rectTransform.sizeDelta;
+            updateSizeDelta.x = Mathf.Lerp(_startWidth, _endWidth, updateWidthValue);
+            _rectTransform.sizeDelta = updateSizeDelta;
         }
         #endregion // MonoBehaviours
     }
