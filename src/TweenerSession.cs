@@ -386,14 +386,14 @@ public class TweenerSession
             break;
             case TweenSession.TweenType.ToggleRenderer:
             {
-                Renderer obj = target.GetComponent<Renderer>();
+                Renderer renderer = target.GetComponent<Renderer>();
                 // Without a Renderer no tween is added for this target.
-                if(!obj)
+                if(!renderer)
                     return;
 
-                bool enable = obj.enabled;
+                bool enable = renderer.enabled;
                 tween = LeanTween.value(target, (x)=>{}, 0f, 1f, duration).setOnComplete(()=>{
-                    obj.enabled = enable = !enable;
+                    renderer.enabled = enable = !enable;
 				}).setOnCompleteOnRepeat(true);
             }
             break;
@@ -492,12 +492,12 @@ public class TweenerSession
     /// </summary>
     public void PlayReverse()
     {
-        Vector3 originTo = from;
+        Vector3 originFrom = from;
         from = to;
-        to = originTo;
-        Color originToColor = fromColor;
+        to = originFrom;
+        Color originFromColor = fromColor;
         fromColor = toColor;
-        toColor = originToColor;
+        toColor = originFromColor;
         bool originEnableStart = enableStart;
         enableStart = disableEnd;
         disableEnd = originEnableStart;
@@ -505,9 +505,9 @@ public class TweenerSession
         Play();
 
         to = from;
-        from = originTo;
+        from = originFrom;
         toColor = fromColor;
-        fromColor = originToColor;
+        fromColor = originFromColor;
         disableEnd = enableStart;
         enableStart = originEnableStart;
     }
