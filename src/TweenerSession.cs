@@ -447,7 +447,7 @@ public class TweenerSession
                     tween.setLoopClamp(loopCount).setLoopClamp();
                     break;
                 case TweenSession.LoopType.PingPong:
-                    tween.setLoopPingPong(loopCount != 0 ? loopCount : 0);
+                    tween.setLoopPingPong(loopCount);
                     break;
             }
 
