@@ -29,7 +29,7 @@ public class ParticleFollowRotate : MonoBehaviour
     {
         ParticleSystem.MainModule Main = _particleSystem.main;
         // Degrees to radians, negated; for example 90 degrees gives about -1.5708.
-        Main.startRotationMultiplier = -_followObject.eulerAngles.z * 0.017453292f;
+        Main.startRotationMultiplier = -_followObject.eulerAngles.z * Mathf.Deg2Rad;
     }
 
     private void LateUpdate()
