@@ -174,8 +174,7 @@ namespace AS
             var renderer = go.GetComponent<Renderer>();
             if (renderer)
             {
-                Material material = null;
-                material = renderer.material;
+                Material material = renderer.material;
                 // Color is a value type. The copy must be assigned back, or the material keeps its
                 // old alpha.
                 Color color = material.color;
@@ -203,10 +202,9 @@ namespace AS
             var renderer = go.GetComponent<Renderer>();
             if (renderer)
             {
-                Material material = null;
                 // Reading renderer.material also creates the per-renderer instance, just as the
                 // setters do.
-                material = renderer.material;
+                Material material = renderer.material;
                 return material.color.a;
             }
 
@@ -223,8 +221,7 @@ namespace AS
             Renderer renderer = go.GetComponent<Renderer>();
             if (renderer)
             {
-                Material material = null;
-                material = renderer.material;
+                Material material = renderer.material;
                 if (target == null)
                 {
                     material.color = color;
@@ -246,8 +243,7 @@ namespace AS
             Renderer renderer = go.GetComponent<Renderer>();
             if (renderer)
             {
-                Material material = null;
-                material = renderer.material;
+                Material material = renderer.material;
                 if (target == null)
                 {
                     return material.color;
@@ -266,8 +262,7 @@ namespace AS
 
         public static Vector3 RotatePointAroundPivot(Vector3 point, Vector3 pivot, Vector3 angles)
         {
-            Vector3 result = Quaternion.Euler(angles) * (point - pivot) + pivot;
-            return result;
+            return Quaternion.Euler(angles) * (point - pivot) + pivot;
         }
         public static void SetActive(GameObject obj, bool active)
         {
@@ -387,8 +382,7 @@ namespace AS
             // (4,0,0): q0 = (1,1,0), q1 = (3,1,0), and the result is (2,1,0).
             Vector3 q0 = BezierCurve(t, p0, p1);
             Vector3 q1 = BezierCurve(t, p1, p2);
-            Vector3 result = BezierCurve(t, q0, q1);
-            return result;
+            return BezierCurve(t, q0, q1);
         }
 
         public static float ConvertPixelsToDP(float pixels)

@@ -38,8 +38,7 @@ namespace AS
             // Builds the collider rect from its centre offset and size in the same centre-relative
             // space.
             _colliderRect.Set(_collider2D.offset.x - _collider2D.size.x/2, _collider2D.offset.y - _collider2D.size.y/2, _collider2D.size.x, _collider2D.size.y);
-            var result = _colliderRect.Contains(castPosition);
-            return result;
+            return _colliderRect.Contains(castPosition);
         }
     }
 }
