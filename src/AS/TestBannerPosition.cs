@@ -32,7 +32,7 @@ namespace AS
             // in dp, plus the banner height.
             if (screenHeight < _rectTransform.rect.height)
             {
-                y = (int)CommonUtility.ConvertPixelsToDP(((float)_rectTransform.rect.height - screenHeight) / 2) + ADUtility.BannerHeight;
+                y = (int)CommonUtility.ConvertPixelsToDP((_rectTransform.rect.height - screenHeight) / 2) + ADUtility.BannerHeight;
             }
         }
 
