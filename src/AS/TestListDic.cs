@@ -25,7 +25,7 @@ namespace AS
         
         private System.Action<string> _action;
 
-        private LTDescr test123;
+        private LTDescr _testTween;
         
         public State state;
         
@@ -34,7 +34,7 @@ namespace AS
         
         List<TestData> _list = new List<TestData>();
         Dictionary<int, TestData> _dic = new Dictionary<int, TestData>();
-        Dictionary<Test, TestData> _dicEume = new Dictionary<Test, TestData>();
+        Dictionary<Test, TestData> _dicEnum = new Dictionary<Test, TestData>();
         
         public enum Test
         {
@@ -74,9 +74,9 @@ namespace AS
             LeanTween.delayedCall(this.gameObject, 0.1f,() => { Debug.Log("asd"); });
             LeanTween.delayedCall(0.1f,() => { Debug.Log("asd"); });
             
-            LeanTween.Clear(ref test123);
+            LeanTween.Clear(ref _testTween);
             // Tweens the scale factor from 0 to 10 over 5 seconds with a cubic ease-in.
-            test123 = LeanTween.value(this.gameObject,
+            _testTween = LeanTween.value(this.gameObject,
                     (value) =>
                     {
                         this.transform.localScale = Vector3.one * (float)value;
@@ -87,14 +87,14 @@ namespace AS
                 {
                     // Drops the handle once the tween finishes, so later null checks treat it as
                     // done.
-                    test123 = null;
+                    _testTween = null;
                 });
             
-            LeanTween.Clear(ref test123, true);
-            if (test123 != null)
+            LeanTween.Clear(ref _testTween, true);
+            if (_testTween != null)
             {
-                test123.cancel(true);
-                test123 = null;
+                _testTween.cancel(true);
+                _testTween = null;
             }
             
             // Each collection gets its own TestData instances holding the same values.
@@ -116,7 +116,7 @@ namespace AS
                 
                 // Casting an int to an enum is allowed for any value, so keys past enum_1 are
                 // valid but have no named member.
-                _dicEume.Add((Test)i, new TestData()
+                _dicEnum.Add((Test)i, new TestData()
                 {
                     Index = i,
                     Str = i.ToString()
@@ -159,9 +159,9 @@ namespace AS
 
         void TestDictionaryEnum()
         {
-            if (_dicEume.ContainsKey((Test)FindIndex))
+            if (_dicEnum.ContainsKey((Test)FindIndex))
             {
-                var data = _dicEume[(Test)FindIndex];
+                var data = _dicEnum[(Test)FindIndex];
             }
         }
 
@@ -257,13 +257,13 @@ namespace AS
             // Logs the index of every parts entry for which no parts object comes back.
             foreach (var item in CSVDataManager.PARTSINFO)
             {
-                var temp = item.Value;
+                var partsData = item.Value;
 
-                var info = PartsUtility.GetPartsInfo(temp.Index);
-                var test = PartsUtility.GetPartsObject(temp.Index);
-                if (!test)
+                var info = PartsUtility.GetPartsInfo(partsData.Index);
+                var partsObject = PartsUtility.GetPartsObject(partsData.Index);
+                if (!partsObject)
                 {
-                    Debug.Log(temp.Index);
+                    Debug.Log(partsData.Index);
                 }
             }
         }
@@ -401,18 +401,18 @@ namespace AS
             var end = DateTime.Parse(_endStr);
             var check = DateTime.Parse(_checkStr);
             
-            var totalTimeSpen =  end - start;
+            var totalTimeSpan =  end - start;
             var curTime = check - start;
 
             // Parse with no zone gives an unspecified-kind DateTime, whose ToBinary equals its
             // Ticks. With the defaults, check is 12 of 24 hours past start, so the log shows 0.5.
             // If end equals start, the division yields NaN or infinity.
-            var totalMinutes = start.ToBinary();
-            var endMinutes = end.ToBinary();
-            var checkMinutes = check.ToBinary();
+            var startTicks = start.ToBinary();
+            var endTicks = end.ToBinary();
+            var checkTicks = check.ToBinary();
             
-            var totalValue = endMinutes - totalMinutes;
-            var checkValue = checkMinutes - totalMinutes;
+            var totalValue = endTicks - startTicks;
+            var checkValue = checkTicks - startTicks;
 
             var difValue = (double)checkValue / totalValue;
             
