@@ -79,7 +79,7 @@ namespace AS
             _testTween = LeanTween.value(this.gameObject,
                     (value) =>
                     {
-                        this.transform.localScale = Vector3.one * (float)value;
+                        this.transform.localScale = Vector3.one * value;
                     }
                     , 0, 10, 5)
                 .setEase(LeanTweenType.easeInCubic)
@@ -322,7 +322,7 @@ namespace AS
             float x = pos.x - width/2;
             float y = pos.y - height / 2;
         
-            var texture = new Texture2D((int) width, (int) height, TextureFormat.RGB24, false);
+            var texture = new Texture2D(width, height, TextureFormat.RGB24, false);
             texture.ReadPixels(new Rect(x, y, width, height), 0, 0);
             texture.Apply();
         
