@@ -25,7 +25,7 @@ public static class ComponentCacher
             // over and a fresh lookup runs.
             if (value)
             {
-                return caches[seek] as T;
+                return value;
             }
         }
 
