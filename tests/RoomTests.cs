@@ -44,7 +44,7 @@ public class RoomTests
         Assert.Equal(2, UIItems.UIItemList.Count);
         var bubble = UIItems.UIItemList[0];
         Assert.Equal("Hello", bubble.SpeechBubbleText);
-        Assert.Equal(new Vector3(10, 20, 0), bubble.Posiiton);
+        Assert.Equal(new Vector3(10, 20, 0), bubble.Position);
         Assert.Equal(new Vector2(300, 160), ((RectTransform)bubble.transform).sizeDelta);
         Assert.Equal(201, bubble.ItemIndex);
         Assert.Equal(401, UIItems.UIItemList[1].ItemIndex);

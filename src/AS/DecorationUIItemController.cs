@@ -25,7 +25,7 @@ namespace AS
 
         public int ItemIndex { get; private set; }
 
-        public Vector3 Posiiton
+        public Vector3 Position
         {
             get { return DragMoveObject.CurrentPosition; }
         }

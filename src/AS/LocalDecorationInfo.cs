@@ -204,10 +204,10 @@ namespace AS
 					switch(decorationItemInfo.ItemType)
 					{
 						case DecorationItemType.UI:
-							decorationInfoData.AddUI(uiItem.ItemIndex, uiItem.Posiiton);
+							decorationInfoData.AddUI(uiItem.ItemIndex, uiItem.Position);
 							break;
 						case DecorationItemType.Speech_Bubble:
-							decorationInfoData.AddSpeechBubble(uiItem.ItemIndex, uiItem.Posiiton, uiItem.SpeechBubbleText);
+							decorationInfoData.AddSpeechBubble(uiItem.ItemIndex, uiItem.Position, uiItem.SpeechBubbleText);
 							break;
 					}
 				}

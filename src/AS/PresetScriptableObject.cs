@@ -37,11 +37,11 @@ namespace AS {
                 if (info != null) {
                     switch (info.ItemType) {
                         case AS.DecorationItemType.UI: {
-                                PresetData.AddUI(item.ItemIndex, item.Posiiton);
+                                PresetData.AddUI(item.ItemIndex, item.Position);
                             }
                             break;
                         case AS.DecorationItemType.Speech_Bubble: {
-                                PresetData.AddSpeechBubble(item.ItemIndex, item.Posiiton, item.SpeechBubbleText);
+                                PresetData.AddSpeechBubble(item.ItemIndex, item.Position, item.SpeechBubbleText);
                             }
                             break;
                     }
