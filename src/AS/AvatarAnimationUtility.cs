@@ -51,7 +51,7 @@ namespace AS
         /// <param name="purchaseType">구매타입</param>
         /// <param name="gender">성별</param>
         /// <param name="isDefaultSorting">기본 정렬 기준에 의해 Sorting을 할지 여부</param>
-        public static List<AvatarAnimationCSVData> GetAvatarAnimationIInfoList(PurchaseType purchaseType,
+        public static List<AvatarAnimationCSVData> GetAvatarAnimationInfoList(PurchaseType purchaseType,
                                                                                Gender gender,
                                                                                bool isDefaultSorting = true)
         {

@@ -243,7 +243,7 @@ namespace AS
 
                     // Motions follow the same order: the none entry, owned package motions,
                     // free, then ad.
-                    List<AvatarAnimationCSVData> motionPackageInfoList = AvatarAnimationUtility.GetAvatarAnimationIInfoList(PurchaseType.Package, gender, true);
+                    List<AvatarAnimationCSVData> motionPackageInfoList = AvatarAnimationUtility.GetAvatarAnimationInfoList(PurchaseType.Package, gender, true);
                     for (int i = 0; i < motionPackageInfoList.Count; i++)
                     {
                         AvatarAnimationCSVData info = motionPackageInfoList[i];
@@ -255,8 +255,8 @@ namespace AS
                         }
                     }
 
-                    List<AvatarAnimationCSVData> motionDefaultInfoList = AvatarAnimationUtility.GetAvatarAnimationIInfoList(PurchaseType.Free, gender, true);
-                    List<AvatarAnimationCSVData> motionAdInfoList = AvatarAnimationUtility.GetAvatarAnimationIInfoList(PurchaseType.AD, gender, true);
+                    List<AvatarAnimationCSVData> motionDefaultInfoList = AvatarAnimationUtility.GetAvatarAnimationInfoList(PurchaseType.Free, gender, true);
+                    List<AvatarAnimationCSVData> motionAdInfoList = AvatarAnimationUtility.GetAvatarAnimationInfoList(PurchaseType.AD, gender, true);
 
                     for (int i = 0; i < motionDefaultInfoList.Count; i++)
                     {
