@@ -34,10 +34,10 @@ namespace AS
         void Awake()
         {
             gameObject.SetActive(false);
-            _scaleSlider.onValueChanged.AddListener(ChangeScaleSlidrValue);
+            _scaleSlider.onValueChanged.AddListener(ChangeScaleSliderValue);
             _rotateSlider.onValueChanged.AddListener(ChangeRotateSliderValue);
         }
-        void ChangeScaleSlidrValue(float value)
+        void ChangeScaleSliderValue(float value)
         {
             SetScaleSliderValue(value);
 
