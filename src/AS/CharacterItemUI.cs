@@ -45,12 +45,12 @@ namespace AS
 
 
             // Any ScrollType other than Character shows the plus group.
-            bool isChracterType = characterInfo.ScrollType == CharacterScrollType.Character;
+            bool isCharacterType = characterInfo.ScrollType == CharacterScrollType.Character;
 
-            _plusUIGroup.SetActive(!isChracterType);
-            _characterUIGroup.SetActive(isChracterType);
+            _plusUIGroup.SetActive(!isCharacterType);
+            _characterUIGroup.SetActive(isCharacterType);
 
-            if (isChracterType)
+            if (isCharacterType)
             {
                 LocalCharacter info = OffLineDataManager.Instance.CharacterInfo.GetCharacterInfo(_characterInfo.CharacterIndex);
                 // Without a matching saved character the previous thumbnail sprite stays in place.

@@ -52,16 +52,16 @@ namespace AS
             CachedScrollRect.verticalNormalizedPosition = 1;
             _tableData.Clear();
 
-            List<int> charaterIndexList = new List<int>();
+            List<int> characterIndexList = new List<int>();
 
             // -1 is a sentinel for the plus slot, always placed first, so the plus slot leads the
             // first row.
-            charaterIndexList.Add(-1);
+            characterIndexList.Add(-1);
             List<LocalCharacter> list = OffLineDataManager.Instance.CharacterInfo.CharacterList;
 
             for (int i = 0; i < list.Count; i++)
             {
-                charaterIndexList.Add(list[i].CharacterIndex);
+                characterIndexList.Add(list[i].CharacterIndex);
             }
 
             int loop = 0;
@@ -69,9 +69,9 @@ namespace AS
             List<int> indexList = new List<int>();
             // Groups indexes into rows of three. Example: plus and 7 characters give 8 entries, so
             // rows of 3, 3 and 2.
-            for (int i = 0; i < charaterIndexList.Count; i++)
+            for (int i = 0; i < characterIndexList.Count; i++)
             {
-                indexList.Add(charaterIndexList[i]);
+                indexList.Add(characterIndexList[i]);
                 loop++;
                 if (loop == 3)
                 {

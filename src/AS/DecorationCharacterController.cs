@@ -340,10 +340,10 @@ namespace AS
         public void ChangeGender()
         {
             // Any gender other than Male becomes Male.
-            Gender currentGender = _characterObject.Value.CurrentGender == Gender.Male ? Gender.Female : Gender.Male;
+            Gender newGender = _characterObject.Value.CurrentGender == Gender.Male ? Gender.Female : Gender.Male;
             ReleaseCharacterObject();
-            SetCharacterDecoration(_currentCharacterIndex, currentGender, true);
-            ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.Parts, currentGender, Parts.None);
+            SetCharacterDecoration(_currentCharacterIndex, newGender, true);
+            ThumbnailUI.Instance.SetThumbnailUI(ThumbnailType.Parts, newGender, Parts.None);
         }
 
         public void InitParts()
