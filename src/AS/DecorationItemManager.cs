@@ -85,14 +85,14 @@ namespace AS
             // prefab has no controller.
             _decorationObjectPool.OnCreate = () =>
             {
-                GameObject sman = Instantiate(_ecorationObjectPrefab);
+                GameObject go = Instantiate(_ecorationObjectPrefab);
 
-                if (sman)
+                if (go)
                 {
-                    sman.transform.SetParent(_objectParentTransform, false);
-                    sman.SetActive(false);
+                    go.transform.SetParent(_objectParentTransform, false);
+                    go.SetActive(false);
 
-                    DecorationObjectItemController controller = sman.GetComponent<DecorationObjectItemController>();
+                    DecorationObjectItemController controller = go.GetComponent<DecorationObjectItemController>();
 
                     return controller;
                 }
@@ -129,14 +129,14 @@ namespace AS
             };
             _decorationUIPool.OnCreate = () =>
             {
-                GameObject effect = Instantiate(_ecorationUItPrefab);
+                GameObject go = Instantiate(_ecorationUItPrefab);
 
-                if (effect)
+                if (go)
                 {
-                    effect.transform.SetParent(_objectParentTransform, false);
-                    effect.SetActive(false);
+                    go.transform.SetParent(_objectParentTransform, false);
+                    go.SetActive(false);
 
-                    DecorationUIItemController controller = effect.GetComponent<DecorationUIItemController>();
+                    DecorationUIItemController controller = go.GetComponent<DecorationUIItemController>();
 
                     return controller;
                 }
