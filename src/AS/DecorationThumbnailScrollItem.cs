@@ -28,18 +28,18 @@ namespace AS
         //==================================================================================================
         // Method
         //==================================================================================================
-        public override void UpdateContent(List<DecorationThumbnailScrollInfo> infList)
+        public override void UpdateContent(List<DecorationThumbnailScrollInfo> infoList)
         {
-            _currentData = infList;
+            _currentData = infoList;
             for (int i = 0; i < _itemUIList.Length; i++)
             {
                 DecorationThumbnailItemUI itemUI = _itemUIList[i];
                 // The last row can hold fewer than three entries, so the surplus slot UIs are
                 // disabled and no stale thumbnail is left showing.
-                if (i < infList.Count)
+                if (i < infoList.Count)
                 {
                     itemUI.EnableUI(true);
-                    itemUI.SetDecorationThumbnailItem(infList[i]);
+                    itemUI.SetDecorationThumbnailItem(infoList[i]);
                 }
                 else
                 {
