@@ -85,8 +85,7 @@ namespace AS
 
                         // This is null if the prefab has no AvatarController, and the pool
                         // receives that null.
-                        AvatarController ac = go.GetComponent<AvatarController>();
-                        return ac;
+                        return go.GetComponent<AvatarController>();
                     }
 
                     return null;
@@ -133,9 +132,7 @@ namespace AS
 
                         go.SetActive(false);
 
-                        AvatarController ac = go.GetComponent<AvatarController>();
-
-                        return ac;
+                        return go.GetComponent<AvatarController>();
                     }
 
                     return null;

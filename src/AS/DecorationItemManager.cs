@@ -92,9 +92,7 @@ namespace AS
                     go.transform.SetParent(_objectParentTransform, false);
                     go.SetActive(false);
 
-                    DecorationObjectItemController controller = go.GetComponent<DecorationObjectItemController>();
-
-                    return controller;
+                    return go.GetComponent<DecorationObjectItemController>();
                 }
 
                 return null;
@@ -136,9 +134,7 @@ namespace AS
                     go.transform.SetParent(_objectParentTransform, false);
                     go.SetActive(false);
 
-                    DecorationUIItemController controller = go.GetComponent<DecorationUIItemController>();
-
-                    return controller;
+                    return go.GetComponent<DecorationUIItemController>();
                 }
 
                 return null;
