@@ -45,7 +45,7 @@ namespace AS
 
             for (int i = 0; i < _characterImageList.Length; i++)
             {
-                _characterImageList[i].SetActive(randomSpriteIndex == i ? true : false);
+                _characterImageList[i].SetActive(randomSpriteIndex == i);
             }
         }
 
