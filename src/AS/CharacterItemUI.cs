@@ -83,7 +83,7 @@ namespace AS
             int characterCount = OffLineDataManager.Instance.CharacterInfo.CharacterList.Count;
             // Hard cap of 10 saved characters; the plus button shows a message instead of opening
             // the editor.
-            if (characterCount >= 10)
+            if (characterCount >= ConstantUtility.CHARACTER_MAX_COUNT)
             {
                 MessageBoxUtility.MessageBoxConfirm(LanguageUtility.GetDescription("EXCEED_CHARACTER_COUNT"));
                 return;
