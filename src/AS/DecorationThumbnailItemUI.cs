@@ -214,7 +214,7 @@ namespace AS
         public void OnClickSave()
         {
             // At most 10 saved scenes; from the 3rd on, each save needs a rewarded ad.
-            if (OffLineDataManager.Instance.DecorationInfo.DecorationInfoDataList.Count >= 10)
+            if (OffLineDataManager.Instance.DecorationInfo.DecorationInfoDataList.Count >= ConstantUtility.DECORATION_MAX_COUNT)
             {
                 MessageBoxUtility.MessageBoxConfirm(LanguageUtility.GetDescription("NOT_EMPTY_DECORATION_DATA_SAVE_SLOT"));
 
