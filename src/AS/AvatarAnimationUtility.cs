@@ -105,10 +105,10 @@ namespace AS
                 List<AvatarAnimationCSVData> sortList = new List<AvatarAnimationCSVData>();
 
                 // new - 내장 리소스
-                var orderbyNewDefautResourceInfoList = resultList.Where(data => data.IsNew && data.IsDefaultResource)
+                var orderbyNewDefaultResourceInfoList = resultList.Where(data => data.IsNew && data.IsDefaultResource)
                                                                  .OrderByDescending(data => data.Index);
 
-                sortList.AddRange(orderbyNewDefautResourceInfoList);
+                sortList.AddRange(orderbyNewDefaultResourceInfoList);
 
                 // new - 인터넷리소스
                 var OrderByNewInternetResourceInfoList = resultList.Where(data => data.IsNew && !data.IsDefaultResource)
@@ -117,10 +117,10 @@ namespace AS
                 sortList.AddRange(OrderByNewInternetResourceInfoList);
 
                 // 내장리소스
-                var orderbyDefautResourceInfoList = resultList.Where(data => !data.IsNew && data.IsDefaultResource)
+                var orderbyDefaultResourceInfoList = resultList.Where(data => !data.IsNew && data.IsDefaultResource)
                                                               .OrderByDescending(data => data.Index);
 
-                sortList.AddRange(orderbyDefautResourceInfoList);
+                sortList.AddRange(orderbyDefaultResourceInfoList);
 
                 // 인터넷리소스
                 var OrderByInternetResourceInfoList = resultList.Where(data => !data.IsNew && !data.IsDefaultResource)
