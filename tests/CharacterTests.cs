@@ -289,7 +289,7 @@ public class CharacterTests
         Assert.Equal(new[] { 102, 202, 302, 402, 502 }, Avatar.CurrentPartsIndexList);
         Assert.Equal(3, Field<int>(Stage, "_currentCharacterIndex"));
         Assert.False(female.gameObject.activeSelf);
-        Assert.Equal(Gender.Male, ThumbnailScrollController.Instance.CurrentGefnder);
+        Assert.Equal(Gender.Male, ThumbnailScrollController.Instance.CurrentGender);
 
         MainIconUI.Instance.OnClickChangeGenderBtn();
         Assert.Equal(Gender.Female, Avatar.CurrentGender);

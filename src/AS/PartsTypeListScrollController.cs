@@ -114,7 +114,7 @@ namespace AS
             {
                 // Keeps the gender currently chosen in the thumbnail list and changes only the
                 // type and the part.
-                ThumbnailScrollController.Instance.LoadData(info.IsMotion ? ThumbnailType.Motion : ThumbnailType.Parts, ThumbnailScrollController.Instance.CurrentGefnder, info.PartsType);
+                ThumbnailScrollController.Instance.LoadData(info.IsMotion ? ThumbnailType.Motion : ThumbnailType.Parts, ThumbnailScrollController.Instance.CurrentGender, info.PartsType);
             }
         }
 

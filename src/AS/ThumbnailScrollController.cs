@@ -25,7 +25,7 @@ namespace AS
         /// <summary>
         /// Gender and part from the last LoadData, so other code can tell which list is showing.
         /// </summary>
-        public Gender CurrentGefnder => _gender;
+        public Gender CurrentGender => _gender;
         public Parts CurrentParts => _parts;
 
         #endregion Singleton
