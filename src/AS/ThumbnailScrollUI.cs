@@ -570,10 +570,10 @@ namespace AS
                         // SpeechBubble 셋팅
                         for(int i = 0; i < presetData.DecorationUISpeechBubbleList.Count; i++)
                         {
-                            LocalDecorationUISpeechBubble spechBubbleData = presetData.DecorationUISpeechBubbleList[i];
+                            LocalDecorationUISpeechBubble speechBubbleData = presetData.DecorationUISpeechBubbleList[i];
                             // Speech bubbles carry their stored text. Plain 2D UI items take only
                             // an index and a position.
-                            DecorationUIListController.Instance.AddUIItem(spechBubbleData.ItemIndex, spechBubbleData.Position, spechBubbleData.DescriptionText);
+                            DecorationUIListController.Instance.AddUIItem(speechBubbleData.ItemIndex, speechBubbleData.Position, speechBubbleData.DescriptionText);
                         }
 
                         // 2D UI 셋팅
@@ -648,8 +648,8 @@ namespace AS
                 int partsIndex = _currentInfo.Index;
 
                 //현재 장착한 파츠인지를 확인하여 인식
-                bool isCurent = DecorationCharacterController.Instance.IsEquipParts(partsIndex);
-                SelectItem(isCurent);
+                bool isCurrent = DecorationCharacterController.Instance.IsEquipParts(partsIndex);
+                SelectItem(isCurrent);
             }
             else if (_currentInfo.Type == ThumbnailType.Motion)
             {
@@ -658,9 +658,9 @@ namespace AS
             }
 
             // none인 경우는 thumbnail 이미지 숨김
-            bool isNoneItme = (_currentInfo.Index == -100);
+            bool isNoneItem = (_currentInfo.Index == -100);
             // Index -100 marks the none entry, which shows no thumbnail image.
-            _thumbnailImage.enabled = !isNoneItme;
+            _thumbnailImage.enabled = !isNoneItem;
 
             // ad item check
             _isADItem = IsADItem(scrollInfo.Type, scrollInfo.Index);
@@ -684,7 +684,7 @@ namespace AS
             bool isValidThumbnailBundle = IsValidThumbnailBundle(scrollInfo.Type, scrollInfo.Index);
             // The none entry stays clickable even without a valid thumbnail bundle. Any other
             // invalid bundle disables the button.
-            _thumbnailBtn.interactable = isValidThumbnailBundle || isNoneItme;
+            _thumbnailBtn.interactable = isValidThumbnailBundle || isNoneItem;
         }
 
         /// <summary>
@@ -720,8 +720,8 @@ namespace AS
                 int partsIndex = _currentInfo.Index;
 
                 //현재 장착한 파츠라면 없애고 종료
-                bool isCurent = DecorationCharacterController.Instance.IsEquipParts(partsIndex);
-                if (isCurent)
+                bool isCurrent = DecorationCharacterController.Instance.IsEquipParts(partsIndex);
+                if (isCurrent)
                 {
                     // Clicking an equipped part unequips it and skips the download and ad flow.
                     DecorationCharacterController.Instance.RemoveParts(partsIndex);
