@@ -35,10 +35,10 @@ namespace AS
         {
             _index = packageItemIndex;
 
-            PackageItemCSVData packagItemData = PackageItemUtility.GetPackageItemInfo(packageItemIndex);
+            PackageItemCSVData packageItemData = PackageItemUtility.GetPackageItemInfo(packageItemIndex);
 
             // Unknown index leaves the cell showing whatever it displayed before.
-            if (packagItemData == null)
+            if (packageItemData == null)
             {
                 return;
             }
@@ -55,26 +55,26 @@ namespace AS
 
             // Background colours are indexed from item type minus one; types outside the colour
             // array keep the current colour.
-            int currentColorIndex = (int)packagItemData.ItemType - 1;
+            int currentColorIndex = (int)packageItemData.ItemType - 1;
             if (currentColorIndex >= 0 && _bgColor.Length > currentColorIndex)
             {
                 _bg.color = _bgColor[currentColorIndex];
             }
             bool isPurchased = OffLineDataManager.Instance.PurchaseInfo.IsPurchasePackageItem(packageItemIndex);
             _packageItemImage.sprite = PackageItemUtility.GetPackageItemThumbnailImage(packageItemIndex);
-            _packageItemNameText.text = LanguageUtility.GetDescription(packagItemData.PackageItemNameCode);
+            _packageItemNameText.text = LanguageUtility.GetDescription(packageItemData.PackageItemNameCode);
             if (isPurchased)
             {
                 _packageItempPriceText.text = LanguageUtility.GetDescription("PURCHASE_BTN_DONE");
             }
             else
             {
-                _packageItempPriceText.text = Purchaser.GetLocalizePrice(packagItemData.ProductID);
+                _packageItempPriceText.text = Purchaser.GetLocalizePrice(packageItemData.ProductID);
             }
 
             // Bought bundles show the done label and cannot be bought again.
             _purchaseButton.interactable = !isPurchased;
-            _previewButton.gameObject.SetActive(!string.IsNullOrEmpty(packagItemData.PreviewLinkURL));
+            _previewButton.gameObject.SetActive(!string.IsNullOrEmpty(packageItemData.PreviewLinkURL));
         }
 
         public override void RefreshContent()
@@ -103,8 +103,8 @@ namespace AS
                 MessageBoxUtility.MessageBoxConfirm(LanguageUtility.GetDescription("MAIN_DONOT_STARTLOGIN_ERROR"));
                 return;
             }
-            PackageItemCSVData packagItemData = PackageItemUtility.GetPackageItemInfo(_index);
-            if (packagItemData == null)
+            PackageItemCSVData packageItemData = PackageItemUtility.GetPackageItemInfo(_index);
+            if (packageItemData == null)
             {
                 return;
             }
@@ -112,7 +112,7 @@ namespace AS
             // callback.
             bool IsLoadingCompleted = false;
             LoadingBlockUtility.Loading(this.gameObject, () => IsLoadingCompleted);
-            Purchaser.BuyProductID(packagItemData.ProductID, (string productId, string payId, string transactionID) =>
+            Purchaser.BuyProductID(packageItemData.ProductID, (string productId, string payId, string transactionID) =>
             {
                 IsLoadingCompleted = true;
 
@@ -133,15 +133,15 @@ namespace AS
 
         public void OnClickPreview()
         {
-            PackageItemCSVData packagItemData = PackageItemUtility.GetPackageItemInfo(_index);
-            if (packagItemData == null)
+            PackageItemCSVData packageItemData = PackageItemUtility.GetPackageItemInfo(_index);
+            if (packageItemData == null)
             {
                 return;
             }
 
-            if (!string.IsNullOrEmpty(packagItemData.PreviewLinkURL))
+            if (!string.IsNullOrEmpty(packageItemData.PreviewLinkURL))
             {
-                Application.OpenURL(packagItemData.PreviewLinkURL);
+                Application.OpenURL(packageItemData.PreviewLinkURL);
             }
         }
     }
