@@ -48,7 +48,7 @@ namespace AS
         [SerializeField]
         private LanguageInfo[] _languageInfoList;
 
-        private List<OptionPopLanguageUI> _laanguageUIList = new List<OptionPopLanguageUI>();
+        private List<OptionPopLanguageUI> _languageUIList = new List<OptionPopLanguageUI>();
 
         [Serializable]
         public class LanguageInfo
@@ -127,7 +127,7 @@ namespace AS
                     popLanguage.transform.SetParent(_languageUIParent ,false);
                     var type = _languageInfoList[i].LanguageType;
                     popLanguage.SelectButton.onClick.AddListener(() => OnClickSelectLanguage(type));
-                    _laanguageUIList.Add(popLanguage);
+                    _languageUIList.Add(popLanguage);
                 }
             }
 
@@ -224,9 +224,9 @@ namespace AS
             {
                 LanguageType languageType = OptionDataManager.Instance.LanguageType;
 
-                for (int i = 0; i < _laanguageUIList.Count; i++)
+                for (int i = 0; i < _languageUIList.Count; i++)
                 {
-                    var popLanguage = _laanguageUIList[i];
+                    var popLanguage = _languageUIList[i];
 
                     if (popLanguage)
                     {
