@@ -24,11 +24,11 @@ namespace AS
             {
                 if (ReferenceEquals(_instance, null))
                 {
-                    GameObject mangerObj = new GameObject();
-                    mangerObj.name = "GameManager";
+                    GameObject managerObj = new GameObject();
+                    managerObj.name = "GameManager";
                     // AddComponent runs Awake at once, and Awake already stores this component in
                     // _instance before this assignment.
-                    _instance = mangerObj.AddComponent<GameManager>();
+                    _instance = managerObj.AddComponent<GameManager>();
                 }
 
                 return _instance;
