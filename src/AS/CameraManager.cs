@@ -44,7 +44,7 @@ namespace AS
             }
         }
 
-        public bool IsEnblePopupCamera
+        public bool IsEnablePopupCamera
         {
             get {
                 return _isBlur;

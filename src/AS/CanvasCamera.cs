@@ -31,7 +31,7 @@ namespace AS
                 {
                     // Applies the current popup state first, since the callback only reports later
                     // changes.
-                    this.EnablePopUpCamera(DontDestroyOnLoadObject<CameraManager>.Instance.IsEnblePopupCamera);
+                    this.EnablePopUpCamera(DontDestroyOnLoadObject<CameraManager>.Instance.IsEnablePopupCamera);
 
                     DontDestroyOnLoadObject<CameraManager>.Instance.EnablePopUpCameraCallback += this.EnablePopUpCamera;
                 }
