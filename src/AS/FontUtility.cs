@@ -8,7 +8,7 @@ namespace AS
         /// <summary>
         /// 폰트 리소스 위치.
         /// </summary>
-        public const string FONT_RESOUCE_PATH = "Font";
+        public const string FONT_RESOURCE_PATH = "Font";
         
         /// <summary>
         /// 폰트 변경 콜백.
@@ -20,11 +20,11 @@ namespace AS
         public static readonly System.Collections.Generic.Dictionary<int, string> FontDataPath =
             new System.Collections.Generic.Dictionary<int, string>
             {
-                {(int)LanguageType.KO_KR, FONT_RESOUCE_PATH + "/BMJUA"},
-                {(int)LanguageType.EN_US, FONT_RESOUCE_PATH + "/TmonMonsori"},
-                {(int)LanguageType.VI_VN, FONT_RESOUCE_PATH + "/TmonMonsori" },
-                {(int)LanguageType.ID_ID, FONT_RESOUCE_PATH + "/TmonMonsori" },
-                {(int)LanguageType.JA_JP, FONT_RESOUCE_PATH + "/NotoSans-Bold"}
+                {(int)LanguageType.KO_KR, FONT_RESOURCE_PATH + "/BMJUA"},
+                {(int)LanguageType.EN_US, FONT_RESOURCE_PATH + "/TmonMonsori"},
+                {(int)LanguageType.VI_VN, FONT_RESOURCE_PATH + "/TmonMonsori" },
+                {(int)LanguageType.ID_ID, FONT_RESOURCE_PATH + "/TmonMonsori" },
+                {(int)LanguageType.JA_JP, FONT_RESOURCE_PATH + "/NotoSans-Bold"}
             };
         
         static UnityEngine.Font LoadedFont = null;
