@@ -40,7 +40,7 @@ namespace AS
         /// </summary>
         public const int CAPTURE_BUTTON_CLICK_COUNT_MAX = 10;
 
-        private const string MARGET_URL = "https://play.google.com/store/apps/details?id=com.belbetec.AuditionStar";
+        private const string MARKET_URL = "https://play.google.com/store/apps/details?id=com.belbetec.AuditionStar";
 
         public static string Market_URL
         {
@@ -52,7 +52,7 @@ namespace AS
                 if (string.IsNullOrEmpty(url) == false)
                     return url;
 
-                return MARGET_URL;
+                return MARKET_URL;
             }
         }
     }
