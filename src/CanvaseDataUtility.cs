@@ -18,8 +18,8 @@ public class CanvaseDataUtility
     {
         if (CanvaseDataUtility.canvasDataDictionary.ContainsKey((int)cameraType))
         {
-            List<CanvasScaler> temp = CanvaseDataUtility.canvasDataDictionary[(int)cameraType];
-            temp.Add(canvas.GetComponent<CanvasScaler>());
+            List<CanvasScaler> canvasList = CanvaseDataUtility.canvasDataDictionary[(int)cameraType];
+            canvasList.Add(canvas.GetComponent<CanvasScaler>());
         }
         else
         {
