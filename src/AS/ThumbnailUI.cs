@@ -98,14 +98,14 @@ namespace AS
                 // without saving.
                 MessageBoxUtility.MessageBoxConfirmCancel(LanguageUtility.GetDescription("CHARACTER_MSG_SAVE"), () =>
                 {
-                    FirebaseEvent eNum = DecorationCharacterController.Instance.GetCurrentGender() == Gender.Male ? FirebaseEvent.Change_Avatar_Confirm_Male : FirebaseEvent.Change_Avatar_Confirm_Female;
-                    FirebaseLogEvnet.FirebaseEventLog(eNum);
+                    FirebaseEvent firebaseEvent = DecorationCharacterController.Instance.GetCurrentGender() == Gender.Male ? FirebaseEvent.Change_Avatar_Confirm_Male : FirebaseEvent.Change_Avatar_Confirm_Female;
+                    FirebaseLogEvnet.FirebaseEventLog(firebaseEvent);
 
                     DecorationCharacterController.Instance.SaveCharacter();
                 }, () =>
                 {
-                    FirebaseEvent eNum = DecorationCharacterController.Instance.GetCurrentGender() == Gender.Male ? FirebaseEvent.Change_Avatar_Cancel_Male : FirebaseEvent.Change_Avatar_Cancel_Female;
-                    FirebaseLogEvnet.FirebaseEventLog(eNum);
+                    FirebaseEvent firebaseEvent = DecorationCharacterController.Instance.GetCurrentGender() == Gender.Male ? FirebaseEvent.Change_Avatar_Cancel_Male : FirebaseEvent.Change_Avatar_Cancel_Female;
+                    FirebaseLogEvnet.FirebaseEventLog(firebaseEvent);
 
                     OnClickClose();
                 }, btnstringType: BtnStringType.Confirm_Cancel);
