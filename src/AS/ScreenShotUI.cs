@@ -101,7 +101,7 @@ namespace AS
                 _captureBG.enabled = false;
             });
 
-            CaptureScreenShotUtility.CaptureScreenShotPicture(TextureFormat.ARGB32, (result, errorCode) =>
+            CaptureScreenShotUtility.CaptureScreenShotPicture(TextureFormat.ARGB32, (result, errorMsg) =>
             {
                 if (result)
                 {
@@ -109,7 +109,7 @@ namespace AS
                 }
                 else
                 {
-                    MessageBoxUtility.MessageBoxConfirm(errorCode, btnstringType: BtnStringType.Confirm_Cancel);
+                    MessageBoxUtility.MessageBoxConfirm(errorMsg, btnstringType: BtnStringType.Confirm_Cancel);
                 }
             });
         }
@@ -124,7 +124,7 @@ namespace AS
                 _captureBG.enabled = false;
             });
 
-            CaptureScreenShotUtility.CaptureScreenShotLocalTemp(TextureFormat.ARGB32, (result, errorCode) =>
+            CaptureScreenShotUtility.CaptureScreenShotLocalTemp(TextureFormat.ARGB32, (result, errorMsg) =>
             {
                 if (result)
                 {
@@ -134,7 +134,7 @@ namespace AS
                 }
                 else
                 {
-                    MessageBoxUtility.MessageBoxConfirm(errorCode, btnstringType: BtnStringType.Confirm_Cancel);
+                    MessageBoxUtility.MessageBoxConfirm(errorMsg, btnstringType: BtnStringType.Confirm_Cancel);
                 }
             });
         }
