@@ -102,13 +102,10 @@ namespace AS
             // Truncates rather than rounds, so a rate of 0.996 shows as 99.
             string displayPercentValue = ((int)((downloadRate) * 100)).ToString(string.Empty);
 
-            float realPercentValue = downloadRate;
-            string displayDonwloadSize = currentCount.ToString() + "/" + maxCount.ToString();
-
             // The localized format string is given arguments {0} current count, {1} max count and
             // {2} the percent.
             _downloadText.text = string.Format(LanguageUtility.GetDescription("TITEL_NOTICE_BUNDLE"), currentCount, maxCount, displayPercentValue);
-            _downloadGauge.fillAmount = realPercentValue;
+            _downloadGauge.fillAmount = downloadRate;
         }
 
         /// <summary>
