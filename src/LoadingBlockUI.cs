@@ -252,14 +252,7 @@ public class LoadingBlockUI : DontDestroyOnLoadObject<LoadingBlockUI>
                     if (data.conditionEnumerator != null)
                     {
                         // Steps the caller's enumerator; it is done when MoveNext returns false.
-                        if (!data.conditionEnumerator.MoveNext())
-                        {
-                            isDone = true;
-                        }
-                        else
-                        {
-                            isDone = false;
-                        }
+                        isDone = !data.conditionEnumerator.MoveNext();
 
                         // Passes the enumerator's own yield value on, so a nested wait such as
                         // WaitForSeconds is honored.
