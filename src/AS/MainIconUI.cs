@@ -273,13 +273,13 @@ namespace AS
             // The flag stops it from ever showing again.
             if (OffLineDataManager.Instance.UserInfo.IsViewReviewPop == false)
             {
-                if (OffLineDataManager.Instance.UserInfo.ReviewCount < 10)
+                if (OffLineDataManager.Instance.UserInfo.ReviewCount < ConstantUtility.CAPTURE_BUTTON_CLICK_COUNT_MAX)
                 {
                     OffLineDataManager.Instance.UserInfo.ReviewCount++;
                     OffLineDataManager.Instance.SaveUserInfoData();
                 }
 
-                if (OffLineDataManager.Instance.UserInfo.ReviewCount >= 10)
+                if (OffLineDataManager.Instance.UserInfo.ReviewCount >= ConstantUtility.CAPTURE_BUTTON_CLICK_COUNT_MAX)
                 {
                     _reviewPop.OpenePop();
                     OffLineDataManager.Instance.UserInfo.IsViewReviewPop = true;
