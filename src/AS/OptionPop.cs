@@ -142,7 +142,7 @@ namespace AS
             TweenAnimationUtility.ClosePopUpTween(_uiGroup, _bg, 0f, () =>
                 {
                     this.gameObject.SetActive(false);
-                }, 0.15f);
+                }, TweenAnimationUtility.CLOSE_POP_DURATION_TIME);
         }
 
         private string GetLanguageCode(LanguageType type)
@@ -212,7 +212,7 @@ namespace AS
             _languagePop.SetActive(false);
 
             this.gameObject.SetActive(true);
-            TweenAnimationUtility.OpenPopUpTween(_uiGroup, _bg, 0f, null ,0.15f);
+            TweenAnimationUtility.OpenPopUpTween(_uiGroup, _bg, 0f, null ,TweenAnimationUtility.OPEN_POP_DURATION_TIME);
         }
 
         public void OnClickLanguagePop()
