@@ -115,8 +115,6 @@ namespace AS
             {
                 case ThumbnailType.Preset:
                     // Presets list free items first, then ad items; no package items are included.
-                    List<PresetItemCSVData> freeInfoList = new List<PresetItemCSVData>();
-
                     //기본 구매
                     List<PresetItemCSVData> defaultInfoListDefault = PresetItemUtility.GetPresetItemInfoList(PurchaseType.Free, true);
                     for (int i = 0; i < defaultInfoListDefault.Count; i++)
