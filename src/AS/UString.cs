@@ -42,7 +42,7 @@ namespace AS
 		/// <param name="c">The character.</param>
 		public UString Append(char c)
 		{
-			Set((char)c, this.Length);
+			Set(c, this.Length);
 
 			return this;
 		}
@@ -282,7 +282,7 @@ namespace AS
 			do{
 				i += 1 ;
 			}
-			while ((n = (uint)(n / 10u)) > 0) ;
+			while ((n = n / 10u) > 0) ;
 
 			return i;
 		}
@@ -294,7 +294,7 @@ namespace AS
 			do{
 				i += 1 ;
 			}
-			while ((n = (ulong)(n / 10ul)) > 0) ;
+			while ((n = n / 10ul) > 0) ;
 
 			return i;
 		}
@@ -351,7 +351,7 @@ namespace AS
 			do{
 				i += 1 ;
 			}
-			while ((n = (int)(n / 10)) > 0) ;
+			while ((n = n / 10) > 0) ;
 
 			return i;
 		}
@@ -369,7 +369,7 @@ namespace AS
 			do{
 				i += 1 ;
 			}
-			while ((n = (long)(n / 10)) > 0) ;
+			while ((n = n / 10) > 0) ;
 
 			return i;
 		}
@@ -389,7 +389,7 @@ namespace AS
 			do{
 				i += 1 ;
 			}
-			while ((n = (ulong)(n / 10ul)) > 0ul) ;
+			while ((n = n / 10ul) > 0ul) ;
 
 			rn = rn % 1.0f ;
 
@@ -417,7 +417,7 @@ namespace AS
 			do{
 				i += 1 ;
 			}
-			while ((n = (ulong)(n / 10ul)) > 0ul) ;
+			while ((n = n / 10ul) > 0ul) ;
 
 			rn = rn % 1.0 ;
 
@@ -445,7 +445,7 @@ namespace AS
 			do{
 				i += 1 ;
 			}
-			while ((n = (ulong)(n / 10ul)) > 0ul) ;
+			while ((n = n / 10ul) > 0ul) ;
 
 			rn = rn % 1.0m ;
 
