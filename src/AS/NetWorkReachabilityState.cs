@@ -23,7 +23,7 @@ namespace AS
             get
             {
                 // Carrier data and local area network both count as online.
-                return (_netWorkStatus != NetworkReachability.NotReachable) ? true : false;
+                return _netWorkStatus != NetworkReachability.NotReachable;
             }
         }
 
