@@ -168,7 +168,7 @@ namespace AS
             {
                 // Any stored value other than 1 reads as false. With no key, the field keeps its
                 // current value.
-                _defaultCharacterCreate = PlayerPrefs.GetInt("DefaultCharacterCreate") == 1 ? true : false;
+                _defaultCharacterCreate = PlayerPrefs.GetInt("DefaultCharacterCreate") == 1;
             }
         }
 
