@@ -176,8 +176,7 @@ namespace AS
 		public void AddDecorationData(int decorationIndex, int bgItemIndex , List<DecorationObjectItemInfo> objectList, List<DecorationUIItemController> uiList)
 		{
 			DecorationInfoData decorationInfoData = new DecorationInfoData();
-			int newIndex = decorationIndex;
-			decorationInfoData.Index = newIndex;
+			decorationInfoData.Index = decorationIndex;
 			decorationInfoData.BGItemIndex = bgItemIndex;
 			for(int i = 0; i < objectList.Count; i++)
 			{
