@@ -57,9 +57,7 @@ namespace AS {
         /// Starts on LIVE. SetServerType switches the HTTP URL and the TCP endpoint together.
         /// </summary>
         static NetworkUtility() {
-            GameServerType type = GameServerType.LIVE;
-            
-            SetServerType(type);
+            SetServerType(GameServerType.LIVE);
         }
         private static GameServerType _gameServerType;
 
