@@ -17,7 +17,7 @@ public class Login : MonoBehaviour
     private static UserData _userData;
 
     public static UserData Userdata{
-        get { if(_userData != null) return _userData; else return null; }
+        get { return _userData; }
         set { _userData = value;  }
     }
 
