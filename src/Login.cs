@@ -60,7 +60,7 @@ public class Login : MonoBehaviour
 
     public void GuestMode()
     {
-        SetLoginDate(true, SystemInfo.deviceUniqueIdentifier);
+        SetLoginData(true, SystemInfo.deviceUniqueIdentifier);
     }
 
     /// <summary>
@@ -74,11 +74,11 @@ public class Login : MonoBehaviour
             // A signed-in user whose saved state is guest keeps the saved guest id.
             if (AS.OptionDataManager.Instance.IsGuest == false)
             {
-                SetLoginDate(false, Social.localUser.id);
+                SetLoginData(false, Social.localUser.id);
             }
             else
             {
-                SetLoginDate(true, AS.OptionDataManager.Instance.UserId);
+                SetLoginData(true, AS.OptionDataManager.Instance.UserId);
             }
         }
         else
@@ -89,7 +89,7 @@ public class Login : MonoBehaviour
             }
             else
             {
-                SetLoginDate(AS.OptionDataManager.Instance.IsGuest, AS.OptionDataManager.Instance.UserId);
+                SetLoginData(AS.OptionDataManager.Instance.IsGuest, AS.OptionDataManager.Instance.UserId);
             }
         }
 
@@ -97,13 +97,13 @@ public class Login : MonoBehaviour
         AS.OptionDataManager.Instance.FirstOpen = true;
     }
 
-    void SetLoginDate(bool pGuset, string pId)
+    void SetLoginData(bool pGuest, string pId)
     {
-        _userData = new UserData() { Id = pId, isGuest = pGuset };
+        _userData = new UserData() { Id = pId, isGuest = pGuest };
 
-        if (AS.OptionDataManager.Instance.IsGuest != pGuset)
+        if (AS.OptionDataManager.Instance.IsGuest != pGuest)
         {
-            AS.OptionDataManager.Instance.IsGuest = pGuset;
+            AS.OptionDataManager.Instance.IsGuest = pGuest;
         }
 
         if (AS.OptionDataManager.Instance.UserId != pId)
@@ -121,11 +121,11 @@ public class Login : MonoBehaviour
     }
 
     /// <summary>
-    /// Static and never reset, so after one login LoginComplte returns at once for the rest of the
+    /// Static and never reset, so after one login LoginComplete returns at once for the rest of the
     /// session.
     /// </summary>
     static bool completeLogin=false;
-    public static IEnumerator LoginComplte()
+    public static IEnumerator LoginComplete()
     {
         while (!completeLogin)
         {

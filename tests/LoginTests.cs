@@ -365,7 +365,7 @@ public class LoginTests : IDisposable
         Social.Active = new SignedInPlatform();
         try { login.Signin(); }
         finally { Social.Active = platform; }
-        Assert.False(global::Login.LoginComplte().MoveNext());
+        Assert.False(global::Login.LoginComplete().MoveNext());
         Assert.Equal("device", global::Login.Userdata.Id);
         Assert.True(OptionDataManager.Instance.IsGuest);
     }
