@@ -35,12 +35,12 @@ public class SigninSocial : MonoBehaviour
             });
     }
 
-    public static void SingOut()
+    public static void SignOut()
     {
         PlayGamesPlatform.Instance.SignOut();
     }
 
-    public static bool SingState()
+    public static bool SignState()
     {
         if(PlayGamesPlatform.Instance.IsAuthenticated())
         {
