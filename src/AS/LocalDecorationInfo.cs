@@ -107,12 +107,12 @@ namespace AS
 			DecorationUIList.Add(uiItemData);
 		}
 
-		public void AddSpeechBubble(int itemIndex, Vector3 position, string desctiprionText)
+		public void AddSpeechBubble(int itemIndex, Vector3 position, string descriptionText)
 		{
 			LocalDecorationUISpeechBubble uiItemData= new LocalDecorationUISpeechBubble();
 			uiItemData.ItemIndex = itemIndex;
 			uiItemData.Position = position;
-			uiItemData.DescriptionText = desctiprionText;
+			uiItemData.DescriptionText = descriptionText;
 			DecorationUISpeechBubbleList.Add(uiItemData);
 		}
 	}
