@@ -133,22 +133,22 @@ _resultCallback.Clear();
 
         #region Parameter Callback
         /// <Summary> Parameter Callback 등록 </Summary>
-        public void AddParameterCallback(ushort minor, object tartget, MethodInfo methodInfo, IPacketCallbackBase resultCallback)
+        public void AddParameterCallback(ushort minor, object target, MethodInfo methodInfo, IPacketCallbackBase resultCallback)
         {
             if (_parameterCallback.ContainsKey(minor))
             {
-var target = _parameterCallback[minor];
+var parameterCallbackTarget = _parameterCallback[minor];
 // An entry is identified by the pair of target object and method; the same method on another
 // instance is a separate entry.
-var param = target.Find(value => (value._tartget == tartget && value._methodInfo == methodInfo));
+var param = parameterCallbackTarget.Find(value => (value._target == target && value._methodInfo == methodInfo));
 if (param != null)
 {
 	return;
 }
 
-target.Add(new ParameterCallbackInfo()
+parameterCallbackTarget.Add(new ParameterCallbackInfo()
 {
-	_tartget = tartget,
+	_target = target,
 	_methodInfo = methodInfo,
 	_packetCallbackBase = resultCallback,
 });
@@ -158,7 +158,7 @@ target.Add(new ParameterCallbackInfo()
 _parameterCallback.Add(minor, new List<ParameterCallbackInfo>());
 _parameterCallback[minor].Add(new ParameterCallbackInfo()
 {
-	_tartget = tartget,
+	_target = target,
 	_methodInfo = methodInfo,
 	_packetCallbackBase = resultCallback,
 });
@@ -166,7 +166,7 @@ _parameterCallback[minor].Add(new ParameterCallbackInfo()
         }
 
         /// <Summary> Parameter Callback 제거 </Summary>
-        public void RemoveParameterCallback(ushort minor, object tartget, MethodInfo methodInfo)
+        public void RemoveParameterCallback(ushort minor, object target, MethodInfo methodInfo)
         {
 if (_parameterCallback.ContainsKey(minor) == false)
 {
@@ -175,7 +175,7 @@ if (_parameterCallback.ContainsKey(minor) == false)
 
 var parameterCallbackTarget = _parameterCallback[minor];
 
-var param = parameterCallbackTarget.Find(value => (value._tartget == tartget && value._methodInfo == methodInfo));
+var param = parameterCallbackTarget.Find(value => (value._target == target && value._methodInfo == methodInfo));
 if (param == null) ///<None Exist
 {
 	return;
@@ -234,7 +234,7 @@ for (int i = 0; i < resultCallbackTarget.Count; i++)
                 // A method with no parameters is always invoked, whatever arguments were sent.
                 if (methodParamsInfo.Length == 0)
                 {
-target._methodInfo.Invoke(target._tartget, null);
+target._methodInfo.Invoke(target._target, null);
                 }
                 else
                 {
@@ -259,7 +259,7 @@ else
 
 if (checking == true)
 {
-	target._methodInfo.Invoke(target._tartget, parameter);
+	target._methodInfo.Invoke(target._target, parameter);
 }
                 }
                 #endregion ///<함수의 parameter 검사

@@ -7,7 +7,7 @@ using System.Collections.Generic;
 
 namespace AS {
     public class ParameterCallbackInfo {
-        public object _tartget;
+        public object _target;
         public System.Reflection.MethodInfo _methodInfo;
         public IPacketCallbackBase _packetCallbackBase;
     }
