@@ -27,7 +27,7 @@ namespace AS
         private static AssetBundleManager _instance;
         public Action _manifestLoadedCallback = null;
         public Action _defaultResourceLoadedCallback = null;
-        private const string _forder = "/Bundle/";
+        private const string _folder = "/Bundle/";
         private const string _preferenceDataFileName = "PreferenceData.csv";
         private const string _checkUserListDataFileName = "CheckUserListData.csv";
         private const string _downloadListDataFileName = "DownloadList.csv";
@@ -101,9 +101,9 @@ namespace AS
         //---------------------
         public AssetBundleManager()
         {
-            if (!System.IO.Directory.Exists(Application.persistentDataPath + _forder))
+            if (!System.IO.Directory.Exists(Application.persistentDataPath + _folder))
             {
-                System.IO.Directory.CreateDirectory(Application.persistentDataPath + _forder);
+                System.IO.Directory.CreateDirectory(Application.persistentDataPath + _folder);
             }
             _bundleInfo = new AssetBundleInfo();
 
@@ -337,7 +337,7 @@ namespace AS
             {
                 if (www.bytes.Length > 0)
                 {
-                    string tempPath = Application.persistentDataPath + _forder + bundleName.ToLower();
+                    string tempPath = Application.persistentDataPath + _folder + bundleName.ToLower();
                     string dirPath = System.IO.Path.GetDirectoryName(tempPath);
                     if (!System.IO.Directory.Exists(dirPath))
                     {
@@ -449,7 +449,7 @@ namespace AS
                     if (rs != null)
                     {
                         st = rs.GetResponseStream();
-                        string tempPath = defaultPath + _forder + bundleName.ToLower();
+                        string tempPath = defaultPath + _folder + bundleName.ToLower();
                         string dirPath = System.IO.Path.GetDirectoryName(tempPath);
                         if (!System.IO.Directory.Exists(dirPath))
                         {
@@ -525,8 +525,8 @@ namespace AS
         {
             for (int i = 0; i < downList.Count; i++)
             {
-                string wuritcodename = downList[i].ToLower();
-                string url = _baseDownloadingURL + wuritcodename;
+                string bundleName = downList[i].ToLower();
+                string url = _baseDownloadingURL + bundleName;
                 Hash128 hash = hashList[i];
 
                 int count = 0;
@@ -543,7 +543,7 @@ namespace AS
                         if (rs != null)
                         {
                             st = rs.GetResponseStream();
-                            string tempPath = defaultPath + _forder + wuritcodename.ToLower();
+                            string tempPath = defaultPath + _folder + bundleName.ToLower();
                             string dirPath = System.IO.Path.GetDirectoryName(tempPath);
                             if (!System.IO.Directory.Exists(dirPath))
                             {
@@ -562,7 +562,7 @@ namespace AS
 
                             DownloadCallback(i + 1, downList.Count, 1f, string.Empty);
                             // Hash 저장..
-                            downloadDoneCallback(wuritcodename, hash);
+                            downloadDoneCallback(bundleName, hash);
                         }
                     }
                 }
@@ -802,7 +802,7 @@ namespace AS
             LoadedAssetBundle bundle = LoadInternal(bundleName);
             if (bundle == null)
             {
-                string bundlePath = Application.persistentDataPath + _forder + bundleName;
+                string bundlePath = Application.persistentDataPath + _folder + bundleName;
                 if (!System.IO.File.Exists(bundlePath))
                 {
                     return null;
@@ -938,7 +938,7 @@ namespace AS
                 yield break;
             }
 
-            string bundlePath = Application.persistentDataPath + _forder + bundleName;
+            string bundlePath = Application.persistentDataPath + _folder + bundleName;
             if (!System.IO.File.Exists(bundlePath))
             {
                 callback(null);
@@ -1037,7 +1037,7 @@ namespace AS
 
         public bool IsCached(string bundleName)
         {
-            string filePath = Application.persistentDataPath + _forder + bundleName;
+            string filePath = Application.persistentDataPath + _folder + bundleName;
             if (System.IO.File.Exists(filePath))
             {
                 if (_assetBundleManifest != null)
@@ -1069,7 +1069,7 @@ namespace AS
                     Hash128 exist = _assetBundleManifest.GetAssetBundleHash(info._bundleName);
                     if (!exist.isValid)
                     {
-                        string fileName = Application.persistentDataPath + _forder + info._bundleName;
+                        string fileName = Application.persistentDataPath + _folder + info._bundleName;
                         CommonUtility.DeleteFile(fileName);
                         _bundleInfo._bundleHash._bundleHashInfo.Remove(info);
                     }
@@ -1084,7 +1084,7 @@ namespace AS
         public void DeleteCachingData(string bundleName)
         {
             bundleName = bundleName.ToLower();
-            string filePath = Application.persistentDataPath + _forder + bundleName;
+            string filePath = Application.persistentDataPath + _folder + bundleName;
             if (System.IO.File.Exists(filePath))
             {
                 CommonUtility.DeleteFile(filePath);
