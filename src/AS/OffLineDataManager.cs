@@ -15,15 +15,15 @@ namespace AS
         /// methods build the full path themselves, while Save and Load pass the relative path to
         /// OffLineDataUtility.
         /// </summary>
-        private const string _offLineDataforder = "/Data";
+        private const string _offLineDataFolder = "/Data";
 
-        private const string _userInfoDataPath = _offLineDataforder + "/UserInfo.data";
+        private const string _userInfoDataPath = _offLineDataFolder + "/UserInfo.data";
 
-        private const string _characterInfoDataPath = _offLineDataforder + "/CharacterInfo.data";
+        private const string _characterInfoDataPath = _offLineDataFolder + "/CharacterInfo.data";
 
-        private const string _decorationInfoDataPath = _offLineDataforder + "/DecorationInfo.data";
+        private const string _decorationInfoDataPath = _offLineDataFolder + "/DecorationInfo.data";
 
-        private const string _purchaseInfoDataPath = _offLineDataforder + "/PurchaseInfo.data";
+        private const string _purchaseInfoDataPath = _offLineDataFolder + "/PurchaseInfo.data";
 
         private LocalUserInfoData _userInfoData = new LocalUserInfoData();
 
@@ -37,7 +37,7 @@ namespace AS
         public OffLineDataManager()
         {
             // Creates the folder up front so it exists before the first save.
-            string path = Application.persistentDataPath + _offLineDataforder;
+            string path = Application.persistentDataPath + _offLineDataFolder;
 
             if (!Directory.Exists(path))
             {
