@@ -181,10 +181,10 @@ namespace AS
 			}
 		}
 
-		public long GetBundleFileSize(string bundleSize)
+		public long GetBundleFileSize(string bundleName)
 		{
 			// The key is lowercased before comparison. An unknown path counts as 0 bytes.
-			Filesizeinfo filesizeInfo = _bundleFileinfo._bundleFileinfoList.Find(value => value._bundlePath == bundleSize.ToLower());
+			Filesizeinfo filesizeInfo = _bundleFileinfo._bundleFileinfoList.Find(value => value._bundlePath == bundleName.ToLower());
 			if(filesizeInfo != null)
 			{
 				return filesizeInfo._bundleSize;
@@ -197,13 +197,13 @@ namespace AS
 		/// Sum of the recorded sizes. For example, entries of 100 and 250 bytes plus one unknown
 		/// name give 350.
 		/// </summary>
-		public long GetBundleFileSize(List<string> bundleSizeList)
+		public long GetBundleFileSize(List<string> bundleNameList)
 		{
 			long size = 0;
 
-			for (int index = 0; index < bundleSizeList.Count; ++index)
+			for (int index = 0; index < bundleNameList.Count; ++index)
 			{
-				size += GetBundleFileSize(bundleSizeList[index].ToLower());
+				size += GetBundleFileSize(bundleNameList[index].ToLower());
 			}
 
 			return size;

@@ -173,10 +173,10 @@ namespace AS {
             return size;
         }
 
-        public static string GetBundleFileSize(List<string> bundleSizeList)
+        public static string GetBundleFileSize(List<string> bundleNameList)
         {
             string size = "0 Bytes";
-            double totalSize = AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleSizeList);
+            double totalSize = AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleNameList);
             if (totalSize >= 1024.0 * 1024.0 * 1024.0)
                 size = String.Format("{0:##.##}", totalSize / (1024.0 * 1024.0 * 1024.0)) + " GB";
             else if (totalSize >= 1024.0 * 1024.0)
@@ -196,9 +196,9 @@ namespace AS {
             return (long)(size / (1024.0f * 1024.0f));
         }
 
-        public static long GetMBSize(List<string> bundleSizeList)
+        public static long GetMBSize(List<string> bundleNameList)
         {
-            long totalSize = AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleSizeList);
+            long totalSize = AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleNameList);
             return (long)(totalSize / (1024.0f * 1024.0f));
         }
 
@@ -207,9 +207,9 @@ namespace AS {
             return AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleName);
         }
 
-        public static long GetFileSize(List<string> bundleSizeList)
+        public static long GetFileSize(List<string> bundleNameList)
         {
-            return AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleSizeList);
+            return AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleNameList);
         }
 
         public static bool CheckAvailableSpace(long fileSize)
@@ -225,9 +225,9 @@ namespace AS {
             return CheckAvailableSpace(fileSize);
         }
 
-        public static bool CheckAvailableSpace(List<string> bundleSizeList)
+        public static bool CheckAvailableSpace(List<string> bundleNameList)
         {
-            long fileSize = AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleSizeList);
+            long fileSize = AssetBundleManager.Instance._bundleInfo.GetBundleFileSize(bundleNameList);
             return CheckAvailableSpace(fileSize);
         }
     }
