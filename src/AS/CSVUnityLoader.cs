@@ -35,8 +35,8 @@ namespace AS
                     }
                     else
                     {
-                        TextAsset asyncData = ResourceLoad.Load<TextAsset>(path);
-                        Load(asyncData == null ? null : asyncData.text, loadedCallback);
+                        TextAsset textData = ResourceLoad.Load<TextAsset>(path);
+                        Load(textData == null ? null : textData.text, loadedCallback);
                     }
                 }
                 else
