@@ -130,10 +130,10 @@ namespace AS {
             });
         }
 
-        private static IEnumerator _loadAsync<T>(AssetBundleRequest bundle, Action<T> callback) where T : UnityEngine.Object {
-            yield return bundle;
+        private static IEnumerator _loadAsync<T>(AssetBundleRequest request, Action<T> callback) where T : UnityEngine.Object {
+            yield return request;
 
-            callback(bundle.asset as T);
+            callback(request.asset as T);
         }
 
         public static bool IsCached(string bundleName) {
