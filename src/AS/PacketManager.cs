@@ -124,12 +124,12 @@ namespace AS
         {
             // Class-level attributes register the whole object for result codes of each
             // major/minor pair; attributes whose major has no packet are skipped.
-            var proTarget = (obj.GetType().GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
-            for (int i = 0; i < proTarget.Length; i++)
+            var classAttributes = (obj.GetType().GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
+            for (int i = 0; i < classAttributes.Length; i++)
             {
-                if (_packetList.ContainsKey(proTarget[i].Major) == true)
+                if (_packetList.ContainsKey(classAttributes[i].Major) == true)
                 {
-_packetList[proTarget[i].Major].AddResultCallback(proTarget[i].Minor, obj as IPacketCallbackBase);
+_packetList[classAttributes[i].Major].AddResultCallback(classAttributes[i].Minor, obj as IPacketCallbackBase);
                 }
             }
             // GetMethods returns public methods only, inherited ones included, so a non-public
@@ -137,14 +137,14 @@ _packetList[proTarget[i].Major].AddResultCallback(proTarget[i].Minor, obj as IPa
             var methodList = obj.GetType().GetMethods();
             for (int i = 0; i < methodList.Length; i++)
             {
-                var targetMethod = (methodList[i].GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
-                for (int j = 0; j < targetMethod.Length; j++)
+                var methodAttributes = (methodList[i].GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
+                for (int j = 0; j < methodAttributes.Length; j++)
                 {
-                    if (_packetList.ContainsKey(targetMethod[j].Major) == true)
+                    if (_packetList.ContainsKey(methodAttributes[j].Major) == true)
                     {
                         // The object itself is stored as the gate whose ValidPacketRecvState
                         // decides whether the method runs.
-                        _packetList[targetMethod[j].Major].AddParameterCallback(targetMethod[j].Minor, obj, methodList[i], obj as IPacketCallbackBase);
+                        _packetList[methodAttributes[j].Major].AddParameterCallback(methodAttributes[j].Minor, obj, methodList[i], obj as IPacketCallbackBase);
                     }
                 }
             }
@@ -157,23 +157,23 @@ _packetList[proTarget[i].Major].AddResultCallback(proTarget[i].Minor, obj as IPa
         {
             // Removal reads the same attributes again, so it must see the attribute set that
             // registration saw.
-            var proTarget = (obj.GetType().GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
-            for (int i = 0; i < proTarget.Length; i++)
+            var classAttributes = (obj.GetType().GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
+            for (int i = 0; i < classAttributes.Length; i++)
             {
-                if (_packetList.ContainsKey(proTarget[i].Major) == true)
+                if (_packetList.ContainsKey(classAttributes[i].Major) == true)
                 {
-                    _packetList[proTarget[i].Major].RemoveResultCallback(proTarget[i].Minor, obj as IPacketCallbackBase);
+                    _packetList[classAttributes[i].Major].RemoveResultCallback(classAttributes[i].Minor, obj as IPacketCallbackBase);
                 }
             }
             var methodList = obj.GetType().GetMethods();
             for (int i = 0; i < methodList.Length; i++)
             {
-                var targetMethod = (methodList[i].GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
-                for (int j = 0; j < targetMethod.Length; j++)
+                var methodAttributes = (methodList[i].GetCustomAttributes(typeof(PacketCallbackAttribute), true) as PacketCallbackAttribute[]);
+                for (int j = 0; j < methodAttributes.Length; j++)
                 {
-                    if (_packetList.ContainsKey(targetMethod[j].Major) == true)
+                    if (_packetList.ContainsKey(methodAttributes[j].Major) == true)
                     {
-                        _packetList[targetMethod[j].Major].RemoveParameterCallback(targetMethod[j].Minor, obj, methodList[i]);
+                        _packetList[methodAttributes[j].Major].RemoveParameterCallback(methodAttributes[j].Minor, obj, methodList[i]);
                     }
                 }
             }
