@@ -750,10 +750,10 @@ namespace AS
                         _downBundleList[i]._bundleName,
                         value =>
                         {
-                            float temp = defaultRate + divideRate * value;
+                            float progress = defaultRate + divideRate * value;
                             if (downloadCallback != null)
                             {
-                                downloadCallback(i, _downBundleList.Count, temp, _downBundleList[i]._bundleName);
+                                downloadCallback(i, _downBundleList.Count, progress, _downBundleList[i]._bundleName);
                             }
                         },
                         msg =>
@@ -1119,20 +1119,20 @@ namespace AS
         {
             for (int i = 0; i < loadBundleList.Count; i++)
             {
-                string temp = loadBundleList[i];
-                if (!_loadedAssetBundles.ContainsKey((temp.ToLower())))
+                string bundleName = loadBundleList[i];
+                if (!_loadedAssetBundles.ContainsKey((bundleName.ToLower())))
                 {
-                    yield return LoadAsyncBundle(temp.ToLower(),
+                    yield return LoadAsyncBundle(bundleName.ToLower(),
                         loadbundle =>
                         {
                             if (loadbundle != null)
                             {
                                 LoadedAssetBundle bundle = null;
-                                _loadedAssetBundles.TryGetValue(temp.ToLower(), out bundle);
+                                _loadedAssetBundles.TryGetValue(bundleName.ToLower(), out bundle);
                                 if (bundle == null)
                                 {
                                     bundle = new LoadedAssetBundle(loadbundle);
-                                    _loadedAssetBundles.Add(temp.ToLower(), bundle);
+                                    _loadedAssetBundles.Add(bundleName.ToLower(), bundle);
                                 }
                             }
                         });
