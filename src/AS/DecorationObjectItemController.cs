@@ -106,7 +106,7 @@ namespace AS
             MainIconUI.Instance.SetEnableTopIcon(true);
             MainIconUI.Instance.SetDefaultIconEnable(false);
 
-            DecorationObjectListController.Instance.SetSelectObejct(gameObject);
+            DecorationObjectListController.Instance.SetSelectObject(gameObject);
         }
 
         void DragEnd()
@@ -256,7 +256,7 @@ namespace AS
             MainIconUI.Instance.SetEnableTopIcon(true);
             MainIconUI.Instance.SetDefaultIconEnable(false);
 
-            DecorationObjectListController.Instance.SetSelectObejct(gameObject);
+            DecorationObjectListController.Instance.SetSelectObject(gameObject);
         }
     }
 }

@@ -179,7 +179,7 @@ namespace AS
 
         public void DisableScaleUI()
         {
-            _scaleRotateUI.SetSclaeRotateUI(false);
+            _scaleRotateUI.SetScaleRotateUI(false);
         }
 
         public void SetSelectCharacter(GameObject go)
@@ -187,7 +187,7 @@ namespace AS
             SetSelectItem(go);
         }
 
-        public void SetSelectObejct(GameObject go)
+        public void SetSelectObject(GameObject go)
         {
             SetSelectItem(go);
         }
@@ -197,7 +197,7 @@ namespace AS
             DecorationObjectItemInfo info = GetItemInfo(go);
             if (info != null)
             {
-                _scaleRotateUI.SetSclaeRotateUI(true, info, _minScale, _maxScale);
+                _scaleRotateUI.SetScaleRotateUI(true, info, _minScale, _maxScale);
             }
         }
     }

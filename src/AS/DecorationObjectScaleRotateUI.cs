@@ -24,7 +24,7 @@ namespace AS
         [SerializeField] private float _clcickAddRotateRate = 0.1f;
 
         /// <summary>
-        /// Both default to one, so the scale slider has no effect until SetSclaeRotateUI sets a
+        /// Both default to one, so the scale slider has no effect until SetScaleRotateUI sets a
         /// range.
         /// </summary>
         Vector3 _minScale = Vector3.one;
@@ -86,7 +86,7 @@ namespace AS
         /// Scale min and max default to 1, so callers that enable the UI must pass a range; equal
         /// values divide by zero below.
         /// </summary>
-        public void SetSclaeRotateUI(bool enable, DecorationObjectItemInfo decorationItemInfo = null, float minValue = 1f, float maxValue = 1f)
+        public void SetScaleRotateUI(bool enable, DecorationObjectItemInfo decorationItemInfo = null, float minValue = 1f, float maxValue = 1f)
         {
             this._decorationItemInfo = decorationItemInfo;
             this._minScale = Vector3.one * minValue;

@@ -308,7 +308,7 @@ namespace AS
                 BottomIconScrollController.Instance.AppearAction();
             }
             SetDefaultIconEnable(true);
-            _decorationScaleRotateUI.SetSclaeRotateUI(false, null, 1.0f);
+            _decorationScaleRotateUI.SetScaleRotateUI(false, null, 1.0f);
             SetEnableTopIcon(false);
         }
 
