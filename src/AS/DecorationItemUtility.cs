@@ -69,7 +69,7 @@ namespace AS
         /// <summary>
         /// The bundle of a downloaded item; null for built-in items and unknown indices.
         /// </summary>
-        public static string GetDecorationItemBuindleName(int itemIndex)
+        public static string GetDecorationItemBundleName(int itemIndex)
         {
             DecorationItemCSVData data = GetDecorationItemInfo(itemIndex);
             if (data == null || data.IsDefaultResource)

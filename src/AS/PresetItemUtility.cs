@@ -153,7 +153,7 @@ namespace AS
             {
                 DecorationInfoData presetData = preset.PresetData;
                 string backgroundBundle =
-                    DecorationItemUtility.GetDecorationItemBuindleName(presetData.BGItemIndex);
+                    DecorationItemUtility.GetDecorationItemBundleName(presetData.BGItemIndex);
                 // Empty names mean the item needs no bundle; the Contains check keeps a bundle
                 // shared by several items from being listed twice.
                 if (!string.IsNullOrEmpty(backgroundBundle) && !bundleList.Contains(backgroundBundle) &&
@@ -166,7 +166,7 @@ namespace AS
                 for (int i = 0; i < objCount; ++i)
                 {
                     int decorationObjectIndex = presetData.DecorationObjectList[i].ItemIndex;
-                    string objectBundle = DecorationItemUtility.GetDecorationItemBuindleName(decorationObjectIndex);
+                    string objectBundle = DecorationItemUtility.GetDecorationItemBundleName(decorationObjectIndex);
                     if (!string.IsNullOrEmpty(objectBundle) && !bundleList.Contains(objectBundle) &&
                         !ResourceLoad.IsCached(objectBundle))
                     {
@@ -178,7 +178,7 @@ namespace AS
                 for (int i = 0; i < uiCount; ++i)
                 {
                     int decorationUIIndex = presetData.DecorationUIList[i].ItemIndex;
-                    string uiBundle = DecorationItemUtility.GetDecorationItemBuindleName(decorationUIIndex);
+                    string uiBundle = DecorationItemUtility.GetDecorationItemBundleName(decorationUIIndex);
                     if (!string.IsNullOrEmpty(uiBundle) && !bundleList.Contains(uiBundle) &&
                         !ResourceLoad.IsCached(uiBundle))
                     {
@@ -190,7 +190,7 @@ namespace AS
                 for (int i = 0; i < speechBubbleCount; ++i)
                 {
                     int decorationSpeechIndex = presetData.DecorationUISpeechBubbleList[i].ItemIndex;
-                    string speechBundle = DecorationItemUtility.GetDecorationItemBuindleName(decorationSpeechIndex);
+                    string speechBundle = DecorationItemUtility.GetDecorationItemBundleName(decorationSpeechIndex);
                     if (!string.IsNullOrEmpty(speechBundle) && !bundleList.Contains(speechBundle) &&
                         !ResourceLoad.IsCached(speechBundle))
                     {

@@ -93,7 +93,7 @@ namespace AS
                 case ThumbnailType.SpeechBubble:
                 case ThumbnailType.Decoration_2D:
                 case ThumbnailType.Decoration_3D:
-                    return DecorationItemUtility.GetDecorationItemBuindleName(index);
+                    return DecorationItemUtility.GetDecorationItemBundleName(index);
                 case ThumbnailType.Motion:
                     return AvatarAnimationUtility.GetAvatarAnimationBundleName(index);
             }
