@@ -5,7 +5,7 @@ using Assets.SimpleAndroidNotifications;
 
 public class NotificationUtilit
 {
-    public static void Init_Nofitication()
+    public static void Init_Notification()
     {
         
     }

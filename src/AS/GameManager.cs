@@ -94,7 +94,7 @@ namespace AS
         //초기화 관련 (유니티 Start)
         private void InitializeStart()
         {
-            NotificationUtilit.Init_Nofitication();
+            NotificationUtilit.Init_Notification();
 
             // Local Notification
             NotificationUtilit.CancelAllNotification();
