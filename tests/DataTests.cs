@@ -111,7 +111,7 @@ public class DataTests : IDisposable
         Assert.Equal("csvdata", downloads[0].DownloadBundleName);
         Assert.Equal(1, downloads[0].Index);
         Assert.False(PreferenceDataUtility.IsInspect());
-        Assert.False(PreferenceDataUtility.IsTestEnverment());
+        Assert.False(PreferenceDataUtility.IsTestEnvironment());
         Assert.False(PreferenceDataUtility.IsUnderVersion());
         Assert.Equal(ABTestType.A, PreferenceDataUtility.GetTestTypeA());
         Assert.Contains("\n", PreferenceDataUtility.InspectMessage());
@@ -345,7 +345,7 @@ public class DataTests : IDisposable
         OptionDataManager.Instance.LanguageType = LanguageType.EN_US;
 
         Assert.True(PreferenceDataUtility.IsUnderVersion());
-        Assert.True(PreferenceDataUtility.IsTestEnverment());
+        Assert.True(PreferenceDataUtility.IsTestEnvironment());
         Assert.Equal(ABTestType.B, PreferenceDataUtility.GetTestTypeB());
         Assert.Equal(ABTestType.None, PreferenceDataUtility.GetTestTypeA());
         Assert.Null(PreferenceDataUtility.MarketUrl());

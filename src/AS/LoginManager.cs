@@ -497,7 +497,7 @@ namespace AS
                 // yield, so no later step runs.
                 StopLogin();
             }
-            else if (PreferenceDataUtility.IsTestEnverment())
+            else if (PreferenceDataUtility.IsTestEnvironment())
             {
                 // 서버 환경 설정 (테스트 환경 세팅)
                 NetworkUtility.SetServerType(GameServerType.DQ);

@@ -116,7 +116,7 @@ namespace AS {
         }
 
         //TEST 버전체크
-        public static bool IsTestEnverment()
+        public static bool IsTestEnvironment()
         {
             string Test_VERSION = GetValue<string>("TEST_VERSION");
 
