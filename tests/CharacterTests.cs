@@ -86,8 +86,8 @@ public class CharacterTests
         var rows = Field<List<List<CharacterScrollInfo>>>(CharacterScrollController.Instance, "_tableData");
         Assert.Equal(new[] { CharacterScrollType.Plus, CharacterScrollType.Character, CharacterScrollType.Character }, rows.Single().Select(s => s.ScrollType));
 
-        Characters.InsetCharacter(3, Gender.Female, new List<int>(), 0);
-        Characters.InsetCharacter(4, Gender.Male, new List<int>(), 0);
+        Characters.InsertCharacter(3, Gender.Female, new List<int>(), 0);
+        Characters.InsertCharacter(4, Gender.Male, new List<int>(), 0);
         CharacterScrollController.Instance.LoadData();
         Assert.Equal(new[] { 3, 2 }, rows.Select(r => r.Count));
         Assert.Equal(new[] { -1, 4, 3, 2, 1 }, rows.SelectMany(r => r).Select(s => s.ScrollType == CharacterScrollType.Plus ? -1 : s.CharacterIndex));
@@ -112,7 +112,7 @@ public class CharacterTests
         Stage.SetEnable(false);
         for (int i = 3; i <= 10; i++)
         {
-            Characters.InsetCharacter(i, Gender.Male, new List<int>(), 0);
+            Characters.InsertCharacter(i, Gender.Male, new List<int>(), 0);
         }
         CreateCharacter();
         Assert.False(Stage.IsSetCharacter);
@@ -123,7 +123,7 @@ public class CharacterTests
     public void EditOpensTheStoredPartsAndMotion()
     {
         ToMain();
-        Characters.InsetCharacter(3, Gender.Female, new List<int> { 105, 701 }, 3);
+        Characters.InsertCharacter(3, Gender.Female, new List<int> { 105, 701 }, 3);
         OpenList();
 
         Slots()[1].OnClickChangeCharacterBtn();
@@ -453,13 +453,13 @@ public class CharacterTests
         Assert.Equal(1, data.GetNextCharacterIndex());
         foreach (int index in new[] { 4, 2, 1 })
         {
-            data.InsetCharacter(index, Gender.Female, new List<int> { index }, 0);
+            data.InsertCharacter(index, Gender.Female, new List<int> { index }, 0);
         }
         Assert.Equal(3, data.GetNextCharacterIndex());
         Assert.Equal(new[] { 1, 2, 4 }, data.CharacterList.Select(c => c.CharacterIndex));
 
         var parts = new List<int> { 7, 8 };
-        data.InsetCharacter(2, Gender.Male, parts, 5);
+        data.InsertCharacter(2, Gender.Male, parts, 5);
         parts.Add(9);
         Assert.Equal(new[] { 1, 2, 4 }, data.CharacterList.Select(c => c.CharacterIndex));
         Assert.Equal(new[] { 7, 8 }, data.GetCharacterInfo(2).PartsList);

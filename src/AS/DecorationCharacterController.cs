@@ -152,7 +152,7 @@ namespace AS
                 if (isSucc)
                 {
                     //데이터 저장
-                    OffLineDataManager.Instance.CharacterInfo.InsetCharacter(_currentCharacterIndex, _characterObject.Value.CurrentGender, _characterObject.Value.CurrentPartsIndexList, _characterObject.Value.AnimationIndex);
+                    OffLineDataManager.Instance.CharacterInfo.InsertCharacter(_currentCharacterIndex, _characterObject.Value.CurrentGender, _characterObject.Value.CurrentPartsIndexList, _characterObject.Value.AnimationIndex);
                     // The thumbnail is loaded after the insert, so the stored entry for this index
                     // must already exist.
                     OffLineDataManager.Instance.CharacterInfo.LoadCharacterThumbnail(_currentCharacterIndex);
@@ -400,7 +400,7 @@ namespace AS
             CaptureCurrentCharacter((bool isSucc, string errorMsg) =>
             {
                 //데이터 저장
-                OffLineDataManager.Instance.CharacterInfo.InsetCharacter(_currentCharacterIndex, _characterObject.Value.CurrentGender, _characterObject.Value.CurrentPartsIndexList, _characterObject.Value.AnimationIndex);
+                OffLineDataManager.Instance.CharacterInfo.InsertCharacter(_currentCharacterIndex, _characterObject.Value.CurrentGender, _characterObject.Value.CurrentPartsIndexList, _characterObject.Value.AnimationIndex);
                 OffLineDataManager.Instance.CharacterInfo.LoadCharacterThumbnail(_currentCharacterIndex);
                 OffLineDataManager.Instance.SaveCharacterInfoData();
 

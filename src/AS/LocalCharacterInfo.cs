@@ -99,7 +99,7 @@ namespace AS
 		/// <summary>
 		/// Like AddCharacter, but a new character goes to the front of the list.
 		/// </summary>
-		public void InsetCharacter(int characterIndex, Gender gender, List<int> partsList, int motionIndex)
+		public void InsertCharacter(int characterIndex, Gender gender, List<int> partsList, int motionIndex)
 		{
 			LocalCharacter characterData = GetCharacterInfo(characterIndex);
 			if(characterData != null)
