@@ -103,7 +103,7 @@ public class SigninSocial : MonoBehaviour
         PlayGamesPlatform.Instance.ShowLeaderboardUI();
     }
 
-    public static void UpdateLeaderBord(int score)
+    public static void UpdateLeaderBoard(int score)
     {
         if (PlayGamesPlatform.Instance.IsAuthenticated())
         {

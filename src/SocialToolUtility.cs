@@ -244,7 +244,7 @@ public class SocialToolUtility
 	/// </summary>
 	/// <param name="type">Type.</param>
 	/// <param name="score">Score.</param>
-	public static void UpdateLeaderBord(LeaderboardType type, long score)
+	public static void UpdateLeaderBoard(LeaderboardType type, long score)
 	{
 		string leaderboardID = GetLeaderboardID(type);
 		// Achievements are checked only after the platform accepts the score.

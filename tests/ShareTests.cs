@@ -120,8 +120,8 @@ public class ShareTests
         {
             SocialToolUtility.ShowAchievementUI();
             SocialToolUtility.ShowLeaderboardUI();
-            SocialToolUtility.UpdateLeaderBord(LeaderboardType.CreateCharacter, 9);
-            SocialToolUtility.UpdateLeaderBord(LeaderboardType.CreateCharacter, 25);
+            SocialToolUtility.UpdateLeaderBoard(LeaderboardType.CreateCharacter, 9);
+            SocialToolUtility.UpdateLeaderBoard(LeaderboardType.CreateCharacter, 25);
         }
         finally { Social.Active = noAccount; }
         Assert.Equal(new[] { "achievements UI", "leaderboard UI", "YOUR_LEADERBOARD_ID_CREATE_CHARACTER 9",

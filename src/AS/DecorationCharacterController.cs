@@ -143,7 +143,7 @@ namespace AS
                 {
                     //적용값 획득
                     long updateValue = count + 1;
-                    SocialToolUtility.UpdateLeaderBord(LeaderboardType.CreateCharacter, updateValue);
+                    SocialToolUtility.UpdateLeaderBoard(LeaderboardType.CreateCharacter, updateValue);
                 });
             }
 
