@@ -84,7 +84,7 @@ public class ShareTests
         MainIconUI.Instance.OnClickScreenShotShareBtn();
         Assert.Null(Object.FindObjectOfType<ReviewPop>());
 
-        review.OpenePop();
+        review.OpenPop();
         log = Output(() => review.OnClickReview());
         Assert.Contains("OpenURL: " + ConstantUtility.Market_URL + "\nFirebase event: main_review_success_button_touch", log.Replace("\r", ""));
     }

@@ -188,14 +188,14 @@ namespace AS
 
                 return;
             }
-            _packageItemPop.OpenePop();
+            _packageItemPop.OpenPop();
 
             FirebaseLogEvnet.FirebaseEventLog(FirebaseEvent.shop_button_touch);
         }
 
         public void OnClickOptionBtn()
         {
-            _optionPop.OpenePop();
+            _optionPop.OpenPop();
 
             FirebaseLogEvnet.FirebaseEventLog(FirebaseEvent.main_setting_button_touch);
         }
@@ -281,7 +281,7 @@ namespace AS
 
                 if (OffLineDataManager.Instance.UserInfo.ReviewCount >= ConstantUtility.CAPTURE_BUTTON_CLICK_COUNT_MAX)
                 {
-                    _reviewPop.OpenePop();
+                    _reviewPop.OpenPop();
                     OffLineDataManager.Instance.UserInfo.IsViewReviewPop = true;
                     OffLineDataManager.Instance.SaveUserInfoData();
                 }

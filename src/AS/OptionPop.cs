@@ -198,7 +198,7 @@ namespace AS
         #endregion Event
 
         #region ButtonClick
-        public void OpenePop()
+        public void OpenPop()
         {
             this.AddPopUpIInterface();
 

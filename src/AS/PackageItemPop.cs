@@ -129,7 +129,7 @@ namespace AS
         /// Registration and tab highlighting happen before activation, but the list is loaded only
         /// after the open tween finishes, so the scroll view fills once the popup is in place.
         /// </summary>
-        public void OpenePop()
+        public void OpenPop()
         {
             AddPopUpIInterface();
             SetEnableTab();

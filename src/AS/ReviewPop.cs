@@ -54,7 +54,7 @@ namespace AS
             });
         }
 
-        public void OpenePop()
+        public void OpenPop()
         {
             AddPopUpIInterface();
             this.gameObject.SetActive(true);
