@@ -12,7 +12,7 @@ public class CanvaseDataUtility
 
     /// <summary>
     /// Stores whatever GetComponent returns, so a canvas without a CanvasScaler adds a null entry
-    /// that SetCanverSetting then skips.
+    /// that SetCanvasSetting then skips.
     /// </summary>
     static public void  AddCanvasData(AS.UICameraType cameraType, Canvas canvas)
     {
@@ -37,7 +37,7 @@ public class CanvaseDataUtility
     /// Applies one match mode and width-or-height weight to every scaler registered for this camera
     /// type. An unknown type does nothing; a missing or destroyed scaler is skipped.
     /// </summary>
-    static public void SetCanverSetting(AS.UICameraType cameraType, float matchWidthOrHeight, CanvasScaler.ScreenMatchMode screenMatchMode)
+    static public void SetCanvasSetting(AS.UICameraType cameraType, float matchWidthOrHeight, CanvasScaler.ScreenMatchMode screenMatchMode)
     {
         if(CanvaseDataUtility.canvasDataDictionary.ContainsKey((int)cameraType))
         {

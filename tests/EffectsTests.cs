@@ -636,7 +636,7 @@ public class EffectsTests
         cameras.EnablePopUpCameraCallback(false);
         Assert.Same(cameras.GetCamera(UICameraType.UICamera), canvas.worldCamera);
 
-        CanvaseDataUtility.SetCanverSetting(UICameraType.UICamera, 0.7f, CanvasScaler.ScreenMatchMode.Expand);
+        CanvaseDataUtility.SetCanvasSetting(UICameraType.UICamera, 0.7f, CanvasScaler.ScreenMatchMode.Expand);
         Assert.All(scalers, s => Assert.Equal(0.7f, s.matchWidthOrHeight));
         Assert.All(scalers, s => Assert.Equal(CanvasScaler.ScreenMatchMode.Expand, s.screenMatchMode));
         CanvaseDataUtility.ClearCanvasData();

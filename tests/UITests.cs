@@ -477,7 +477,7 @@ public class UITests
         scaled.AddComponent<Canvas>();
         var scaler = scaled.AddComponent<CanvasScaler>();
         EffectsTests.Make<CanvasCamera>(scaled, ("_cameraType", UICameraType.UICamera));
-        CanvaseDataUtility.SetCanverSetting(UICameraType.UICamera, 0.7f, CanvasScaler.ScreenMatchMode.Expand);
+        CanvaseDataUtility.SetCanvasSetting(UICameraType.UICamera, 0.7f, CanvasScaler.ScreenMatchMode.Expand);
         Assert.Equal(0.7f, scaler.matchWidthOrHeight);
         CanvaseDataUtility.ClearCanvasData();
     }

@@ -369,13 +369,13 @@ namespace AS
         [Button]
         public void 캔버스1()
         {
-            CanvaseDataUtility.SetCanverSetting(UICameraType.DefaultCamera, 1, UnityEngine.UI.CanvasScaler.ScreenMatchMode.MatchWidthOrHeight);
+            CanvaseDataUtility.SetCanvasSetting(UICameraType.DefaultCamera, 1, UnityEngine.UI.CanvasScaler.ScreenMatchMode.MatchWidthOrHeight);
         }
 
         [Button]
         public void 캔버스2()
         {
-            CanvaseDataUtility.SetCanverSetting(UICameraType.DefaultCamera, 0, UnityEngine.UI.CanvasScaler.ScreenMatchMode.Expand);
+            CanvaseDataUtility.SetCanvasSetting(UICameraType.DefaultCamera, 0, UnityEngine.UI.CanvasScaler.ScreenMatchMode.Expand);
         }
 
         public void TestThread()
