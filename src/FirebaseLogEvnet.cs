@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Firebase.Analytics;
 
 /// <summary>
-/// Maps FirebaseEvent values to analytics event names; every call is ignored unless IsUserFirebase
+/// Maps FirebaseEvent values to analytics event names; every call is ignored unless IsUseFirebase
 /// has been set true.
 /// </summary>
 public class FirebaseLogEvnet
@@ -66,7 +66,7 @@ public class FirebaseLogEvnet
     }
 
     bool _isUseFirebase = false;
-    public bool IsUserFirebase { get { return _isUseFirebase; } set { _isUseFirebase = value; } }
+    public bool IsUseFirebase { get { return _isUseFirebase; } set { _isUseFirebase = value; } }
 
     static string GetFirebaseEventKey(FirebaseEvent firebaseEvent)
     {
@@ -78,7 +78,7 @@ public class FirebaseLogEvnet
         return string.Empty;
     }
     /// <summary>
-    /// Goes through the instance so the IsUserFirebase switch applies to table-driven events as
+    /// Goes through the instance so the IsUseFirebase switch applies to table-driven events as
     /// well.
     /// </summary>
     public static void FirebaseEventLog(FirebaseEvent firebaseEvent)
@@ -94,7 +94,7 @@ public class FirebaseLogEvnet
     {
         // Defaults to false, so nothing reaches FirebaseAnalytics until initialisation sets the
         // flag.
-        if (IsUserFirebase)
+        if (IsUseFirebase)
         {
             FirebaseAnalytics.LogEvent (pEventLog);
         }
@@ -102,7 +102,7 @@ public class FirebaseLogEvnet
 
     public void FirebaseLogEvent(string pName, string pParameterName, int pParameterValue)
     {
-        if (IsUserFirebase)
+        if (IsUseFirebase)
         {
             FirebaseAnalytics.LogEvent(pName, pParameterName, pParameterValue);
         }
@@ -110,7 +110,7 @@ public class FirebaseLogEvnet
 
     public void FirebaseLogEvent(string pName, string pParameterName, string pParameterValue)
     {
-        if (IsUserFirebase)
+        if (IsUseFirebase)
         {
             FirebaseAnalytics.LogEvent(pName, pParameterName, pParameterValue);
         }
@@ -118,7 +118,7 @@ public class FirebaseLogEvnet
 
     public void FirebaseLogEvent(string pEventLog, params Parameter[] parameters)
     {
-        if (IsUserFirebase)
+        if (IsUseFirebase)
         {
             FirebaseAnalytics.LogEvent(pEventLog, parameters);
         }

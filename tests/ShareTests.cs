@@ -203,9 +203,9 @@ public class ShareTests
         {
             Assert.Equal(e != FirebaseEvent.None, FirebaseLogEvnet.EventLogDictionary.ContainsKey((int)e));
         }
-        FirebaseLogEvnet.Instance.IsUserFirebase = false;
+        FirebaseLogEvnet.Instance.IsUseFirebase = false;
         Assert.Equal("", Output(() => FirebaseLogEvnet.FirebaseEventLog(FirebaseEvent.main_setting_exit_success_button_touch)));
-        FirebaseLogEvnet.Instance.IsUserFirebase = true;
+        FirebaseLogEvnet.Instance.IsUseFirebase = true;
         Assert.Equal("Firebase event: main_setting_exit_O_button_touch", Output(() => FirebaseLogEvnet.FirebaseEventLog(FirebaseEvent.main_setting_exit_success_button_touch)).Trim());
     }
 

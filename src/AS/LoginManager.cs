@@ -257,13 +257,13 @@ namespace AS
                 var dependencyStatus = task.Result;
                 if (dependencyStatus == Firebase.DependencyStatus.Available)
                 {
-                    FirebaseLogEvnet.Instance.IsUserFirebase = true;
+                    FirebaseLogEvnet.Instance.IsUseFirebase = true;
                     isComplete = true;
                 }
                 else
                 {
                     Debug.LogError(System.String.Format("Could not resolve all Firebase dependencies: {0}", dependencyStatus));
-                    FirebaseLogEvnet.Instance.IsUserFirebase = false;
+                    FirebaseLogEvnet.Instance.IsUseFirebase = false;
                     isComplete = true;
                 }
             });
